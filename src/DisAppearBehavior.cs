@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class DisAppearBehavior : StateMachineBehaviour
+{
+
+   
+
+    // OnStateExit is called when a transition ends and the state machine finishes evaluating this state
+    override public void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+    {
+        Destroy(animator.gameObject);
+    }
+}

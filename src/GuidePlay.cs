@@ -1,0 +1,68 @@
+/*
+ * Shows and hides a tutorial guide: ShowGuide plays its entry animation, sets the hint, and wires
+ * every child Button to the callback. DisableGuideCollider switches those buttons off, and
+ * DisAppearGuide plays the exit animation.
+ */
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class GuidePlay : GuideGame
+{
+    static GuidePlay _instance;
+
+    public static GuidePlay Instance
+    {
+        get
+        {
+            // If no GuidePlay exists, this stays null and the scene is searched again on the next
+            // access.
+            if (_instance == null)
+            {
+                _instance = FindObjectOfType<GuidePlay>();
+            }
+            return _instance;
+        }
+    }
+
+    public void ShowGuide(string text, Action onClick)
+    {
+        objGuide.GetComponent<Animation>().Play("appearGuide");
+
+        objChat.SetActive(false);
+        objGuide.SetActive(true);
+        objText.GetComponent<Text>().text = text;
+
+        objChat.SetActive(true);
+
+        lilyState = LilyState.GUIDE_PLAY;
+        var btns = GetComponentsInChildren<Button>();
+
+        foreach (var btn in btns)
+        {
+            btn.enabled = true;
+            // Listeners are never removed here, so after repeated calls one tap runs every
+            // callback passed so far.
+            btn.onClick.AddListener(() =>
+            {
+                onClick();
+            });
+        }
+    }
+
+    public void DisableGuideCollider()
+    {
+        var btns = GetComponentsInChildren<Button>();
+        foreach (var btn in btns)
+        {
+            // Clicks stop, but the listeners stay attached.
+            btn.enabled = false;
+        }
+    }
+
+    public void DisAppearGuide()
+    {
+        objGuide.GetComponent<Animation>().Play("disAppearGuide");
+    }
+
+}

@@ -1,0 +1,444 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace TienLen
+{
+    public class AITheHeMoi_Yen : AITheHeMoi
+    {
+        public AITheHeMoi_Yen(int indexPlayer, float thoiGianMax, Enviroment context, List<int> dsHienTai) : base(indexPlayer, thoiGianMax, context, dsHienTai)
+        {
+        }
+
+        public override HitCard DanhLaBaiNhoNhat()
+        {
+            List<int> li = new List<int>(_danhSachBaiHienTai);
+            List<HitCard> db = ScanBatDauGame(li);
+            HitCard hc = db[0];
+            int ic = db[0].ListCard[0];//bai be nhat
+            for (int i = db.Count - 1; i > 0; i--)
+            {
+                if (db[i].ListCard[0] <= ic)
+                {
+                    hc = db[i];
+                    ic = db[i].ListCard[0];
+                }
+            }
+
+            return hc;
+        }
+
+        public override HitCard ChonBaiDanh(HitCard lastCard)
+        {
+            List<int> li = new List<int>(_danhSachBaiHienTai);
+            int ivalid = 999;
+            HitCard hc = null;
+            if (lastCard == null)
+            {
+                hc = ScanXuLyDanhtiep(li, lastCard);
+            }
+            else
+            {
+                hc = ScanXuLyDanhTra(lastCard, li);
+            }
+            return hc;
+        }
+
+
+
+        public static HitCard ScanXuLyDanhTra(HitCard lastCard, List<int> danhSachQuanBai)
+        {
+            Random rand2 = new Random();
+            if (danhSachQuanBai.Count < 1)
+            {
+                return null;
+            }
+            danhSachQuanBai.Sort();
+            List<HitCard> danhSachBai = new List<HitCard>();
+            danhSachBai.AddRange(QuetBai.QuetDoiThong(5, ref danhSachQuanBai));
+            danhSachBai.AddRange(QuetBai.QuetDoiThong(4, ref danhSachQuanBai));
+
+            switch (lastCard.Type)
+            {
+                case (int)SoNguyen.CardTypes.Single:
+                    danhSachBai.AddRange(QuetBai.QuetKhap(4, ref danhSachQuanBai));
+                    danhSachBai.AddRange(QuetBai.QuetDoiThong(3, ref danhSachQuanBai));
+                    for (int i = 12; i >= 3; i--)
+                        danhSachBai.AddRange(QuetBai.QuetDay(i, ref danhSachQuanBai));
+                    danhSachBai.AddRange(QuetBai.QuetKhap(3, ref danhSachQuanBai));
+                    danhSachBai.AddRange(QuetBai.QuetKhap(2, ref danhSachQuanBai));
+                    danhSachBai.AddRange(QuetBai.QuetKhap(1, ref danhSachQuanBai));
+                    List<List<int>> listW = new List<List<int>>();
+                    for (int i = danhSachBai.Count - 1; i >= 0; i--)
+                    {
+                        if (GameRules.SoSanh(danhSachBai[i], lastCard))
+                        {
+                            int countBai4 = 0, countBaiNho7 = 0;
+                            for (int j = danhSachBai.Count - 1; j >= 0; j--)
+                            {
+                                if (j != i)
+                                {
+                                    if (danhSachBai[j].MaxCard >= 44)
+                                    {
+                                        countBai4++;
+                                    }
+                                    else if (danhSachBai[j].MaxCard <= 7)
+                                    {
+                                        countBaiNho7++;
+                                    }
+                                }
+                            }
+                            if (countBai4 >= countBaiNho7 - 1)
+                            {
+                                listW.Add(new List<int>() { i, countBai4 - countBaiNho7 });
+                            }
+                        }
+                    }
+                    if (listW.Count == 0)
+                        return null;
+                    int rd = listW[0][0];
+                    int temp = 0;
+                    for (int i = listW.Count - 1; i >= 0; i--)
+                    {
+                        if (temp < listW[i][1])
+                        {
+                            temp = listW[i][1];
+                            rd = listW[i][0];
+                        }
+                    }
+                    return danhSachBai[rd];
+                case (int)SoNguyen.CardTypes.Double:
+                    //TH khách bỏ qua doi
+                    List<HitCard> dsDoisend = new List<HitCard>();
+                    List<int> temp2 = danhSachQuanBai;
+                    danhSachBai.AddRange(QuetBai.QuetKhap(4, ref temp2));
+                    List<int> temp4 = temp2;
+                    danhSachBai.AddRange(QuetBai.QuetDoiThong(3, ref temp2));
+                    List<int> temp3 = temp2;
+                    danhSachBai.AddRange(QuetBai.QuetKhap(3, ref temp2));
+                    List<int> tempdoi = temp2;
+                    danhSachBai.AddRange(QuetBai.QuetKhap(2, ref temp2));
+                    if (danhSachBai.Count >= 0)
+                    { 
+                        for (int i = danhSachBai.Count - 1; i >= 0; i--)
+                        {
+                            List<int> temp6 = tempdoi;
+                            if (GameRules.SoSanh(danhSachBai[i], lastCard))
+                            {
+                                foreach (int a in danhSachBai[i].ListCard)
+                                {
+                                    temp6.Remove(a);
+                                }
+                                dsDoisend.AddRange(QuetBai.QuetKhap(2, ref temp6));
+                                if (dsDoisend.Count == 0)
+                                {
+                                    return danhSachBai[i];
+                                }
+                                else
+                                {
+                                    bool isDoiLon = false;
+                                    int doi_max = 0;
+                                    bool isDoitBe = false;
+                                    int doi_min = 0;
+                                    for (int j = dsDoisend.Count - 1; j >= 0; j--)
+                                    {
+                                        if (dsDoisend[j].MaxCard > danhSachBai[i].MaxCard)
+                                        {
+                                            isDoiLon = true;
+                                            doi_max = j;
+                                        }
+                                        if (dsDoisend[j].MaxCard < danhSachBai[i].MaxCard)
+                                        {
+                                            isDoitBe = true;
+                                            doi_min = j;
+                                        }
+                                    }
+                                    if ((!isDoitBe || (isDoiLon && isDoitBe !=false)|| (!isDoiLon && isDoitBe != false && dsDoisend[doi_min].MaxCard>7)))
+                                    {
+                                        return danhSachBai[i];
+                                    }
+                                }
+                            }
+                        }
+                    }
+                    break;
+            case (int)SoNguyen.CardTypes.Triple:
+                danhSachBai.AddRange(QuetBai.QuetKhap(4, ref danhSachQuanBai));
+                danhSachBai.AddRange(QuetBai.QuetDoiThong(3, ref danhSachQuanBai));
+                showListCard(danhSachBai);
+                danhSachBai.AddRange(QuetBai.QuetKhap(3, ref danhSachQuanBai));
+                showListCard(danhSachBai);
+                break;
+            case (int)SoNguyen.CardTypes.KhapBonBich:
+                danhSachBai.AddRange(QuetBai.QuetKhap(4, ref danhSachQuanBai));
+                showListCard(danhSachBai);
+                break;
+            case (int)SoNguyen.CardTypes.LiuLiuLiu:
+            case (int)SoNguyen.CardTypes.Soanh:
+            case (int)SoNguyen.CardTypes.Doanh:
+            case (int)SoNguyen.CardTypes.Tu:
+            case (int)SoNguyen.CardTypes.Cu:
+            case (int)SoNguyen.CardTypes.Lang:
+            case (int)SoNguyen.CardTypes.July:
+            case (int)SoNguyen.CardTypes.Oc:
+            case (int)SoNguyen.CardTypes.Xam:
+            case (int)SoNguyen.CardTypes.Loc:
+                danhSachBai.AddRange(QuetBai.QuetKhap(4, ref danhSachQuanBai));
+                danhSachBai.AddRange(QuetBai.QuetDoiThong(3, ref danhSachQuanBai));
+                danhSachBai.AddRange(QuetBai.QuetDay(lastCard.Type - 2, ref danhSachQuanBai));
+                showListCard(danhSachBai);
+                break;
+        }
+            HitCard hc = null;
+            int temp5 = 999;
+            List<HitCard> danhSachTraKetQua = new List<HitCard>();
+
+            for (int i = danhSachBai.Count - 1; i >= 0; i--)
+            {
+                List<int> temp = new List<int>(danhSachQuanBai);
+                if (GameRules.SoSanh(danhSachBai[i], lastCard))
+                {
+                    if (hc == null)
+                    {
+                        hc = danhSachBai[i];
+                        RemoveDanhSach(ref temp, danhSachBai[i]);
+                        temp5 = kiemTraLe(temp);
+                    }
+                    else
+                    {
+                        RemoveDanhSach(ref temp, danhSachBai[i]);
+                        int iTemp = kiemTraLe(temp);
+                        if (iTemp == temp5)
+                        {
+                            if (hc.MaxCard > danhSachBai[i].MaxCard)
+                                hc = danhSachBai[i];
+                        }
+                        else if (iTemp < temp5)
+                        {
+                            hc = danhSachBai[i];
+                            temp5 = iTemp;
+                        }
+                    }
+                }
+            }
+            return hc;
+        }
+
+        public static void showListCard(List<HitCard> list_card)
+        {
+            string tam = string.Empty;
+            foreach(HitCard item in list_card)
+            {
+                tam += "( type: " + item.Type + " - "+cardName(item.MaxCard) +")";
+            }
+        }
+        public static List<HitCard> ScanXuLyDanhTra1(HitCard lastCard, List<int> danhSachQuanBai, List<HitCard> _danhSachBaiDaDanh)
+        {
+            if (danhSachQuanBai.Count < 1)
+            {
+                return null;
+            }
+            List<HitCard> danhSachBai = new List<HitCard>();
+            danhSachQuanBai.Sort();
+            danhSachBai.AddRange(QuetBai.QuetDoiThong(5, ref danhSachQuanBai));
+            danhSachBai.AddRange(QuetBai.QuetDoiThong(4, ref danhSachQuanBai));
+            danhSachBai.AddRange(QuetBai.QuetKhap(4, ref danhSachQuanBai));
+            danhSachBai.AddRange(QuetBai.QuetDoiThong(3, ref danhSachQuanBai));
+            for (int i = 12; i >= 3; i--)
+                danhSachBai.AddRange(QuetBai.QuetDay(i, ref danhSachQuanBai));
+            danhSachBai.AddRange(QuetBai.QuetKhap(3, ref danhSachQuanBai));
+            danhSachBai.AddRange(QuetBai.QuetKhap(2, ref danhSachQuanBai));
+            danhSachBai.AddRange(QuetBai.QuetKhap(1, ref danhSachQuanBai));
+            return danhSachBai;
+        }
+        public static HitCard ScanXuLyDanhtiep(List<int> danhSachQuanBai, HitCard lastCard)
+        {
+            if (danhSachQuanBai.Count < 1)
+            {
+                return null;
+            }
+            if (danhSachQuanBai.Count < 1)
+            {
+                return null;
+            }
+            List<HitCard> danhSachBai = new List<HitCard>();
+            danhSachQuanBai.Sort();
+            danhSachBai.AddRange(QuetBai.QuetDoiThong(5, ref danhSachQuanBai));
+            danhSachBai.AddRange(QuetBai.QuetDoiThong(4, ref danhSachQuanBai));
+            danhSachBai.AddRange(QuetBai.QuetKhap(4, ref danhSachQuanBai));
+            danhSachBai.AddRange(QuetBai.QuetDoiThong(3, ref danhSachQuanBai));
+            for (int i = 12; i >= 3; i--)
+                danhSachBai.AddRange(QuetBai.QuetDay(i, ref danhSachQuanBai));
+            danhSachBai.AddRange(QuetBai.QuetKhap(3, ref danhSachQuanBai));
+            danhSachBai.AddRange(QuetBai.QuetKhap(2, ref danhSachQuanBai));
+            danhSachBai.AddRange(QuetBai.QuetKhap(1, ref danhSachQuanBai));
+            HitCard hc = null;
+            if(danhSachBai != null)
+            {
+                for (int i = danhSachBai.Count - 1; i >= 0; i--)
+                {
+                    if (GameRules.SoSanh(danhSachBai[i], lastCard))
+                    {
+                        if (hc == null || hc.MaxCard > danhSachBai[i].MaxCard)
+                        {
+                            hc = danhSachBai[i];
+                        }
+                    }
+                }
+            }
+            return hc;
+        }
+        private static void RemoveDanhSach(ref List<int> danhSachQuanBai, HitCard danhSachHitCard)
+        {
+            foreach (int i in danhSachHitCard.ListCard)
+            {
+                danhSachQuanBai.Remove(i);
+            }
+        }
+
+        public static int kiemTraLe(List<int> danhSachQuanBai)
+        {
+            if (danhSachQuanBai.Count < 1)
+            {
+                return 0;
+            }
+            List<List<int>> listloaibai = new List<List<int>>()
+            {
+                new List<int>() { 16, 4, 15, 3, 0, 2, 1 },
+                new List<int>() { 16, 4, 15, 3, 2, 0, 1 },
+                new List<int>() { 16, 4, 15, 0, 2, 3, 1 },
+                new List<int>() { 16, 4, 15, 2, 0, 3, 1 }
+            };
+            List<HitCard> danhSachBai = new List<HitCard>();
+
+            int ivalid;
+            int temp10 = 999;
+            int temp9 = 999;
+            foreach (List<int> item in listloaibai)
+            {
+                List<int> lc = danhSachQuanBai;
+                lc.Sort();
+                foreach (int item2 in item)
+                {
+                    switch (item2)
+                    {
+                        case (int)SoNguyen.CardTypes.DoiThongBon:
+                            QuetBai.QuetDoiThong(4, ref danhSachQuanBai);
+                            break;//doi thong 4
+                        case 4:
+                            QuetBai.QuetKhap(4, ref lc);
+                            break;
+                        case (int)SoNguyen.CardTypes.DoiThongBa:
+                            QuetBai.QuetDoiThong(3, ref lc);
+                            break;
+                        case (int)SoNguyen.CardTypes.XamCo:
+                            QuetBai.QuetKhap(3, ref lc);
+                            break;
+                        case (int)SoNguyen.CardTypes.SanhDai:
+                            for (int i = 12; i >= 3; i--)
+                                QuetBai.QuetDay(i, ref lc);
+                            break;
+                        case (int)SoNguyen.CardTypes.DoiHaiHeo:
+                            QuetBai.QuetKhap(2, ref lc);
+                            break;
+                        case (int)SoNguyen.CardTypes.So:
+                            ivalid = lc.Count;
+                            if (ivalid < temp10)
+                            {
+                                temp10 = ivalid;
+                            }
+                            break;
+                    }
+                }
+            }
+            return temp10;
+        }
+
+        public static List<HitCard> ScanBatDauGame(List<int> danhSachQuanBai)
+        {
+            if (danhSachQuanBai.Count < 1)
+            {
+                return null;
+            }
+            List<HitCard> danhSachBai = new List<HitCard>();
+            danhSachQuanBai.Sort();
+            danhSachBai.AddRange(QuetBai.QuetDoiThong(5, ref danhSachQuanBai));
+            danhSachBai.AddRange(QuetBai.QuetDoiThong(4, ref danhSachQuanBai));
+            danhSachBai.AddRange(QuetBai.QuetKhap(4, ref danhSachQuanBai));
+            danhSachBai.AddRange(QuetBai.QuetDoiThong(3, ref danhSachQuanBai));
+            for (int i = 12; i >= 3; i--)
+            {
+                danhSachBai.AddRange(QuetBai.QuetDay(i, ref danhSachQuanBai));
+            }
+           
+            danhSachBai.AddRange(QuetBai.QuetKhap(3, ref danhSachQuanBai));
+            danhSachBai.AddRange(QuetBai.QuetKhap(2, ref danhSachQuanBai));
+            danhSachBai.AddRange(QuetBai.QuetKhap(1, ref danhSachQuanBai));
+            return danhSachBai;
+        }
+
+        public static List<HitCard> QuetBaiTheoThuTu(List<int> danhSachQuanBai, List<int> thuTuKieu)
+        {
+            if (danhSachQuanBai.Count < 1)
+            {
+                return null;
+            }
+            List<HitCard> danhSachBai = new List<HitCard>();
+            danhSachQuanBai.Sort();
+            foreach (var item in thuTuKieu)
+            {
+                danhSachBai.AddRange(QuetBai.QuetDoiThong(item, ref danhSachQuanBai));
+            }
+            return danhSachBai;
+        }
+
+        public static List<int> cardNumberEnemy(List<HitCard> _danhSachBaiDanh)
+        {
+            if (_danhSachBaiDanh.Count < 1)
+            {
+                return null;
+            }
+            List<int> xulybai = new List<int>() { 13, 13, 13, 13 };
+            foreach (HitCard item in _danhSachBaiDanh)
+            {
+
+                if (item != null)
+                {
+                    xulybai[item.PlayerHit] = xulybai[item.PlayerHit] - item.ListCard.Count;
+                }
+
+            }
+            return xulybai;
+        }
+
+
+        public static String cardName(int number)
+        {
+            string tenlabai = string.Empty, chat = string.Empty, tam = string.Empty;
+            int trai = number % 4;
+            switch (trai)
+            {
+                case 0: chat = "!"; break;
+                case 1: chat = "!!"; break;
+                case 2: chat = "@"; break;
+                case 3: chat = "@@"; break;
+            }
+            int phai = number / 4 + 3;
+            switch (phai)
+            {
+                case 11:
+                    tenlabai += ('J') + chat; break;
+                case 12:
+                    tenlabai += ('Q') + chat; break;
+                case 13:
+                    tenlabai += ('K') + chat; break;
+                case 14:
+                    tenlabai += ('A') + chat; break;
+                case 15:
+                    tenlabai += ('2') + chat; break;
+                default: tenlabai += phai.ToString() + chat; break;
+            }
+            return tenlabai;
+        }
+    }
+}

@@ -1,0 +1,33 @@
+using UnityEngine;
+using UnityEngine.UI;
+using TienLen.NgonNgu;
+using TienLen.Firebase.Database;
+using TienLen.Config;
+using CodeStage.AntiCheat.ObscuredTypes;
+
+public class UpdateLabelMakeMoney : MonoBehaviour
+{
+    public Text moneyLabel;
+    public GameObject napCard;
+    public GuideMenuStart guide;
+    private Parameters _parameter = new Parameters();
+
+    void Awake()
+    {        
+        ZPlayerPrefs.Change += (sender, e) => 
+        {
+             UpdateMoneyLabel();
+        };
+    }
+    void OnEnable()
+    {
+        moneyLabel.text = ZPlayerPrefs.GetLong("chipPlayer").ToString("N0", Const.CultureXu);
+    }
+    void UpdateMoneyLabel()
+    {
+        if (moneyLabel != null)
+        {
+            moneyLabel.text = ZPlayerPrefs.GetLong("chipPlayer").ToString("N0", Const.CultureXu);
+        }
+    }
+}
