@@ -1,10 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
 using TienLen.NgonNgu;
-using TienLen.Config;
+using Config;
 using UnityEngine.Purchasing;
-using TienLen.Facebook;
-using TienLen.Firebase.Database;
 
 public class CardChargeManager : MonoBehaviour
 {

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using TienLen.Config;
+using Config;
 using TienLen.NgonNgu;
 using CodeStage.AntiCheat.ObscuredTypes;
 

@@ -105,7 +105,7 @@ public class EnviromentReal : Enviroment
 
             if (_thuTuXepHang > 1 && GameRules.CheckKetThuc(_thongSoVanBai.KieuChoi, new Dictionary<int, int>(_danhSachXepHang)))
             {
-                if (_thongSoVanBai.KieuChoi == KieuChoi.ChoiTruyenThong && _thongSoVanBai.SoNguoiChoi > _thuTuXepHang)
+                if (_thongSoVanBai.KieuChoi == KieuChoi.TruyenThong && _thongSoVanBai.SoNguoiChoi > _thuTuXepHang)
                 {
                     for (int i = 0; i < _thongSoVanBai.SoNguoiChoi; i++)
                     {
@@ -218,7 +218,7 @@ public class EnviromentReal : Enviroment
     {
         base.NguoiChoiDanhBai(hitCard);
         _luotDanhDauTien = false;
-        if (_danhSachBaiHienTai[hitCard.PlayerHit].Count <= 0 && _thongSoVanBai.KieuChoi == KieuChoi.ChoiTruyenThong)
+        if (_danhSachBaiHienTai[hitCard.PlayerHit].Count <= 0 && _thongSoVanBai.KieuChoi == KieuChoi.TruyenThong)
         {
             HetBaiTruyenThong(_danhSachXepHang);
         }

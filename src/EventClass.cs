@@ -47,3 +47,42 @@ public class NguoiChoiLaBaiEventArgs : EventArgs
     }
 
 }
+public class WaitForPlayerEventArgs : EventArgs
+{
+    private int _playerIndex;
+    public WaitForPlayerEventArgs(int p)
+    {
+        _playerIndex = p;
+    }
+    public int PlayerIndex
+    {
+        get { return _playerIndex; }
+    }
+
+}
+public class DoiLuotEventArgs : EventArgs
+{
+    private int _playerIndex;
+    public DoiLuotEventArgs(int p)
+    {
+        _playerIndex = p;
+    }
+    public int PlayerIndex
+    {
+        get { return _playerIndex; }
+    }
+
+}
+public class HetBaiTruyenThongEventArgs : EventArgs
+{
+    private Dictionary<int, int> _danhSachXepHang;
+    public HetBaiTruyenThongEventArgs(Dictionary<int, int> d)
+    {
+        _danhSachXepHang = d;
+    }
+    public Dictionary<int, int> DanhSachXepHang
+    {
+        get { return _danhSachXepHang; }
+    }
+
+}

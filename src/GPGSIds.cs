@@ -3,8 +3,6 @@
  * Names starting with achievement_ are achievement IDs, and names starting with event_ are event
  * IDs.
  */
-using GooglePlayGames.BasicApi;
-using GooglePlayGames;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -5,6 +5,7 @@ using Manager;
 using TienLen;
 using UnityEngine;
 using UnityEngine.UI;
+using NgonNgu = TienLen.NgonNgu;
 
 public class GameObjectManager : MonoBehaviour
 {

@@ -10,7 +10,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
-using Assets.SimpleAndroidNotifications;
 
 public class LeaderManager : MonoBehaviour {
 

@@ -9,7 +9,6 @@ using UnityEngine.UI;
 using TienLen.NgonNgu;
 using Firebase.Auth;
 using System.Collections.Concurrent;
-using TienLen.Core;
 using System;
 
 public sealed class MonoPInvokeCallbackAttribute : System.Attribute { public MonoPInvokeCallbackAttribute(Type type) { } }

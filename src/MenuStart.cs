@@ -1,7 +1,6 @@
 using System;
 using Assets.Script.Audio;
 using Manager;
-using Manager.Replay;
 using TienLen.NgonNgu;
 using UnityEngine;
 using UnityEngine.UI;

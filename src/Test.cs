@@ -49,7 +49,7 @@ public class Test : MonoBehaviour {
       string[] listAi = new string[4];
       List<string> tempList = new List<string>(_listAllAI);
       for(int l = 0; l < 4; l++) {
-        if(kieuThiDau == KieuThiDau.XacDinh) listAi[l] = tempList[l];
+        if(kieuThiDau == KieuThiDau.XacDinh) listAi[l] = tempList[l % tempList.Count];
         else if(kieuThiDau == KieuThiDau.Random) {
           int index = Random.Range(0, tempList.Count);
           listAi[l] = tempList[index];

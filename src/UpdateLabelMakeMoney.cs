@@ -1,8 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using TienLen.NgonNgu;
-using TienLen.Firebase.Database;
-using TienLen.Config;
+using Config;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 public class UpdateLabelMakeMoney : MonoBehaviour

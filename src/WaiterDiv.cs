@@ -29,7 +29,7 @@ public class WaiterDiv : MonoBehaviour
     private Vector2 pos1 = Vector2.zero;
     private Vector2 pos2 = Vector2.zero;
     private Vector2 deltaPos = Vector2.zero;
-    private TienLen.Config.Parameters _parameter = new TienLen.Config.Parameters();
+    private Config.Parameters _parameter = new Config.Parameters();
     private bool handComplete = true;
     public PlayerAvatars playerAvatar;
 

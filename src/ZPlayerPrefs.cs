@@ -144,6 +144,7 @@ public static class ZPlayerPrefs
                 TienLen.GameManager.Instance.ReportAllProgress();
                 FirebaseManager.Instance.UpdateChip();
             }
+            if (Change != null) Change(null, new PrefsEventArgs(key));
         }
 
     }

@@ -101,7 +101,7 @@ namespace TienLen
                 case KieuChoi.DemLa:
                 case KieuChoi.NhatAnTat:
                     return ChonBaiDanh_VeNhat(lastCard);
-                case KieuChoi.TLMN:
+                case KieuChoi.TruyenThong:
                     return ChonBaiDanh_VeNhi(lastCard);
             }
 
@@ -763,7 +763,7 @@ namespace TienLen
                     case KieuChoi.DemLa:
                     case KieuChoi.NhatAnTat:
                         return 3;
-                    case KieuChoi.TLMN:
+                    case KieuChoi.TruyenThong:
                         return 1;
                 }
 
@@ -785,7 +785,7 @@ namespace TienLen
                     case KieuChoi.DemLa:
                     case KieuChoi.NhatAnTat:
                         return 8;
-                    case KieuChoi.TLMN:
+                    case KieuChoi.TruyenThong:
                         return 3;
                 }
 
@@ -807,7 +807,7 @@ namespace TienLen
                     case KieuChoi.DemLa:
                     case KieuChoi.NhatAnTat:
                         return 3;
-                    case KieuChoi.TLMN:
+                    case KieuChoi.TruyenThong:
                         return int.MinValue;
                 }
 

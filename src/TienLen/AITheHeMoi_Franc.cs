@@ -45,7 +45,7 @@ namespace TienLen
                     case KieuChoi.DemLa:
                     case KieuChoi.NhatAnTat:
                         return 3;
-                    case KieuChoi.Normal:
+                    case KieuChoi.TruyenThong:
                         return 1;
                     default:
                         return 3;
@@ -61,7 +61,7 @@ namespace TienLen
                     case KieuChoi.DemLa:
                     case KieuChoi.NhatAnTat:
                         return 8;
-                    case KieuChoi.Normal:
+                    case KieuChoi.TruyenThong:
                         return 3;
                     default:
                         return 5;
@@ -78,7 +78,7 @@ namespace TienLen
                     case KieuChoi.DemLa:
                     case KieuChoi.NhatAnTat:
                         return 3;
-                    case KieuChoi.Normal:
+                    case KieuChoi.TruyenThong:
                         return int.MinValue;
                     default:
                         return 5;
@@ -146,7 +146,7 @@ namespace TienLen
                 case KieuChoi.DemLa:
                 case KieuChoi.NhatAnTat:
                     return ChonBaiDanh_VeNhat(lastCard);
-                case KieuChoi.Normal:
+                case KieuChoi.TruyenThong:
                     return ChonBaiDanh_VeNhi(lastCard);
                 default:
                     return ChonBaiDanh_VeNhat(lastCard);

@@ -281,7 +281,7 @@ namespace TienLen
 
                 if (this._thuTuXepHang > 1 && GameRules.CheckKetThuc(_thongSoVanBai.KieuChoi, new Dictionary<int, int>(_danhSachXepHang)))
                 {
-                    if (_thongSoVanBai.KieuChoi == KieuChoiTienLen.Ban
+                    if (_thongSoVanBai.KieuChoi == KieuChoi.TruyenThong
                         && this._thongSoVanBai.SoNguoiChoi > this._thuTuXepHang)
                     {
                         for (int i = 0; i < this._thongSoVanBai.SoNguoiChoi; i++)

@@ -193,8 +193,8 @@ namespace TienLen
         }
 
         /// <summary>
-        /// For DemLa and NhatAnTat the game ends once any value equals 1; for TuQuy it returns true
-        /// until two or more values equal 4; other modes always return false. Keys are never read.
+        /// For DemLa and NhatAnTat the game ends once any value equals 1; for TruyenThong it ends once
+        /// fewer than two values equal 4 (unranked). Keys are never read.
         /// </summary>
         public static bool CheckKetThuc(KieuChoi kieuChoi, Dictionary<int, int> danhSachXepHang)
         {
@@ -211,7 +211,7 @@ namespace TienLen
                 //Không xài else ở dưới các if nếu muốn dùng 1 đống if liên tục
                 return false;
             }
-            if (kieuChoi == KieuChoi.TuQuy)
+            if (kieuChoi == KieuChoi.TruyenThong)
             {
                 int countTq = 0;
                 foreach (var kt in danhSachXepHang)

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using TienLen;
 using System.Linq;
-using GameLogic;
 using System;
 
 namespace TienLen

@@ -1,0 +1,5 @@
+public enum TypeLeader
+{
+	MyRank,
+	Top
+}

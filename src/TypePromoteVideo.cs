@@ -1,0 +1,7 @@
+public enum TypePromoteVideo
+{
+    MakeMoney,
+    DoubleBet,
+    DoubleWin,
+    DecreaseLose
+}
