@@ -36,8 +36,10 @@ public static class PlayScene
             Img("Border", avatars[i].transform);
             names[i] = Add<Text>("Name", seat.transform);
             chips[i] = Add<Text>("Xu", seat.transform);
-            Img("BackCard", seat.transform, back);
-            Add<Text>("Text", Img("Chat", seat.transform).transform);
+            Img("BackCard", seat.transform, back).transform.localPosition = new Vector3(100, 0, 0);
+            var bubble = Img("Chat", seat.transform);
+            bubble.transform.localPosition = new Vector3(0, 80, 0);
+            Add<Text>("Text", bubble.transform);
             emotions[i] = Img("Emotion", seat.transform);
             hit[i] = Obj("ViTriDanh" + i, table);
             laid[i] = Obj("ViTriHa" + i, table);

@@ -172,7 +172,8 @@ public static class Host
         for (int i = 0; i < go.transform.childCount; i++) yield return go.transform.GetChild(i).gameObject;
     }
 
-    // The active objects (all, or those under path), one a line: path, text, sprite name, tint, button, field values.
+    // The active objects (all, or those under path), one a line: path, text, sprite name (unless a later sibling's image
+    // lies over it, as the table's back cards over the opponents' hands), tint, button, field values.
     public static string Show(string path = null)
     {
         var text = new StringBuilder();
@@ -181,7 +182,9 @@ public static class Host
         {
             var go = FindPath(path);
             if (go == null) return "[host] no active object at " + path;
-            ShowObject(go, path.Trim().Trim('/'), text);
+            var parent = go.transform.parent;
+            var siblings = (parent == null ? Engine.RootObjects() : Children(parent.gameObject)).Where(o => o.activeSelf).ToList();
+            ShowObject(go, path.Trim().Trim('/'), Covered(siblings, siblings.IndexOf(go)), text);
         }
         return text.ToString().TrimEnd('\n');
     }
@@ -189,21 +192,33 @@ public static class Host
     static void ShowLevel(IEnumerable<GameObject> objects, string prefix, StringBuilder text)
     {
         var active = objects.Where(go => go.activeSelf).ToList();
-        foreach (var go in active)
+        for (int i = 0; i < active.Count; i++)
         {
+            var go = active[i];
             var same = active.Where(o => o.name == go.name).ToList();
             string name = same.Count > 1 ? go.name + "[" + same.IndexOf(go) + "]" : go.name;
-            ShowObject(go, prefix + name, text);
+            ShowObject(go, prefix + name, Covered(active, i), text);
         }
     }
 
-    static void ShowObject(GameObject go, string path, StringBuilder text)
+    static bool Covered(List<GameObject> siblings, int index)
+    {
+        var p = siblings[index].transform.position;
+        return siblings.Skip(index + 1).Any(s =>
+        {
+            var image = s.GetComponent<Image>();
+            var q = s.transform.position;
+            return image != null && image.enabled && Math.Abs(q.x - p.x) < 0.01f && Math.Abs(q.y - p.y) < 0.01f;
+        });
+    }
+
+    static void ShowObject(GameObject go, string path, bool covered, StringBuilder text)
     {
         text.Append(path);
         var label = go.GetComponent<Text>();
         if (label != null && !string.IsNullOrEmpty(label.text)) text.Append(" \"").Append(label.text.Replace("\n", "\\n")).Append('"');
         var image = go.GetComponent<Image>();
-        if (image != null && image.enabled && image.sprite != null) text.Append(" <").Append(image.sprite.name).Append('>');
+        if (image != null && image.enabled && image.sprite != null && !covered) text.Append(" <").Append(image.sprite.name).Append('>');
         if (image != null && image.color != Color.white) text.Append(" tint");
         var button = go.GetComponent<Button>();
         if (button != null && button.enabled) text.Append(" [button]");

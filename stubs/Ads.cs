@@ -126,6 +126,7 @@ namespace AdColony
         public static event Action<string, bool, string, int> OnRewardGranted;
 
         static string folder;
+        static Ads() { Engine.Resetting += () => folder = null; }
 
         public static void Configure(string appId, AppOptions appOptions, params string[] zoneIds)
         {

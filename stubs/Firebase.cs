@@ -43,6 +43,7 @@ namespace Firebase
     internal static class Backend
     {
         static string folder;
+        static Backend() { Engine.Resetting += () => folder = null; }
         static readonly Dictionary<string, DateTime> stamps = new Dictionary<string, DateTime>();
         static readonly Dictionary<string, JObject> files = new Dictionary<string, JObject>();
 

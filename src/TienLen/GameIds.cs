@@ -128,7 +128,7 @@ namespace TienLen
 			/// (10, 20, 50) are met, which unlocks ids 27, 29 and 31.
 			/// </summary>
 			public static readonly int[] SoVanThangRequired = new int[] {10,20,50,100,200,1000,10000};
-			public static readonly int[] SoVanThang = new int[] {27,29,31,28,33,30,33};
+			public static readonly int[] SoVanThang = new int[] {27,29,31,28,33,30,32};
 			
 			/// <summary>
 			/// Paired with DocCoCauThang by index and compared against the losing streak, not the
