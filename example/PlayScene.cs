@@ -8,7 +8,7 @@ public static class PlayScene
 {
     public static void Build()
     {
-        var exit = Obj("Manager").AddComponent<ExitGame>();
+        Obj("Manager").AddComponent<ExitGame>();
         var canvasObj = Obj("Canvas");
         canvasObj.AddComponent<Canvas>();
         var canvas = canvasObj.transform;

@@ -131,11 +131,12 @@ public static class Host
         while (Time.time < end && !Engine.QuitRequested) Step();
     }
 
-    // Prints each board, fading text or achievement that has newly appeared on the notice canvases.
+    // Prints each board, fading text or achievement that has newly appeared on the notice canvases, and each offer
+    // (a clone) put straight on the main canvas.
     static void Notices()
     {
         noticed.RemoveWhere(go => go == null);
-        foreach (var holder in new[] { "CanvasNoti", "CanvasOverLay", "CanvasOverLay/ContainFadeText" })
+        foreach (var holder in new[] { "CanvasNoti", "CanvasOverLay", "CanvasOverLay/ContainFadeText", "Canvas" })
         {
             var parent = FindPath(holder);
             if (parent == null) continue;
@@ -143,6 +144,7 @@ public static class Host
             {
                 var go = child.gameObject;
                 if (go.name == "ContainFadeText" || !go.activeInHierarchy || noticed.Contains(go)) continue;
+                if (holder == "Canvas" && !go.name.EndsWith("(Clone)")) continue;
                 noticed.Add(go);
                 var texts = go.GetComponentsInChildren<Text>().Select(t => t.text).Where(t => !string.IsNullOrEmpty(t));
                 Engine.Print("[notice] " + string.Join(" | ", texts).Replace("\n", " "));

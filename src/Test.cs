@@ -78,6 +78,7 @@ public class Test : MonoBehaviour {
         sVeNhat = sVeNhat + " " + _soLanVeNhatCuaAI[w.Key];
         Debug.Log(w.Key);
       }
+      Debug.Log(sThiDau + " / " + sXu + " / " + sVeNhat);
       Debug.Log("Done. " + i);
     }
   }
