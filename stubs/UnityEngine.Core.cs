@@ -117,14 +117,15 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var list = new List<T>();
-            Collect(this, includeInactive, list);
+            Collect(this, true, list, includeInactive);
             return list.ToArray();
         }
-        static void Collect<T>(GameObject go, bool all, List<T> list)
+        // The object asked is searched whatever its state, its children by their own active flag (the game reads inactive bubbles so).
+        static void Collect<T>(GameObject go, bool root, List<T> list, bool all)
         {
-            if (!all && !go.activeInHierarchy) return;
+            if (!all && !root && !go.active) return;
             foreach (var c in go.components) if (c is T t) list.Add(t);
-            foreach (var child in go.children) Collect(child, all, list);
+            foreach (var child in go.children) Collect(child, false, list, all);
         }
 
         public static GameObject Find(string name) => Engine.Find(name);
