@@ -11,9 +11,14 @@ public static class MenuScene
 
     public static void Build()
     {
-        // FirebaseManager keeps itself across scenes; a later visit wires the buttons to the one already there.
+        // FirebaseManager keeps its object across scenes (a later visit wires the buttons to the one already there), and
+        // AchievementNoti on it listens from the start to save the progress after each change.
         var fb = Object.FindObjectOfType<FirebaseManager>();
-        if (fb == null) fb = Obj("FirebaseManager").AddComponent<FirebaseManager>();
+        if (fb == null)
+        {
+            fb = Obj("FirebaseManager").AddComponent<FirebaseManager>();
+            fb.gameObject.AddComponent<AchievementNoti>();
+        }
         Obj("AudioBackground").AddComponent<AudioSource>();
         var manager = Obj("Manager");
         manager.AddComponent<IAPInitialization>();

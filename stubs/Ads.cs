@@ -1,6 +1,7 @@
 // Stand-in for the ad plug-ins (Google Mobile Ads, AdColony, Unity Ads): no ad network is reached. Ads load at once;
 // a shown ad prints an "[ad] ..." line and ends, after the current game code, with the result Engine.AdResult names
-// (finished by default, skipped or failed), raising the callbacks the real plug-in raises for that result.
+// (finished by default, skipped or failed), raising the callbacks the real plug-in raises for that result. AdColony
+// gets no fill under "failed" (so Unity Ads shows and fails); under "none" no network has an ad (as offline).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,7 +16,7 @@ static class AdHost
         get
         {
             string r = (Engine.AdResult ?? "").Trim().ToLowerInvariant();
-            return r == "skipped" || r == "failed" ? r : "finished";
+            return r == "skipped" || r == "failed" || r == "none" ? r : "finished";
         }
     }
 
@@ -143,7 +144,10 @@ namespace AdColony
 
         public static void RequestInterstitialAd(string zoneId, AdOptions adOptions)
         {
-            AdHost.Later(() => OnRequestInterstitial?.Invoke(new InterstitialAd { ZoneId = zoneId }));
+            if (AdHost.Result == "failed" || AdHost.Result == "none")
+                AdHost.Later(() => OnRequestInterstitialFailedWithZone?.Invoke(zoneId));
+            else
+                AdHost.Later(() => OnRequestInterstitial?.Invoke(new InterstitialAd { ZoneId = zoneId }));
         }
 
         public static void ShowAd(InterstitialAd ad)
@@ -151,10 +155,8 @@ namespace AdColony
             string result = AdHost.Result;
             Engine.Print("[ad] AdColony video: " + result);
             AdHost.Later(() => {
-                if (result != "failed")
-                    OnOpened?.Invoke(ad);
-                if (result == "finished")
-                    OnRewardGranted?.Invoke(ad.ZoneId, true, "", 1);
+                OnOpened?.Invoke(ad);
+                OnRewardGranted?.Invoke(ad.ZoneId, result == "finished", "", 1);
                 OnClosed?.Invoke(ad);
             });
         }
@@ -176,7 +178,7 @@ namespace UnityEngine.Advertisements
 
         public static void Initialize(string gameId, bool testMode) { initialized = true; }
 
-        public static bool IsReady(string placementId) { return initialized; }
+        public static bool IsReady(string placementId) { return initialized && AdHost.Result != "none"; }
 
         public static void Show(string placementId, ShowOptions showOptions)
         {

@@ -58,7 +58,7 @@ namespace MyAd
 
             AdColony.Ads.OnRewardGranted += (zoneId, success, name, amount) =>
             {
-                OnAdRewarded(this, EventArgs.Empty);
+                if (success) OnAdRewarded(this, EventArgs.Empty); else OnAdSkipping(this, EventArgs.Empty);
             };
 
             AdColony.Ads.OnOpened += (ad) =>
