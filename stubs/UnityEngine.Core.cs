@@ -416,6 +416,9 @@ namespace UnityEngine
                 if (c["states"] is JObject states)
                     foreach (var s in states.Properties())
                         type.GetMethod("SetStateLength").Invoke(comp, new object[] { s.Name, (float)s.Value });
+                if (c["behaviours"] is JObject bs)
+                    foreach (var b in bs.Properties())
+                        type.GetMethod("AddBehaviour").Invoke(comp, new object[] { b.Name, Activator.CreateInstance(Engine.FindType((string)b.Value)) });
             }
             if (j["active"] != null) go.active = (bool)j["active"];
             foreach (JObject child in j["children"] as JArray ?? new JArray()) Node(child, go, sets, root);

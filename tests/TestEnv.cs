@@ -18,4 +18,22 @@ public static class TestEnv
         Engine.Reset();
         return data;
     }
+
+    // Types each line as a player would (the example's commands).
+    public static void Type(params string[] lines)
+    {
+        foreach (var line in lines) Host.Execute(line);
+    }
+
+    // Starts the menu on a fresh data folder and goes through the first-run screens: language, name, avatar, gift.
+    public static string FirstRun(string name = "Tester", int seed = 1)
+    {
+        string data = Fresh(seed);
+        Host.Start();
+        Type("tap Canvas/PopupLanguage/ButtonVietNam", "tap Canvas/PopupLanguage/ButtonNext",
+            "set Canvas/PopupName/InputName " + name, "tap Canvas/PopupName/ButtonNext",
+            "tap Canvas/PopupAvatar/Content/AvatarElement(Clone)[3]", "tap Canvas/PopupAvatar/ButtonStart",
+            "tap CanvasNoti/BoardNoti(Clone)/ButtonOk");
+        return data;
+    }
 }
