@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Input: no device; keys, taps and swipes come from the host through Engine.Key, Engine.Tap and
-// Engine.Swipe (host API of the team contract) and are seen by the scripts during the next frame.
+// Engine.Swipe and are seen by the scripts during the next frame.
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using UnityEngine.EventSystems;
