@@ -6,6 +6,7 @@ namespace UnityEngine
 {
     public static class AudioListener
     {
+        static AudioListener() { Engine.Resetting += () => volume = 1f; }
         public static float volume { get; set; } = 1f;
     }
 
