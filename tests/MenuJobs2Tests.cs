@@ -10,26 +10,14 @@ using TienLen.NgonNgu;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static TestEnv;
 
 // The menu jobs M10 to M18 (JOBS.md), each played through the menu scene as the example builds it.
 public class MenuJobs2Tests
 {
     const string Ok = "tap CanvasNoti/BoardNoti(Clone)/ButtonOk";
 
-    static List<string> Capture(Action a)
-    {
-        var printed = new List<string>();
-        Engine.Printed += printed.Add;
-        try { a(); }
-        finally { Engine.Printed -= printed.Add; }
-        return printed;
-    }
-
-    static List<string> Typed(params string[] lines) => Capture(() => TestEnv.Type(lines));
-
     static List<string> Notices(List<string> lines) => lines.Where(l => l.StartsWith("[notice]")).ToList();
-
-    static string Text(string path) => Host.FindPath(path).GetComponent<Text>().text;
 
     // Each notice i shows fragment i (notices print line breaks as spaces).
     static void Shown(List<string> lines, params string[] fragments)

@@ -11,6 +11,7 @@ using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static TestEnv;
 
 // The menu jobs M1-M9 (JOBS.md), each played through the menu scene with the example's commands.
 public class MenuJobsTests
@@ -24,18 +25,6 @@ public class MenuJobsTests
 
     // A notice line as the host prints it.
     static string Notice(string text) => "[notice] " + text.Replace("\n", " ");
-
-    // What was printed while the action ran.
-    static List<string> Capture(Action action)
-    {
-        var lines = new List<string>();
-        Engine.Printed += lines.Add;
-        try { action(); }
-        finally { Engine.Printed -= lines.Add; }
-        return lines;
-    }
-
-    static List<string> Typed(params string[] commands) => Capture(() => TestEnv.Type(commands));
 
     // Restarts the game on the same data folder.
     static List<string> Restart() => Capture(() => { Engine.Reset(); Host.Start(); });

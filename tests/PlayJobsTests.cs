@@ -10,6 +10,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static TestEnv;
 
 // The play scene's jobs (JOBS.md P1 to P13), each tried as a new player would: first run, create a table, play it
 // through the example's commands, then check what the table shows, the notices and what is stored.
@@ -21,37 +22,23 @@ public class PlayJobsTests : IDisposable
 
     public void Dispose() { Engine.Printed -= printed.Add; }
 
-    static readonly string[] FirstRun = { "tap Canvas/PopupLanguage/ButtonVietNam", "tap Canvas/PopupLanguage/ButtonNext",
-        "set Canvas/PopupName/InputName Tester", "tap Canvas/PopupName/ButtonNext",
-        "tap Canvas/PopupAvatar/Content/AvatarElement(Clone)[3]", "tap Canvas/PopupAvatar/ButtonStart",
-        "tap CanvasNoti/BoardNoti(Clone)/ButtonOk" };
-
     // A fresh player through the first run (chips stored as the game does) and the create-table popup to a dealt table.
-    // GameManager keeps the progress in a static instance: a new one reads the fresh data folder, as a new process would.
     static string Table(int seed, int mode = 0, long chips = 100, params string[] popup)
     {
-        string data = TestEnv.Fresh(seed);
-        typeof(GameManager).GetField("sInstance", BindingFlags.NonPublic | BindingFlags.Static)
-            .SetValue(null, Activator.CreateInstance(typeof(GameManager), true));
-        Host.Start();
-        Do(FirstRun);
+        string data = TestEnv.FirstRun("Tester", seed);
         if (chips != 100) Store("chipPlayer", chips);
-        Do(new[] { "tap Canvas/ButtonPlay", "set Canvas/PopupTaoBan/KieuChoi " + mode }.Concat(popup).Append("tap Canvas/PopupTaoBan/ButtonPlay").ToArray());
+        Type(new[] { "tap Canvas/ButtonPlay", "set Canvas/PopupTaoBan/KieuChoi " + mode }.Concat(popup).Append("tap Canvas/PopupTaoBan/ButtonPlay").ToArray());
         Host.Wait(4.5f);
         return data;
     }
 
     static bool Shown(string path) => Host.FindPath(path) != null;
 
-    static string Text(string path) => Host.FindPath(path).GetComponent<Text>().text;
-
     static bool Until(Func<bool> done, float seconds = 200)
     {
         for (float t = 0; t < seconds && !done(); t += 0.25f) Host.Wait(0.25f);
         return done();
     }
-
-    static void Do(params string[] lines) { foreach (var line in lines) Host.Execute(line); }
 
     static long Chips()
     {
@@ -104,8 +91,8 @@ public class PlayJobsTests : IDisposable
         int hits = 0, passes = 0;
         while (Until(() => Shown("Canvas/ButtonDanh") || Shown("Canvas/ButtonChoiLai")) && !Shown("Canvas/ButtonChoiLai"))
         {
-            if (Shown("Canvas/ButtonBoLuot")) { Do("tap Canvas/ButtonBoLuot"); passes++; }
-            else { Do("tap Canvas/Player0/LaBai(Clone)[0]", "tap Canvas/ButtonDanh"); hits++; }
+            if (Shown("Canvas/ButtonBoLuot")) { Type("tap Canvas/ButtonBoLuot"); passes++; }
+            else { Type("tap Canvas/Player0/LaBai(Clone)[0]", "tap Canvas/ButtonDanh"); hits++; }
             Host.Wait(0.1f);
         }
         Assert.True(hits > 1 && passes > 1);   // several rounds, led by the player more than once
@@ -129,23 +116,23 @@ public class PlayJobsTests : IDisposable
     {
         Table(7);
         var lang = NgonNguFactory.Instance;
-        Do("tap Canvas/ButtonDanh");
+        Type("tap Canvas/ButtonDanh");
         Assert.True(Noticed(lang.FadeText_ChonQuanBai));
-        Do("tap Canvas/Player0/LaBai(Clone)[2]");                    // 6♠ alone while leading
+        Type("tap Canvas/Player0/LaBai(Clone)[2]");                    // 6♠ alone while leading
         Assert.Equal(1, Raised());
-        Do("tap Canvas/Player0/LaBai(Clone)[4]");                    // 7♣: the best group with both, 5♦ 6♠ 7♣, rises
+        Type("tap Canvas/Player0/LaBai(Clone)[4]");                    // 7♣: the best group with both, 5♦ 6♠ 7♣, rises
         Assert.Equal(3, Raised());
-        Do("tap Canvas/ButtonDanh");
+        Type("tap Canvas/ButtonDanh");
         Assert.True(Noticed(lang.SmallestCard));
-        Do("tap Canvas/Player0/LaBai(Clone)[1]", "tap Canvas/Player0/LaBai(Clone)[2]", "tap Canvas/Player0/LaBai(Clone)[4]");
+        Type("tap Canvas/Player0/LaBai(Clone)[1]", "tap Canvas/Player0/LaBai(Clone)[2]", "tap Canvas/Player0/LaBai(Clone)[4]");
         Assert.Equal(0, Raised());
-        Do("tap Canvas/Player0/LaBai(Clone)[0]", "tap Canvas/Player0/LaBai(Clone)[1]", "tap Canvas/ButtonDanh");   // 3♠ 5♦
+        Type("tap Canvas/Player0/LaBai(Clone)[0]", "tap Canvas/Player0/LaBai(Clone)[1]", "tap Canvas/ButtonDanh");   // 3♠ 5♦
         Assert.True(Noticed(lang.InvalidCard));
-        Do("tap Canvas/Player0/LaBai(Clone)[1]", "tap Canvas/ButtonDanh");
+        Type("tap Canvas/Player0/LaBai(Clone)[1]", "tap Canvas/ButtonDanh");
         Assert.Equal(12, Hand(0).Count);
         Assert.Contains("Canvas/Table/LaBai(Clone) <030_3_bich>", Host.Show("Canvas/Table"));
         Assert.True(Until(() => Shown("Canvas/ButtonBoLuot")));   // 5♣ on the table, 5♦ 6♠ 6♣ ... in hand
-        Do("tap Canvas/Player0/LaBai(Clone)[1]", "tap Canvas/Player0/LaBai(Clone)[2]", "tap Canvas/ButtonDanh");
+        Type("tap Canvas/Player0/LaBai(Clone)[1]", "tap Canvas/Player0/LaBai(Clone)[2]", "tap Canvas/ButtonDanh");
         Assert.True(Noticed(lang.BiggerCard));                      // a pair does not beat a single
         Assert.Equal(12, Hand(0).Count);
     }
@@ -155,12 +142,12 @@ public class PlayJobsTests : IDisposable
     public void P3_pass_is_not_offered_when_leading_and_hands_the_turn_on()
     {
         Table(7);
-        Do("tap Canvas/ButtonBoLuot");
+        Type("tap Canvas/ButtonBoLuot");
         Assert.Contains("[host] no active object at Canvas/ButtonBoLuot", printed);
         Assert.True(Shown("Canvas/ButtonDanh"));
-        Do("tap Canvas/Player0/LaBai(Clone)[0]", "tap Canvas/ButtonDanh");
+        Type("tap Canvas/Player0/LaBai(Clone)[0]", "tap Canvas/ButtonDanh");
         Assert.True(Until(() => Shown("Canvas/ButtonBoLuot")));
-        Do("tap Canvas/ButtonBoLuot");
+        Type("tap Canvas/ButtonBoLuot");
         Assert.Equal(NgonNguFactory.Instance.BoLuot, Text("Canvas/Player0/Chat/Text"));
         Assert.False(Shown("Canvas/ButtonDanh"));
         Assert.Equal(12, Hand(0).Count);
@@ -172,11 +159,11 @@ public class PlayJobsTests : IDisposable
     {
         Table(7);
         var ascending = Hand(0);
-        Do("tap Canvas/ButtonXepBai");
+        Type("tap Canvas/ButtonXepBai");
         var grouped = Hand(0);
         Assert.NotEqual(ascending, grouped);
         Assert.Equal(ascending.OrderBy(c => c), grouped.OrderBy(c => c));
-        Do("tap Canvas/ButtonXepBai");
+        Type("tap Canvas/ButtonXepBai");
         Assert.Equal(ascending, Hand(0));
     }
 
@@ -185,11 +172,11 @@ public class PlayJobsTests : IDisposable
     public void P5_auto_play_takes_the_players_turns_until_turned_off()
     {
         Table(7);
-        Do("tap Canvas/ButtonAuto");
+        Type("tap Canvas/ButtonAuto");
         Assert.True(Noticed(NgonNguFactory.Instance.FadeText_BatTuDong));
         Assert.True(Until(() => Hand(0).Count < 13, 5));
         Assert.Contains("<030_3_bich>", Host.Show("Canvas/Table"));
-        Do("tap Canvas/ButtonAuto/Checkmark");
+        Type("tap Canvas/ButtonAuto/Checkmark");
         Assert.True(Noticed(NgonNguFactory.Instance.FadeText_TatTuDong));
         Assert.False(Shown("Canvas/ButtonAuto/Checkmark"));
         Assert.True(Until(() => Shown("Canvas/ButtonDanh")));
@@ -204,11 +191,11 @@ public class PlayJobsTests : IDisposable
     public void P6_pause_stops_the_table_and_resume_goes_on()
     {
         Table(5);
-        Do("tap Canvas/ButtonAuto", "wait 2", "tap Canvas/ButtonPause", "wait 3");
+        Type("tap Canvas/ButtonAuto", "wait 2", "tap Canvas/ButtonPause", "wait 3");
         string table = Host.Show("Canvas/Table");
         Host.Wait(20);
         Assert.Equal(table, Host.Show("Canvas/Table"));
-        Do("tap Canvas/ButtonPause", "wait 5");
+        Type("tap Canvas/ButtonPause", "wait 5");
         Assert.NotEqual(table, Host.Show("Canvas/Table"));
     }
 
@@ -217,14 +204,14 @@ public class PlayJobsTests : IDisposable
     public void P7_after_going_out_fast_forward_then_finish_at_once()
     {
         Table(3);
-        Do("tap Canvas/ButtonAuto");
+        Type("tap Canvas/ButtonAuto");
         Assert.True(Until(() => Shown("Canvas/ButtonTua")));
         Assert.Equal("NHẤT", Result(0).rank);
         Assert.False(Shown("Canvas/ButtonChoiLai"));
-        Do("tap Canvas/ButtonTua");
+        Type("tap Canvas/ButtonTua");
         Assert.True(Shown("Canvas/ButtonKetThuc") && !Shown("Canvas/ButtonTua"));
         Assert.True(Enumerable.Range(1, 3).Sum(s => Hand(s).Count) > 15);
-        Do("tap Canvas/ButtonKetThuc");
+        Type("tap Canvas/ButtonKetThuc");
         Assert.True(Until(() => !Shown("Canvas/ButtonXepBai"), 4));   // the rest played out at once: the match is over
         Assert.False(Shown("Canvas/ButtonKetThuc"));
         Assert.DoesNotContain("/BackCard", Host.Show("Canvas"));
@@ -242,7 +229,7 @@ public class PlayJobsTests : IDisposable
             (17, 2, r => Assert.Equal(new[] { -13L, -13L, -65L }, new[] { r[1].change, r[2].change, r[3].change })) })
         {
             Table(seed, mode);
-            Do("tap Canvas/ButtonAuto");
+            Type("tap Canvas/ButtonAuto");
             Assert.True(Until(() => Shown("Canvas/ButtonChoiLai")));
             var results = Enumerable.Range(0, 4).Select(Result).ToList();
                 check(results);
@@ -262,7 +249,7 @@ public class PlayJobsTests : IDisposable
     public void P9_opponents_show_emotions_and_speak()
     {
         Table(9);
-        Do("tap Canvas/ButtonAuto");
+        Type("tap Canvas/ButtonAuto");
         var emotions = new HashSet<string>();
         Until(() =>
         {
@@ -285,7 +272,7 @@ public class PlayJobsTests : IDisposable
     public void P10_play_again_replaces_broke_opponents_or_asks_for_chips()
     {
         Table(5);
-        Do("tap Canvas/ButtonAuto");
+        Type("tap Canvas/ButtonAuto");
         Assert.True(Until(() => Shown("Canvas/ButtonChoiLai")));
         Assert.Equal("NHẤT", Result(0).rank);
         var names = Enumerable.Range(1, 3).Select(s => Text("Canvas/Player" + s + "/Name")).ToList();
@@ -293,15 +280,15 @@ public class PlayJobsTests : IDisposable
         int poorest = chips.IndexOf(chips.Min());
 
         Store("chipPlayer", 5);
-        Do("tap Canvas/ButtonChoiLai");
+        Type("tap Canvas/ButtonChoiLai");
         Assert.True(Noticed(NgonNguFactory.Instance.DontEnoughChip));
-        Do("tap CanvasNoti/BoardNoti(Clone)/ButtonOk");
+        Type("tap CanvasNoti/BoardNoti(Clone)/ButtonOk");
         Assert.True(Shown("Canvas/PopupThemXu"));
-        Do("tap Canvas/PopupThemXu/ButtonClose");
+        Type("tap Canvas/PopupThemXu/ButtonClose");
 
         Store("chipPlayer", 300);
         Store("moneyBet", chips.Min() + 1);   // the poorest opponent can no longer cover the stake
-        Do("tap Canvas/ButtonChoiLai", "wait 1");
+        Type("tap Canvas/ButtonChoiLai", "wait 1");
         Assert.True(Noticed(names[poorest] + " " + NgonNguFactory.Instance.Lose));
         var again = Enumerable.Range(1, 3).Select(s => Text("Canvas/Player" + s + "/Name")).ToList();
         Assert.NotEqual(names[poorest], again[poorest]);
@@ -317,11 +304,11 @@ public class PlayJobsTests : IDisposable
     public void P11_back_to_the_menu_after_confirming()
     {
         Table(5);
-        Do("key Escape");
+        Type("key Escape");
         Assert.True(Noticed(NgonNguFactory.Instance.BackToMenu));
-        Do("tap CanvasNoti/BoardChoose(Clone)/ButtonNo", "wait 1");
+        Type("tap CanvasNoti/BoardChoose(Clone)/ButtonNo", "wait 1");
         Assert.Equal("Play", SceneManager.GetActiveScene().name);
-        Do("tap Canvas/ButtonBack", "tap CanvasNoti/BoardChoose(Clone)/ButtonYes", "wait 2");
+        Type("tap Canvas/ButtonBack", "tap CanvasNoti/BoardChoose(Clone)/ButtonYes", "wait 2");
         Assert.Equal("MenuStart", SceneManager.GetActiveScene().name);
         Assert.True(Shown("Canvas/ButtonPlay"));
     }
@@ -332,10 +319,10 @@ public class PlayJobsTests : IDisposable
     public void P12_end_of_match_offers_level_notice_progress_and_record()
     {
         string data = Table(25, 1, 380);
-        Do("tap Canvas/ButtonAuto");
+        Type("tap Canvas/ButtonAuto");
         Assert.True(Until(() => Shown("Canvas/VideoPromote(Clone)")));
         Assert.True(Noticed(NgonNguFactory.Instance.DoubleReward));
-        Do("tap Canvas/VideoPromote(Clone)");
+        Type("tap Canvas/VideoPromote(Clone)");
         Assert.True(Until(() => Shown("Canvas/ButtonChoiLai")));
         var (rank, change) = Result(0);
         Assert.Equal(("NHẤT", 78L), (rank, change));
@@ -351,7 +338,7 @@ public class PlayJobsTests : IDisposable
 
         printed.Clear();
         Table(1, 1, 392);   // a loss takes the balance below level 1's 390
-        Do("tap Canvas/ButtonAuto");
+        Type("tap Canvas/ButtonAuto");
         Assert.True(Until(() => Shown("Canvas/VideoPromote(Clone)")));
         Assert.True(Noticed(NgonNguFactory.Instance.Exempt));
         Assert.True(Until(() => Shown("Canvas/ButtonChoiLai")));
@@ -362,7 +349,7 @@ public class PlayJobsTests : IDisposable
 
         printed.Clear();
         Table(3, 0, 99_800_000_000);   // a win takes the balance past 100 billion: an achievement
-        Do("tap Canvas/ButtonAuto");
+        Type("tap Canvas/ButtonAuto");
         Assert.True(Until(() => Shown("Canvas/ButtonChoiLai")));
         Assert.Contains(printed, l => l.StartsWith("[ad] interstitial"));
         Assert.True(Noticed(NgonNguFactory.Instance.Achievement(GameIds.Achievements.LamGiauKhongKho)));

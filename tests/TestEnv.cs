@@ -1,6 +1,10 @@
 using System;
+using System.Collections.Generic;
+using System.Reflection;
+using TienLen;
 using System.IO;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -16,6 +20,9 @@ public static class TestEnv
         Engine.Seed = seed;
         Engine.Echo = false;
         Engine.Reset();
+        // GameManager keeps the progress in a static instance: a new one reads the fresh data folder, as a new process would.
+        typeof(GameManager).GetField("sInstance", BindingFlags.NonPublic | BindingFlags.Static)
+            .SetValue(null, Activator.CreateInstance(typeof(GameManager), true));
         return data;
     }
 
@@ -36,4 +43,18 @@ public static class TestEnv
             "tap CanvasNoti/BoardNoti(Clone)/ButtonOk");
         return data;
     }
+
+    // What was printed while the action ran.
+    public static List<string> Capture(Action action)
+    {
+        var lines = new List<string>();
+        Engine.Printed += lines.Add;
+        try { action(); }
+        finally { Engine.Printed -= lines.Add; }
+        return lines;
+    }
+
+    public static List<string> Typed(params string[] lines) => Capture(() => Type(lines));
+
+    public static string Text(string path) => Host.FindPath(path).GetComponent<Text>().text;
 }
