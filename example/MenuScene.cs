@@ -265,7 +265,7 @@ public static class MenuScene
 
     static Button On(this Button button, Object target, string method, object argument = null)
     {
-        button.onClick.AddPersistentListener(target, method, argument);
+        Wire(button, target, method, argument);
         return button;
     }
 }

@@ -17,19 +17,11 @@ public class JobsOtherTests
 {
     sealed class Runner : MonoBehaviour { }
 
-    static List<string> Log()
-    {
-        var lines = new List<string>();
-        Engine.Printed += lines.Add;
-        return lines;
-    }
-
     // T1: each lineup plays its matches and logs, per match, the games, chips and first places of dollar, dong, franc.
     [Fact]
     public void Tournament_logs_each_match_in_both_lineups()
     {
         TestEnv.Fresh(3);
-        var lines = Log();
         var lineup = Test.KieuThiDau.XacDinh;
         UnityAction<Scene, LoadSceneMode> setUp = (s, m) =>
         {
@@ -38,18 +30,21 @@ public class JobsOtherTests
             test.SoVan_DinhDanh = test.SoVan_AllRandom = 2;
         };
         SceneManager.sceneLoaded += setUp;
+        List<string> lines;
         try
         {
-            Host.Start("Test");
-            Host.Wait(30);
-            lineup = Test.KieuThiDau.Random;
-            Host.Execute("scene Test");
-            Host.Wait(30);
+            lines = TestEnv.Capture(() =>
+            {
+                Host.Start("Test");
+                Host.Wait(30);
+                lineup = Test.KieuThiDau.Random;
+                Host.Execute("scene Test");
+                Host.Wait(30);
+            });
         }
         finally
         {
             SceneManager.sceneLoaded -= setUp;
-            Engine.Printed -= lines.Add;
         }
         var results = lines.Where(l => l.Contains(" / ")).Select(l => l.Substring(6).Split(" / ")
             .Select(part => part.Split(' ').Skip(1).Select(long.Parse).ToArray()).ToArray()).ToList();
@@ -108,39 +103,41 @@ public class JobsOtherTests
     public void Progress_round_trips_and_a_richer_cloud_record_reloads_the_scene()
     {
         TestEnv.Fresh();
-        var lines = Log();
         int loads = 0;
         UnityAction<Scene, LoadSceneMode> count = (s, m) => loads++;
         SceneManager.sceneLoaded += count;
+        List<string> lines;
         try
         {
-            Host.Start();
-            Engine.Run(() =>
+            lines = TestEnv.Capture(() =>
             {
-                ZPlayerPrefs.SetLong("chipPlayer", 500);
-                ZPlayerPrefs.SetString("playerName", "Local");
-                var local = new GameProgress();
-                local.SetGameProgress(1, 2, 1);
-                local.Achievement(3);
-                string text = local.ToString();
-                var fields = text.Split(':');
-                var back = GameProgress.FromString(text).ToString().Split(':');
-                Assert.Equal(fields.Where((f, i) => i != 17), back.Where((f, i) => i != 17));
-                fields[1] = "9000";
-                fields[5] = "Cloud";
-                fields[9] = "7";
-                local.MergeWith(GameProgress.FromString(string.Join(":", fields)));
-                Assert.Equal("Cloud", ZPlayerPrefs.GetString("playerName"));
-                Assert.Equal(7, local.SoVanThang);
+                Host.Start();
+                Engine.Run(() =>
+                {
+                    ZPlayerPrefs.SetLong("chipPlayer", 500);
+                    ZPlayerPrefs.SetString("playerName", "Local");
+                    var local = new GameProgress();
+                    local.SetGameProgress(1, 2, 1);
+                    local.Achievement(3);
+                    string text = local.ToString();
+                    var fields = text.Split(':');
+                    var back = GameProgress.FromString(text).ToString().Split(':');
+                    Assert.Equal(fields.Where((f, i) => i != 17), back.Where((f, i) => i != 17));
+                    fields[1] = "9000";
+                    fields[5] = "Cloud";
+                    fields[9] = "7";
+                    local.MergeWith(GameProgress.FromString(string.Join(":", fields)));
+                    Assert.Equal("Cloud", ZPlayerPrefs.GetString("playerName"));
+                    Assert.Equal(7, local.SoVanThang);
+                });
+                Host.Execute("show CanvasNoti");
+                Host.Execute("tap CanvasNoti/BoardNoti(Clone)/ButtonOk");
+                Host.Wait(1);
             });
-            Host.Execute("show CanvasNoti");
-            Host.Execute("tap CanvasNoti/BoardNoti(Clone)/ButtonOk");
-            Host.Wait(1);
         }
         finally
         {
             SceneManager.sceneLoaded -= count;
-            Engine.Printed -= lines.Add;
         }
         Assert.Contains(lines, l => l.StartsWith("[notice]") && l.Contains(NgonNguFactory.Instance.SceneReload.Replace("\n", " ")));
         Assert.Equal(2, loads);
