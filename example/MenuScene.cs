@@ -88,7 +88,7 @@ public static class MenuScene
         var element = Btn("AvatarElement", templates.transform);
         element.On(element.gameObject.AddComponent<SelectAvatarElement>(), "SelectAvatar");
         avatars.avatarElement = element.gameObject;
-        avatars.Button = Label("Text", Btn("ButtonStart", avatar.transform).On(avatars, "SaveAvatar").transform);
+        avatars.Button = Label("Text", Btn("ButtonStart", avatar.transform).On(avatars, "SaveAvatar").On(lily, "StartGuide").transform);
         foreach (var p in new[] { language, name, avatar }) p.SetActive(false);
 
         // Make money: balance, dealer mini-game, video, purchases.
@@ -221,6 +221,15 @@ public static class MenuScene
         settingPopup.TitleText = Label("Title", setting.transform);
         settingPopup.SoundText = Label("Sound", setting.transform);
         settingPopup.VoiceText = Label("Voice", setting.transform);
+        foreach (var key in new[] { "sound", "giong_noi" })
+        {
+            var button = Btn(key == "sound" ? "SwitchSound" : "SwitchVoice", setting.transform);
+            var switcher = button.gameObject.AddComponent<Switcher>();
+            switcher.key = key;
+            switcher.objOn = Obj("On", button.transform);
+            switcher.objOff = Obj("Off", button.transform);
+            button.On(switcher, "Toggle");
+        }
         settingPopup.LanguageText = Label("Text", Btn("ButtonLanguage", setting.transform)
             .On(language, "SetActive", true).On(setting, "SetActive", false).transform);
         settingPopup.ReportText = Label("Text", Btn("ButtonReport", setting.transform).On(settingPopup, "OpenReport").transform);

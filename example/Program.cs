@@ -175,7 +175,7 @@ public static class Host
     }
 
     // The active objects (all, or those under path), one a line: path, text, sprite name (unless a later sibling's image
-    // lies over it, as the table's back cards over the opponents' hands), tint, button, field values.
+    // lies over it, as the table's back cards over the opponents' hands), tint, button, field values, music playing.
     public static string Show(string path = null)
     {
         var text = new StringBuilder();
@@ -231,6 +231,8 @@ public static class Host
         var dropdown = go.GetComponent<Dropdown>();
         if (dropdown != null)
             text.Append(" [dropdown ").Append(dropdown.value).Append(": ").Append(string.Join(" | ", dropdown.options.Select(o => o.text))).Append(']');
+        var audio = go.GetComponent<AudioSource>();
+        if (audio != null && audio.isPlaying && audio.clip != null) text.Append(" [playing ").Append(audio.clip.name).Append(audio.loop ? ", loop]" : "]");
         text.Append('\n');
         ShowLevel(Children(go), path + "/", text);
     }

@@ -127,7 +127,7 @@ public class NotiBoard : MonoBehaviour
     public static void OpenNotiChoosen(string text, string okText = "Ok", string cancelText = "Cancel",
         Action okAction = null, Action cancelAction = null)
     {
-        OpenNotiChoosen(text, "Ok", TienLen.NgonNgu.NgonNguFactory.Instance.Cancel,
+        OpenNotiChoosen(text, okText, cancelText,
             TienLen.NgonNgu.NgonNguFactory.Instance.Notification,
             okAction,
             cancelAction);

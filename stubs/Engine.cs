@@ -127,9 +127,12 @@ namespace UnityEngine
 
         static List<Component> ActiveComponents() => ActiveObjects().ToList().SelectMany(g => g.components.ToArray()).ToList();
 
-        internal static IEnumerable<Object> Live(Type type) => type == typeof(GameObject)
-            ? ActiveObjects().Cast<Object>()
-            : ActiveObjects().SelectMany(g => g.components).Where(type.IsInstanceOfType).Cast<Object>();
+        // The loaded scene's objects before those kept by DontDestroyOnLoad, as FindObjectOfType finds them.
+        internal static IEnumerable<Object> Live(Type type)
+        {
+            var objects = RootObjects().SelectMany(r => Tree(r, false));
+            return type == typeof(GameObject) ? objects : objects.SelectMany(g => g.components).Where(type.IsInstanceOfType).Cast<Object>();
+        }
 
         internal static GameObject Find(string path)
         {

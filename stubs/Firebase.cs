@@ -521,10 +521,19 @@ namespace Firebase.Auth
             return Task.CompletedTask;
         }
 
-        // Linking an anonymous user to an email account is not offered by this backend.
+        // The signed-in anonymous user becomes the email account of the credential (unverified), keeping its uid.
         public Task<FirebaseUser> LinkWithCredentialAsync(Credential credential)
         {
-            return FirebaseAuth.Fail(AuthError.OperationNotAllowed, "Linking accounts is not offered by the local backend.");
+            if (FirebaseAuth.Instance.CurrentUser != this)
+                return FirebaseAuth.Fail(AuthError.UserNotFound, "No user is signed in.");
+            if (!IsAnonymous)
+                return FirebaseAuth.Fail(AuthError.OperationNotAllowed, "This user already has an email account.");
+            var failed = FirebaseAuth.AddAccount(credential.Email, credential.Password, UserId);
+            if (failed != null)
+                return failed;
+            Email = credential.Email.Trim().ToLowerInvariant();
+            IsAnonymous = false;
+            return Task.FromResult(this);
         }
     }
 
@@ -546,6 +555,12 @@ namespace Firebase.Auth
 
         public Task<FirebaseUser> CreateUserWithEmailAndPasswordAsync(string email, string password)
         {
+            return AddAccount(email, password, NewUid()) ?? SignInAsUser(email.Trim());
+        }
+
+        // Stores a new unverified email account under uid; a failed task when the backend refuses it, else null.
+        internal static Task<FirebaseUser> AddAccount(string email, string password, string uid)
+        {
             email = (email ?? "").Trim().ToLowerInvariant();
             int at = email.IndexOf('@');
             if (email == "")
@@ -559,9 +574,9 @@ namespace Firebase.Auth
             if (Account(email) != null)
                 return Fail(AuthError.EmailAlreadyInUse, "The email address is already in use by another account.");
             var accounts = Backend.Get(FileName);
-            accounts[email] = new JObject { ["uid"] = NewUid(), ["passwordHash"] = Hash(email, password), ["verified"] = false, ["name"] = null };
+            accounts[email] = new JObject { ["uid"] = uid, ["passwordHash"] = Hash(email, password), ["verified"] = false, ["name"] = null };
             Backend.Set(FileName, accounts);
-            return SignInAsUser(email);
+            return null;
         }
 
         public Task<FirebaseUser> SignInWithEmailAndPasswordAsync(string email, string password)

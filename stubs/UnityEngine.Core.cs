@@ -413,6 +413,10 @@ namespace UnityEngine
                 var comp = go.AddRaw(type);
                 if (c["set"] is JObject set)
                     foreach (var p in set.Properties()) sets.Add(() => Assign(comp, p.Name, p.Value, root()));
+                if (c["onClick"] is JArray calls)   // a button's persistent calls, as the inspector sets them
+                    foreach (JObject call in calls)
+                        sets.Add(() => ((UI.Button)comp).onClick.AddPersistentListener((Object)Convert(call, typeof(GameObject), root()),
+                            (string)call["method"], call["argument"]?.ToObject<object>()));
                 if (c["states"] is JObject states)
                     foreach (var s in states.Properties())
                         type.GetMethod("SetStateLength").Invoke(comp, new object[] { s.Name, (float)s.Value });

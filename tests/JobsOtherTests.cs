@@ -12,7 +12,7 @@ using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// The other jobs (JOBS.md): T1 the AI tournament, C1 cloud sync, C2 progress merge, H1 the helper calls.
+// The other jobs: the AI tournament, cloud sync, progress merge and the helper calls.
 public class JobsOtherTests
 {
     sealed class Runner : MonoBehaviour { }
@@ -93,6 +93,7 @@ public class JobsOtherTests
         Assert.Equal(("An", 3L, 100L), ((string)leader["name"], (long)leader["avatar"], (long)leader["chip"]));
         Assert.StartsWith("GPv3:100:", (string)user["saveGame"]);
         Assert.Contains(":An:", (string)user["saveGame"]);
+        Assert.InRange(double.Parse(((string)user["saveGame"]).Split(':')[17]), 0, 60000);   // ms played since the start
         var record = JObject.Parse(GZipCompress.Unzip(Convert.FromBase64String((string)((JProperty)db["matchsSaved"].Single()).Value)));
         Assert.Equal("TruyenThong", (string)record["type"]);
         Assert.Empty(Engine.Exceptions);

@@ -12,7 +12,7 @@ using UnityEngine.UI;
 using Xunit;
 using static TestEnv;
 
-// The menu jobs M10 to M18 (JOBS.md), each played through the menu scene as the example builds it.
+// The menu jobs from medals to cross-promotion, each played through the menu scene as the example builds it.
 public class MenuJobs2Tests
 {
     const string Ok = "tap CanvasNoti/BoardNoti(Clone)/ButtonOk";
@@ -78,9 +78,9 @@ public class MenuJobs2Tests
         Engine.Run(() => Assert.Equal(uid, ZPlayerPrefs.GetString("fireBaseId")));
     }
 
-    // M12: the settings popup's texts, the report link, and a stored sound switch 0 muting from the next menu start.
+    // M12: the settings popup's texts, the report link, and the sound and voice switches, applied at once and kept.
     [Fact]
-    public void M12_settings_show_their_texts_open_the_report_link_and_a_stored_0_mutes()
+    public void M12_settings_show_their_texts_open_the_report_link_and_switch_sound_and_voice()
     {
         TestEnv.FirstRun();
         TestEnv.Type("tap Canvas/ButtonSetting", "tap Canvas/PopupSetting/ButtonReport");
@@ -89,9 +89,11 @@ public class MenuJobs2Tests
             new[] { "Title", "Sound", "Voice", "ButtonLanguage/Text", "ButtonReport/Text" }.Select(p => Text("Canvas/PopupSetting/" + p)));
         Assert.Equal(new[] { L.ReportLink }, Engine.OpenedUrls);
 
-        Engine.Run(() => Switcher.Set("sound", false));   // nothing in the scripts sets it; the stored value is read
+        TestEnv.Type("tap Canvas/PopupSetting/SwitchSound", "tap Canvas/PopupSetting/SwitchVoice");
+        Assert.Equal((0f, false), (AudioListener.volume, Switcher.Get("giong_noi")));
+        Assert.Contains("SwitchVoice/Off", Host.Show("Canvas/PopupSetting"));
         Assert.Contains(Typed("scene MenuStart"), l => l.StartsWith("[sound] ") && l.EndsWith(" (muted)"));
-        Engine.Run(() => Switcher.Set("sound", true));
+        TestEnv.Type("tap Canvas/ButtonSetting", "tap Canvas/PopupSetting/SwitchSound");
         Assert.DoesNotContain(Typed("scene MenuStart"), l => l.EndsWith(" (muted)"));
     }
 

@@ -13,7 +13,7 @@ using UnityEngine.UI;
 using Xunit;
 using static TestEnv;
 
-// The menu jobs M1-M9 (JOBS.md), each played through the menu scene with the example's commands.
+// The menu jobs from the first run to achievements, each played through the menu scene with the example's commands.
 public class MenuJobsTests
 {
     sealed class PaidStore : IStoreAnswer
@@ -131,7 +131,7 @@ public class MenuJobsTests
         for (int i = 0; i < 52; i++) Host.Execute("swipe Canvas/PopupThemXu/ChiaBai/Table/BackMiddle " + toward[i % 4]);
         Assert.Equal("Canvas/PopupThemXu/ChiaBai/CardsLeft \"0\"", Host.Show("Canvas/PopupThemXu/ChiaBai/CardsLeft"));
         lines = Capture(() => Host.Wait(1.5f));
-        Assert.Contains(lines, l => l.StartsWith(Notice(Lang.Notification + " | " + Lang.WasRewarded + ": 15 " + Lang.Currency + "\n" + Lang.AgainQuestion + "? | ")));
+        Assert.Contains(Notice(Lang.Notification + " | " + Lang.WasRewarded + ": 15 " + Lang.Currency + "\n" + Lang.AgainQuestion + "? | " + Lang.NoAgain + " | " + Lang.Again), lines);
         TestEnv.Type("tap CanvasNoti/BoardChoose(Clone)/ButtonNo");
         Assert.Null(Host.FindPath("CanvasNoti/BoardChoose(Clone)"));
         Assert.Equal("Canvas/Money \"115\"", Money());

@@ -12,7 +12,7 @@ using UnityEngine.UI;
 using Xunit;
 using static TestEnv;
 
-// The play scene's jobs (JOBS.md P1 to P13), each tried as a new player would: first run, create a table, play it
+// The play scene's jobs, each tried as a new player would: first run, create a table, play it
 // through the example's commands, then check what the table shows, the notices and what is stored.
 public class PlayJobsTests : IDisposable
 {

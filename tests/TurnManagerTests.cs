@@ -1,7 +1,7 @@
 using TienLen;
 using Xunit;
 
-// The rules as GAPS.md states them: turns go round the seats still in the round.
+// The turn rules: turns go round the seats still in the round.
 public class TurnManagerTests
 {
     static int[] Turns(TurnManager tm, int count)

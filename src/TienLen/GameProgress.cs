@@ -27,7 +27,7 @@ namespace TienLen
 
 		private string playerName = string.Empty;
 		private TimeSpan mPlayingTime;
-		private DateTime mLoadedTime;
+		private DateTime mLoadedTime = DateTime.Now;
 		/// <summary>
 		/// Local copy of the "chipPlayer" key. It is refreshed by GetPrameterFromPlayerPrefs and
 		/// SoTyHienTai, and compared in CheckDirtyPlayerPrefs and MergeWith.
