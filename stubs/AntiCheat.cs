@@ -6,15 +6,11 @@ using UnityEngine;
 
 namespace CodeStage.AntiCheat.ObscuredTypes
 {
-    public struct ObscuredInt : IEquatable<ObscuredInt>
+    public struct ObscuredInt
     {
         int value;
         public static implicit operator ObscuredInt(int v) { return new ObscuredInt { value = v }; }
         public static implicit operator int(ObscuredInt v) { return v.value; }
-        public bool Equals(ObscuredInt o) { return value == o.value; }
-        public override bool Equals(object o) { return o is ObscuredInt x && Equals(x); }
-        public override int GetHashCode() { return value.GetHashCode(); }
-        public override string ToString() { return value.ToString(); }
     }
 
     public struct ObscuredLong : IEquatable<ObscuredLong>
@@ -29,26 +25,18 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public string ToString(string format, IFormatProvider provider) { return value.ToString(format, provider); }
     }
 
-    public struct ObscuredFloat : IEquatable<ObscuredFloat>
+    public struct ObscuredFloat
     {
         float value;
         public static implicit operator ObscuredFloat(float v) { return new ObscuredFloat { value = v }; }
         public static implicit operator float(ObscuredFloat v) { return v.value; }
-        public bool Equals(ObscuredFloat o) { return value.Equals(o.value); }
-        public override bool Equals(object o) { return o is ObscuredFloat x && Equals(x); }
-        public override int GetHashCode() { return value.GetHashCode(); }
-        public override string ToString() { return value.ToString(); }
     }
 
-    public struct ObscuredBool : IEquatable<ObscuredBool>
+    public struct ObscuredBool
     {
         bool value;
         public static implicit operator ObscuredBool(bool v) { return new ObscuredBool { value = v }; }
         public static implicit operator bool(ObscuredBool v) { return v.value; }
-        public bool Equals(ObscuredBool o) { return value == o.value; }
-        public override bool Equals(object o) { return o is ObscuredBool x && Equals(x); }
-        public override int GetHashCode() { return value.GetHashCode(); }
-        public override string ToString() { return value.ToString(); }
     }
 
     public sealed class ObscuredString
@@ -59,9 +47,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public static implicit operator string(ObscuredString v) { return v?.value; }
         public static bool operator ==(ObscuredString a, ObscuredString b) { return (string)a == (string)b; }
         public static bool operator !=(ObscuredString a, ObscuredString b) { return (string)a != (string)b; }
-        public override bool Equals(object o) { return o is ObscuredString s && s.value == value; }
-        public override int GetHashCode() { return value.GetHashCode(); }
-        public override string ToString() { return value; }
     }
 
     public static class ObscuredPrefs

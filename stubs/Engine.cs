@@ -114,7 +114,6 @@ namespace UnityEngine
 
         public static GameObject[] RootObjects() => roots.Where(r => !r.ddol).Concat(roots.Where(r => r.ddol)).ToArray();
 
-        internal static IEnumerable<GameObject> AllSceneObjects() => roots.ToArray().SelectMany(r => Tree(r, true));
         internal static IEnumerable<GameObject> ActiveObjects() => roots.ToArray().SelectMany(r => Tree(r, false));
 
         static IEnumerable<GameObject> Tree(GameObject go, bool all)

@@ -14,7 +14,7 @@ namespace UnityEngine.Purchasing.Extension
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
+    public enum ProductType { Consumable }
 
     public enum PurchaseFailureReason
     {
@@ -22,9 +22,9 @@ namespace UnityEngine.Purchasing
         PaymentDeclined, DuplicateTransaction, Unknown
     }
 
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+    public enum InitializationFailureReason { }
 
-    public enum PurchaseProcessingResult { Complete, Pending }
+    public enum PurchaseProcessingResult { Complete }
 
     public interface IStoreController { }
 

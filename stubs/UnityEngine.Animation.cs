@@ -71,7 +71,7 @@ namespace UnityEngine
         }
     }
 
-    public enum WrapMode { Default = 0, Once = 1, Loop = 2 }
+    public enum WrapMode { Loop = 2 }
 
     public class AnimationClip : Object
     {

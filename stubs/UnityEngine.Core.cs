@@ -23,7 +23,6 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
         public override bool Equals(object other) => other is null ? destroyed : other is Object o && this == o;
         public override int GetHashCode() => base.GetHashCode();
-        public override string ToString() => name + " (" + GetType().FullName + ")";
         internal Object Copy() => (Object)MemberwiseClone();
 
         public static void Destroy(Object obj) => Destroy(obj, 0f);
@@ -43,7 +42,6 @@ namespace UnityEngine
         public static Object FindObjectOfType(Type type) => Engine.Live(type).FirstOrDefault();
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         public static Object[] FindObjectsOfType(Type type) => Engine.Live(type).ToArray();
-        public static T[] FindObjectsOfType<T>() where T : Object => Engine.Live(typeof(T)).Cast<T>().ToArray();
     }
 
     public sealed class GameObject : Object
@@ -184,7 +182,6 @@ namespace UnityEngine
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays) => Engine.SetParent(gameObject, p is null ? null : p.gameObject, worldPositionStays);
         List<GameObject> Siblings => gameObject.parent?.children ?? Engine.roots;
-        public int GetSiblingIndex() => Siblings.IndexOf(gameObject);
         public void SetSiblingIndex(int index)
         {
             var s = Siblings;
@@ -246,7 +243,6 @@ namespace UnityEngine
     {
         public static bool isDebugBuild => false;
         public static void Log(object message) => Engine.Print("[log] " + message);
-        public static void LogWarning(object message) => Log(message);
         public static void LogError(object message) => Log(message);
         public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
     }
@@ -308,12 +304,9 @@ namespace UnityEngine
         internal static void Reload() => prefs = null;
 
         public static int GetInt(string key, int defaultValue = 0) => Prefs.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => Prefs.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Prefs.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         public static void SetInt(string key, int value) => Set(key, value);
-        public static void SetFloat(string key, float value) => Set(key, value);
         public static void SetString(string key, string value) => Set(key, value ?? "");
-        public static bool HasKey(string key) => Prefs.ContainsKey(key);
         public static void DeleteKey(string key) { if (Prefs.Remove(key)) Save(); }
         public static void DeleteAll() { Prefs.Clear(); Save(); }
         public static void Save()

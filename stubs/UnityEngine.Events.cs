@@ -52,7 +52,6 @@ namespace UnityEngine.Events
 
         public void RemoveAllListeners() => listeners.Clear();
         protected void Add(Delegate call) => listeners.Add(call);
-        protected void Remove(Delegate call) => listeners.Remove(call);
 
         protected IEnumerable<T> Calls<T>(params object[] args) where T : Delegate
         {
@@ -66,23 +65,18 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => Add(call);
-        public void RemoveListener(UnityAction call) => Remove(call);
         public void Invoke() { foreach (var call in Calls<UnityAction>()) call(); }
     }
 
     [Serializable]
     public class UnityEvent<T0> : UnityEventBase
     {
-        public void AddListener(UnityAction<T0> call) => Add(call);
-        public void RemoveListener(UnityAction<T0> call) => Remove(call);
         public void Invoke(T0 arg0) { foreach (var call in Calls<UnityAction<T0>>(arg0)) call(arg0); }
     }
 
     [Serializable]
     public class UnityEvent<T0, T1> : UnityEventBase
     {
-        public void AddListener(UnityAction<T0, T1> call) => Add(call);
-        public void RemoveListener(UnityAction<T0, T1> call) => Remove(call);
         public void Invoke(T0 arg0, T1 arg1) { foreach (var call in Calls<UnityAction<T0, T1>>(arg0, arg1)) call(arg0, arg1); }
     }
 }

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 
 namespace UnityEngine
 {
-    public enum KeyCode { None = 0, Escape = 27 }
+    public enum KeyCode { Escape = 27 }
 
     public static class Input
     {

@@ -7,7 +7,7 @@ using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine
 {
-    public enum HorizontalWrapMode { Wrap = 0, Overflow = 1 }
+    public enum HorizontalWrapMode { Wrap = 0 }
 
     public class GUIStyle { }
 
@@ -42,7 +42,6 @@ namespace UnityEngine
             });
         }
 
-        public bool isDone => done;
         public string text => done ? body : "";
         public string error => done ? failure : null;
         public override bool keepWaiting => !done;

@@ -1,29 +1,25 @@
 // Stand-in for UnityEngine.SceneManagement (and the UnityAction delegates): scenes are builders the host registers with
 // AddScene; LoadScene runs the next one at the start of the next Engine.Frame().
 using System;
-using System.Linq;
 
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
-    public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
 }
 
 namespace UnityEngine.SceneManagement
 {
     using UnityEngine.Events;
 
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public struct Scene
     {
         internal Scene(int index) { buildIndex = index; }
         public int buildIndex { get; }
         public string name => buildIndex >= 0 && buildIndex < Engine.scenes.Count ? Engine.scenes[buildIndex].name : "";
-        public GameObject[] GetRootGameObjects() => Engine.roots.Where(r => !r.ddol).ToArray();
     }
 
     public static class SceneManager
