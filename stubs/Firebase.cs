@@ -555,7 +555,7 @@ namespace Firebase.Auth
 
         public Task<FirebaseUser> CreateUserWithEmailAndPasswordAsync(string email, string password)
         {
-            return AddAccount(email, password, NewUid()) ?? SignInAsUser(email.Trim());
+            return AddAccount(email, password, NewUid()) ?? SignInAsUser(email.Trim().ToLowerInvariant());
         }
 
         // Stores a new unverified email account under uid; a failed task when the backend refuses it, else null.
