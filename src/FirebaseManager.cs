@@ -147,7 +147,7 @@ new Dictionary<string, Firebase.Auth.FirebaseUser>();
 			});
 			auth.SignOut();
 			SigninAnonymouslyAsync();
-		});
+		}, TaskScheduler.FromCurrentSynchronizationContext());
 	}
 
 	// Sign in with email.
@@ -191,20 +191,20 @@ new Dictionary<string, Firebase.Auth.FirebaseUser>();
 				  SigninAnonymouslyAsync();
 				  return;
 			  }
-		  });
+		  }, TaskScheduler.FromCurrentSynchronizationContext());
 	}
 
 	// Sign in with an email credential.
 	public Task SigninWithCredentialAsync(string email, string password) {
 		DebugLog(String.Format("Attempting to sign in as {0}...", email));
 		Credential credential = EmailAuthProvider.GetCredential(email, password);
-		return auth.SignInWithCredentialAsync(credential).ContinueWith(HandleSigninResult);
+		return auth.SignInWithCredentialAsync(credential).ContinueWith(HandleSigninResult, TaskScheduler.FromCurrentSynchronizationContext());
 	}
 
 	// Sign in anonymously.
 	public Task SigninAnonymouslyAsync() {
 		DebugLog("Attempting to sign anonymously...");
-		return auth.SignInAnonymouslyAsync().ContinueWith(HandleSigninResult);
+		return auth.SignInAnonymouslyAsync().ContinueWith(HandleSigninResult, TaskScheduler.FromCurrentSynchronizationContext());
 	}
 
 	// Track ID token changes.
@@ -248,7 +248,7 @@ new Dictionary<string, Firebase.Auth.FirebaseUser>();
 
 	void HandleSigninResult(Task<Firebase.Auth.FirebaseUser> authTask) {
 		LogTaskCompletion(authTask, "Sign-in");
-		if (authTask.IsCompleted) {
+		if (authTask.Status == TaskStatus.RanToCompletion) {
 			DatabaseReference refUniqueId = FirebaseDatabase.DefaultInstance.
 				GetReference("users" + "/" + uniqueId);
 			if (auth != null && !auth.CurrentUser.IsAnonymous) {
@@ -323,7 +323,7 @@ new Dictionary<string, Firebase.Auth.FirebaseUser>();
 					}
 					);
 				}
-			});
+			}, TaskScheduler.FromCurrentSynchronizationContext());
 		} else {
 			DeviceUniqueIdentifier.SignOutReset();
 		}
@@ -477,7 +477,7 @@ new Dictionary<string, Firebase.Auth.FirebaseUser>();
 			for (int i = 0; i < myRankRef.Count; i++) {
 				myRankRef[i].ValueChanged += GetMyLeaderboardHandle;
 			}
-			LeaderManager.Instance.TurnOnline(TypeLeader.Top);
+			LeaderManager.Instance.TurnOnline(TypeLeader.MyRank);
 			Invoke("SetOnMyScrollLoadRank", 1);
 		}
 	}
@@ -682,7 +682,7 @@ new Dictionary<string, Firebase.Auth.FirebaseUser>();
 		}
 	}
 	private void SetLeaderFromSnap(List<LeaderBoard> listLeader, DataSnapshot childSnapshot, int rank, TypeLeader typeLeader) {
-		if (rank < 0 || rank > NumberLeader) {
+		if (rank < 1 || rank > NumberLeader) {
 			return;
 		}
 		long chip = (childSnapshot.Child("chip").Exists == false) ?
@@ -764,7 +764,7 @@ new Dictionary<string, Firebase.Auth.FirebaseUser>();
 				InitFirst();
 				return;
 			}
-		});
+		}, TaskScheduler.FromCurrentSynchronizationContext());
 	}
 	public void DeleteOldLeader(TypeLeader typeLeader) {
 		int resultTypeLeader = (int)typeLeader;
@@ -844,7 +844,7 @@ new Dictionary<string, Firebase.Auth.FirebaseUser>();
 			ZPlayerPrefs.SetString("nowVersion", nowV);
 			ZPlayerPrefs.SetString("newFeatures", feature);
 			ZPlayerPrefs.Save();
-		});
+		}, TaskScheduler.FromCurrentSynchronizationContext());
 	}
 	public void DebugLog(string s) {
 		logText += s + "\n";

@@ -7,6 +7,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using System.Threading;
 using System.Threading.Tasks;
 using UnityEngine.SceneManagement;
 
@@ -169,13 +170,23 @@ namespace UnityEngine
             }
         }
 
+        // Unity's main-thread SynchronizationContext: what is posted to it runs on the game's thread like the continuations above.
+        sealed class HostContext : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback d, object state) =>
+                Task.Factory.StartNew(() => { d(state); (state as Task)?.GetAwaiter().GetResult(); }, CancellationToken.None, TaskCreationOptions.None, scheduler);
+        }
+        static readonly HostContext context = new HostContext();
+
         static void OnHost(Action body)
         {
             if (scheduler.running != null) { body(); return; }
             var task = new Task(body);
+            var outer = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(context);
             scheduler.running = task;
             try { task.RunSynchronously(scheduler); }
-            finally { scheduler.running = null; }
+            finally { scheduler.running = null; SynchronizationContext.SetSynchronizationContext(outer); }
             task.GetAwaiter().GetResult();
         }
 

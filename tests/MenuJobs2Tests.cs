@@ -76,6 +76,9 @@ public class MenuJobs2Tests
         Assert.Null(Host.FindPath("Canvas/PopupLogin"));
         string uid = (string)Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Path.Combine(data, "accounts.json")))["new@mail.vn"]["uid"];
         Engine.Run(() => Assert.Equal(uid, ZPlayerPrefs.GetString("fireBaseId")));
+        // A failed sign-in while signed in tells only that it failed.
+        lines = Typed(Ok, "tap Canvas/ButtonLogin", "set Canvas/PopupLogin/Password wrong", "tap Canvas/PopupLogin/ButtonLogin", "wait 1");
+        Shown(lines, L.LoginFailed);
     }
 
     // M12: the settings popup's texts, the report link, and the sound and voice switches, applied at once and kept.

@@ -232,6 +232,24 @@ public class MenuJobsTests
         Assert.Empty(Engine.Exceptions);
     }
 
+    // M8: past rank 100 my window's first query (at rank 100) may return that rank's player, who is left out of the window.
+    [Fact]
+    public void M8_my_rank_board_past_100_leaves_out_the_player_ranked_just_before_it()
+    {
+        string data = TestEnv.FirstRun("Tom");
+        string dbFile = Path.Combine(data, "database.json");
+        var db = JObject.Parse(File.ReadAllText(dbFile));
+        string me = ((JProperty)db["users"].First).Name;
+        for (int rank = 100; rank <= 105; rank++)   // "tuan" sorts after "rank", so StartAt(100, "rank") returns him
+            db["leaders"][rank == 103 ? me : rank == 100 ? "tuan" : "a" + rank] = JObject.FromObject(new
+                { name = "P" + rank, avatar = 1, status = "", chip = 2000 - rank * 10, rank });
+        File.WriteAllText(dbFile, db.ToString());
+        var lines = Typed("tap Canvas/ButtonLeaderboard", "tap Canvas/Leaderboard/Panel/TabMyRank", "wait 3");
+        Assert.DoesNotContain(lines, l => l.StartsWith("[task] faulted"));
+        Assert.Equal("Canvas/Leaderboard/Panel/MyRankRange \"(101-200)\"", Host.Show("Canvas/Leaderboard/Panel/MyRankRange"));
+        Assert.DoesNotContain("\"P100 - ", Host.Show("Canvas/Leaderboard/Panel/ListMyRank/Content"));
+    }
+
     // M9: 33 rows with progress; one newly met is unlocked without a notice and listed with the finished rows first.
     [Fact]
     public void M9_achievements_list_all_rows_with_the_finished_first()
