@@ -38,7 +38,7 @@ public class DeviceUniqueIdentifier
 
     _id = ZPlayerPrefs.GetString("unique");
     ZPlayerPrefs.Save();
-    ZPlayerPrefs.Initialize("<PLAYER_PREFS_PASSWORD>", id);
+    ZPlayerPrefs.Initialize("<PLAYER_PREFS_PASSWORD>", _id);
   }
 
   public static void LoadIdFromFirebase(ObscuredString id)

@@ -201,7 +201,7 @@ public class Util : ScriptableObject
         }
         byte[] pngBytes = texture.EncodeToPNG();
 
-        FileStream file = File.Open(Path.Combine(path, fileName), FileMode.OpenOrCreate);
+        FileStream file = File.Open(Path.Combine(path, fileName), FileMode.Create);
         BinaryWriter binary = new BinaryWriter(file);
         binary.Write(pngBytes);
         file.Close();

@@ -23,6 +23,7 @@ public static class ZPlayerPrefs
 
     public static void DeleteKey(string key)
     {
+        ObscuredPrefs.DeleteKey(key);
         UnityEngine.PlayerPrefs.DeleteKey(key);
     }
 

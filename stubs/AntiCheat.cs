@@ -61,6 +61,8 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             PlayerPrefs.SetString("obscured:" + key, Convert.ToBase64String(Encoding.UTF8.GetBytes(value ?? "")));
         }
 
+        public static void DeleteKey(string key) { PlayerPrefs.DeleteKey("obscured:" + key); }
+
         public static void Save() { PlayerPrefs.Save(); }
     }
 }

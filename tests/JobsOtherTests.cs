@@ -173,6 +173,9 @@ public class JobsOtherTests
             Util.SaveTextureToFile(folder, texture, "a.png");
             Assert.True(Util.CheckExistFile(Path.Combine(folder, "a.png")));
             Assert.Equal(new byte[] { 1, 2, 3 }, Util.LoadSpriteFromFile(folder, "a.png").EncodeToPNG());
+            texture.LoadImage(new byte[] { 9 });
+            Util.SaveTextureToFile(folder, texture, "a.png");   // a smaller image over the cached one
+            Assert.Equal(new byte[] { 9 }, Util.LoadSpriteFromFile(folder, "a.png").EncodeToPNG());
             Assert.NotEqual("NoneAvatar", Util.LoadAvatarSprite(folder, "a.png").name);
             Assert.Equal("NoneAvatar", Util.LoadAvatarSprite(folder, "b.png").name);
             File.WriteAllText(Path.Combine(folder, "keep.txt"), "");

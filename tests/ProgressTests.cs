@@ -56,6 +56,7 @@ public class ProgressTests
     public void FromString_gives_a_blank_progress_for_text_it_does_not_know(string text)
     {
         Assert.Equal(0, GameProgress.FromString(text).SoVanBaiDaChoi);
+        Assert.InRange(GameProgress.FromString(text).TotalPlayingTime.TotalMinutes, 0, 1);   // counted from now
     }
 
     [Fact]
@@ -88,6 +89,7 @@ public class ProgressTests
             var local = new GameProgress();
             local.MergeWith(GameProgress.FromString(Cloud));
             Assert.Equal(merged ? "Cloud" : "Local", ZPlayerPrefs.GetString("playerName"));
+            Assert.Equal(merged ? 8000 : localChips, ZPlayerPrefs.GetLong("chipPlayer"));
             Assert.Equal(merged ? 9 : 0, ZPlayerPrefs.GetInt("nameAvatar"));
             Assert.Equal(merged ? 5 : 0, local.SoVanBaiDaChoi);
             Assert.Equal(300.0, local.SoTienDaNap); // the larger top-up total stays

@@ -25,6 +25,23 @@ public class ZPlayerPrefsTests
     }
 
     [Fact]
+    public void Sign_out_reads_the_old_store_under_the_restored_device_id()
+    {
+        TestEnv.Fresh();
+        Engine.Run(() =>
+        {
+            string device = DeviceUniqueIdentifier.Id;
+            ObscuredPrefs.SetString("unique", "cloud-id");   // as after an id was loaded from the cloud
+            ObscuredPrefs.SetString("uniqueOriginal", device);
+            byte[] secret = Encoding.UTF8.GetBytes("<PLAYER_PREFS_PASSWORD>" + device);
+            string signature = Convert.ToBase64String(HMACSHA256.HashData(secret, Encoding.UTF8.GetBytes("playerName" + "Lan")));
+            PlayerPrefs.SetString("playerName", "Lan:" + signature);
+            DeviceUniqueIdentifier.SignOutReset();
+            Assert.Equal((device, "Lan"), (DeviceUniqueIdentifier.Id, ZPlayerPrefs.GetString("playerName")));
+        });
+    }
+
+    [Fact]
     public void A_plain_value_is_read_but_not_moved()
     {
         TestEnv.Fresh();
@@ -46,6 +63,18 @@ public class ZPlayerPrefsTests
         {
             ZPlayerPrefs.SetLong(key, value);
             Assert.Equal(expected, ZPlayerPrefs.GetLong(key));
+        });
+    }
+
+    [Fact]
+    public void DeleteKey_removes_a_stored_value()
+    {
+        TestEnv.Fresh();
+        Engine.Run(() =>
+        {
+            ZPlayerPrefs.SetLong("moneyBet", 500);
+            ZPlayerPrefs.DeleteKey("moneyBet");
+            Assert.Equal(0L, ZPlayerPrefs.GetLong("moneyBet"));
         });
     }
 

@@ -272,6 +272,7 @@ namespace TienLen
 				if (other.soTienDaNap > soTienDaNap) {
 					soTienDaNap = other.soTienDaNap;
 				}
+				ZPlayerPrefs.SetLong ("chipPlayer", playerChip);
 				SetPrameterToPlayerPrefs ();
 				// The callback runs when the notice is confirmed: it fades out and reloads the
 				// level so the screens read the merged values.
