@@ -32,6 +32,7 @@ public class GameRulesTests
     [InlineData(new[] { 0, 1, 4, 5, 8, 9 }, 15)]       // three pairs in sequence
     [InlineData(new[] { 0, 4, 5, 8, 9, 12 }, 0)]       // six cards whose first two are no pair
     [InlineData(new[] { 0, 1, 4, 5, 12, 13 }, 0)]      // pairs that skip a rank
+    [InlineData(new int[0], 0)]                        // nothing chosen
     public void KiemTraBaiHopLe_gives_the_type_code(int[] cards, int expected)
     {
         Assert.Equal(expected, GameRules.KiemTraBaiHopLe(cards.ToList()));

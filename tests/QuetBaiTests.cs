@@ -29,9 +29,20 @@ public class QuetBaiTests
     [InlineData(new[] { 8, 9, 10, 20 }, new[] { 9 }, new[] { 4, 5 }, new[] { 9, 10 })]     // the pair starting at the tap
     [InlineData(new[] { 8, 9, 10, 20 }, new[] { 9 }, new[] { 44, 45 }, new[] { 9 })]       // no pair beats the table
     [InlineData(new[] { 0, 1, 2, 3, 20 }, new[] { 1 }, new[] { 50 }, new[] { 0, 1, 2, 3 })] // the bomb on a heo
+    [InlineData(new[] { 12, 0, 8, 4, 20 }, new[] { 4, 0 }, null, new[] { 0, 4, 8, 12 })]   // a hand in any order
+    [InlineData(new[] { 10, 20, 9, 8 }, new[] { 9 }, new[] { 4, 5 }, new[] { 9, 10 })]
     public void QuetBaiPlayerMuonDanh_completes_the_selection(int[] hand, int[] chosen, int[] last, int[] expected)
     {
         var result = QuetBai.QuetBaiPlayerMuonDanh(hand.ToList(), chosen.ToList(), last == null ? null : Cards.Hit(last));
         Assert.Equal(expected, result);
+    }
+
+    // The heo, bombs and pair runs a hand still holds at the end (TinhXu's penalty).
+    [Theory]
+    [InlineData(new[] { 20, 48, 0, 1, 2, 3 }, "4:0,1,2,3 1:48")]
+    [InlineData(new int[0], "")]
+    public void QuetBaiThoi_finds_the_penalised_groups(int[] hand, string expected)
+    {
+        Assert.Equal(expected, Cards.Show(QuetBai.QuetBaiThoi(hand.ToList())));
     }
 }

@@ -138,7 +138,7 @@ namespace TienLen
                 }
             }
             //Nếu là sảnh bình thường
-            if (flag)
+            if (flag && n > 0)
             {
                 // (n+2) là để tạo chỉ số riêng dễ phân biệt
                 return (n + 2);

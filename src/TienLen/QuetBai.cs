@@ -79,7 +79,7 @@ namespace TienLen
             List<HitCard> danhSachHitCard = new List<HitCard>();
             List<int> tempList = new List<int>();
 
-            tempList.Sort();
+            danhSachQuanBai = GameRules.XepBaiTangDan(danhSachQuanBai);
             tempList.AddRange(danhSachQuanBai);
             danhSachHitCard.AddRange(QuetDoiThong(5, ref tempList));
 
@@ -100,7 +100,7 @@ namespace TienLen
                 danhSachHitCard.AddRange(QuetAllDay(i, ref tempList));
             }
 
-            for (int i = 4; i >= 0; i--)
+            for (int i = 4; i >= 1; i--)
             {
                 tempList.Clear();
                 tempList.AddRange(danhSachQuanBai);
@@ -133,7 +133,7 @@ namespace TienLen
             else
             {
                 int loaiBai = lastCard.Type;
-                List<int> deck = new List<int>(danhSachBaiPlayer);
+                List<int> deck = GameRules.XepBaiTangDan(danhSachBaiPlayer);
                 if (loaiBai < 1 || loaiBai > 18)
                 {
                     return lastCardLog;
@@ -197,7 +197,7 @@ namespace TienLen
 
         public static List<HitCard> QuetBaiThoi(List<int> danhSachQuanBai)
         {
-            List<HitCard> allVariations = Scan(danhSachQuanBai);
+            List<HitCard> allVariations = Scan(danhSachQuanBai) ?? new List<HitCard>();
             List<HitCard> danhSachThoi = new List<HitCard>();
             foreach (HitCard hitCard in allVariations)
             {
