@@ -65,7 +65,7 @@ public class Test : MonoBehaviour {
 				else if(_enviroment.BangXepHang[v] == 2) _soLanVeNhiCuaAI[listAi[v]]++;
 				for(int m = 0; m < 4; m++) {
 					if(listAi[v] != listAi[m]) {
-						_soXuDoiDau[listAi[v]][listAi[m]] += _listAIXu[listAi[v]];
+						_soXuDoiDau[listAi[v]][listAi[m]] += _enviroment.SoXuThayDoi[v];
 					}
 				}
       }
