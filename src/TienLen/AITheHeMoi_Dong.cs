@@ -482,7 +482,7 @@ namespace TienLen
                 return null;
             }
 
-            if (baiTach.ListCard.Count == lastCard.ListCard.Count)
+            if (baiTach.ListCard.Count == lastCard.ListCard.Count && baiTach.Type == lastCard.Type)
             {
                 return baiTach;
             }
@@ -620,7 +620,7 @@ namespace TienLen
                             {
                                 List<int> temp = new List<int>();
                                 temp.Add(cardMax);
-                                for (int j = i - 1; j >= 0; j--)
+                                for (int j = i - 1; j >= i - lastCard.ListCard.Count + 1; j--)
                                 {
                                     temp.Add(baiTach.ListCard[j * 2]);
                                 }

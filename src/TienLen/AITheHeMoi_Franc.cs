@@ -423,7 +423,7 @@ namespace TienLen
         {
             if (baiTach.ListCard.Count < lastCard.ListCard.Count)
                 return null;
-            if (baiTach.ListCard.Count == lastCard.ListCard.Count)
+            if (baiTach.ListCard.Count == lastCard.ListCard.Count && baiTach.Type == lastCard.Type)
                 return baiTach;
             baiTach.ListCard.Sort();
             switch (lastCard.Type)
@@ -547,7 +547,7 @@ namespace TienLen
                             {
                                 var itemList = new List<int>();
                                 itemList.Add(temp);
-                                for (int j = i - 1; j >= 0; j--)
+                                for (int j = i - 1; j >= i - lastCard.ListCard.Count + 1; j--)
                                 {
                                     itemList.Add(baiTach.ListCard[j * 2]);
                                 }
@@ -589,7 +589,7 @@ namespace TienLen
             var listCurrent = new List<int>();
             for (int i = 0; i < 52; i++)
             {
-                if (_memoryCard[i])
+                if (_memoryCard[i] && !_danhSachBaiHienTai.Contains(i))
                     listCurrent.Add(i);
             }
             if (h != null && h.ListCard.Count > 0)

@@ -116,13 +116,14 @@ namespace TienLen
                     danhSachBai.AddRange(QuetBai.QuetDoiThong(3, ref temp2));
                     List<int> temp3 = temp2;
                     danhSachBai.AddRange(QuetBai.QuetKhap(3, ref temp2));
-                    List<int> tempdoi = temp2;
+                    List<int> tempdoi = new List<int>(temp2);
                     danhSachBai.AddRange(QuetBai.QuetKhap(2, ref temp2));
                     if (danhSachBai.Count >= 0)
                     { 
                         for (int i = danhSachBai.Count - 1; i >= 0; i--)
                         {
-                            List<int> temp6 = tempdoi;
+                            List<int> temp6 = new List<int>(tempdoi);
+                            dsDoisend.Clear();
                             if (GameRules.SoSanh(danhSachBai[i], lastCard))
                             {
                                 foreach (int a in danhSachBai[i].ListCard)
