@@ -803,7 +803,7 @@ public class GameObjectManager : MonoBehaviour
             yield break;
 
         }
-        yield return !_voiceSources.isPlaying;
+        yield return new WaitUntil(() => !_voiceSources.isPlaying);
         if (audio == null)
         {
             yield break;
@@ -881,7 +881,7 @@ public class GameObjectManager : MonoBehaviour
         {
             if (_listTextParticle[i] != null)
             {
-                _listTextParticle[i].SetActive(false);
+                Destroy(_listTextParticle[i]);
             }
         }
 
@@ -894,7 +894,7 @@ public class GameObjectManager : MonoBehaviour
         {
             if (_listTextMoney[i] != null)
             {
-                _listTextMoney[i].SetActive(false);
+                Destroy(_listTextMoney[i]);
             }
         }
 

@@ -27,10 +27,9 @@ public class GuidePlay : GuideGame
 
     public void ShowGuide(string text, Action onClick)
     {
-        objGuide.GetComponent<Animation>().Play("appearGuide");
-
         objChat.SetActive(false);
         objGuide.SetActive(true);
+        objGuide.GetComponent<Animation>().Play("appearGuide");
         objText.GetComponent<Text>().text = text;
 
         objChat.SetActive(true);
@@ -41,8 +40,8 @@ public class GuidePlay : GuideGame
         foreach (var btn in btns)
         {
             btn.enabled = true;
-            // Listeners are never removed here, so after repeated calls one tap runs every
-            // callback passed so far.
+            // The earlier call's callback goes, so one tap runs only the latest one.
+            btn.onClick.RemoveAllListeners();
             btn.onClick.AddListener(() =>
             {
                 onClick();

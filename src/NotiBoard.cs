@@ -140,7 +140,7 @@ public class NotiBoard : MonoBehaviour
         fadeText.GetComponent<Text>().text = text;
         fadeText.transform.SetParent(GameObject.Find("CanvasOverLay").transform.Find("ContainFadeText"), false);
         fadeText.transform.SetAsLastSibling();
-        for (var i = 0; i < _fadeTextList.Count; i++)
+        for (var i = _fadeTextList.Count - 1; i >= 0; i--)
             try
             {
                 if (_fadeTextList[i] != null && _fadeTextList[i].activeSelf)

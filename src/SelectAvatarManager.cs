@@ -57,8 +57,8 @@ public class SelectAvatarManager : MonoBehaviour
   public void SetAvatar(GameObject avatarElement)
   {
     this.nameAvatar = avatarElement.GetComponent<Image>().sprite.name;
-    avatarElement.GetComponent<Image>().color = new Color32(255, 255, 255, 150);
     lastAvatarElement.GetComponent<Image>().color = new Color32(255, 255, 255, 255);
+    avatarElement.GetComponent<Image>().color = new Color32(255, 255, 255, 150);
     borderAvatarElement.transform.localPosition = avatarElement.transform.localPosition;
     lastAvatarElement = avatarElement;
     borderAvatarElement.SetActive(true);

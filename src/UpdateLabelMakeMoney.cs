@@ -10,13 +10,18 @@ public class UpdateLabelMakeMoney : MonoBehaviour
     public GameObject napCard;
     public GuideMenuStart guide;
     private Parameters _parameter = new Parameters();
+    private System.EventHandler<PrefsEventArgs> _change;
 
     void Awake()
     {        
-        ZPlayerPrefs.Change += (sender, e) => 
+        ZPlayerPrefs.Change += _change = (sender, e) => 
         {
              UpdateMoneyLabel();
         };
+    }
+    void OnDestroy()
+    {
+        ZPlayerPrefs.Change -= _change;
     }
     void OnEnable()
     {

@@ -203,6 +203,9 @@ public class VideoPromoteManager : MonoBehaviour
     void OnAdRewarded(object sender, System.EventArgs args)
     {
         // isRewarded is set for every type, including one for which no payout is applied here.
+        // Only the clicked offer's ad (isDone still false) pays by typePromote; any other ad, such
+        // as a make-money video after an offer, must not pay the offer's type again.
+        if (isDone) typePromote = TypePromoteVideo.MakeMoney;
         switch (typePromote)
         {
             case TypePromoteVideo.DoubleBet:

@@ -101,7 +101,7 @@ public class MenuJobs2Tests
     [Fact]
     public void M13_the_chosen_language_shows_in_every_later_text()
     {
-        TestEnv.FirstRun("Mai");   // in Vietnamese
+        string data = TestEnv.FirstRun("Mai");   // in Vietnamese
         try
         {
             void Choose(string button) => TestEnv.Type("tap Canvas/ButtonSetting", "tap Canvas/PopupSetting/ButtonLanguage",
@@ -110,6 +110,13 @@ public class MenuJobs2Tests
             Assert.Equal("Next", Text("Canvas/PopupName/ButtonNext/Text"));
             TestEnv.Type("tap Canvas/PopupName/ButtonNext", "tap Canvas/PopupAvatar/ButtonStart", "scene MenuStart");
             Assert.Equal(("Hi Mai! Welcome back!", "Setting"), (Text("Canvas/Lily/Chat/Text"), Text("Canvas/ButtonSetting/Text")));
+            // Signing in to an account whose data came from another device asks before this device's data is deleted.
+            string hash = Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes("old@mail.vn\nsecret1")));
+            File.WriteAllText(Path.Combine(data, "accounts.json"), "{\"old@mail.vn\":{\"uid\":\"u1\",\"passwordHash\":\"" + hash + "\",\"verified\":true}}");
+            Engine.Run(() => Firebase.Database.FirebaseDatabase.DefaultInstance.GetReference("users/u1/uniqueId").SetValueAsync("other-device"));
+            TestEnv.Type("tap Canvas/ButtonLogin", "set Canvas/PopupLogin/Email old@mail.vn", "set Canvas/PopupLogin/Password secret1",
+                "tap Canvas/PopupLogin/ButtonLogin");
+            Assert.StartsWith("Account already exists.", Text("CanvasNoti/BoardChoose(Clone)/Content"));
             TestEnv.Type("tap Canvas/ButtonSetting");
             Assert.Equal(("SETTING", "Sound"), (Text("Canvas/PopupSetting/Title"), Text("Canvas/PopupSetting/Sound")));
             Engine.Run(() => Assert.Equal("english", ZPlayerPrefs.GetString("language")));

@@ -335,6 +335,10 @@ public class PlayJobsTests : IDisposable
         Assert.Equal(("GPv3", "458"), (((string)user["saveGame"]).Split(':')[0], ((string)user["saveGame"]).Split(':')[1]));
         var record = JObject.Parse(GZipCompress.Unzip(Convert.FromBase64String((string)((JProperty)db["matchsSaved"].Single()).Value)));
         Assert.Equal(("DemLa", 1), ((string)record["type"], (int)record["bxh"][0]));
+        Store("chipPlayer", 0);   // then a make-money video from the top-up popup pays its 30 chips, not the double again
+        const string ok = "tap CanvasNoti/BoardNoti(Clone)/ButtonOk";   // the level-up notice, then the short-of-chips one
+        Type(ok, "tap Canvas/ButtonChoiLai", ok, "tap Canvas/PopupThemXu/MainBody/ButtonVideo", "wait 1");
+        Assert.Equal(30, Chips());
 
         printed.Clear();
         Table(1, 1, 392);   // a loss takes the balance below level 1's 390
@@ -346,6 +350,10 @@ public class PlayJobsTests : IDisposable
         Assert.True(Result(0).change < 0);
         Assert.True(Noticed(NgonNguFactory.Instance.LevelDown));
         Assert.False(Shown("Canvas/VideoPromote(Clone)"));
+        int earlier = 0, latest = 0;   // Lily shown again with another callback: a tap runs only that one
+        Engine.Run(() => { GuidePlay.Instance.ShowGuide("", () => earlier++); GuidePlay.Instance.ShowGuide("", () => latest++); });
+        Type("tap Canvas/Lily/Guide");
+        Assert.Equal((0, 1), (earlier, latest));
 
         printed.Clear();
         Table(3, 0, 99_800_000_000);   // a win takes the balance past 100 billion: an achievement

@@ -34,6 +34,7 @@ namespace MyAd
             if (network == null) // just in case
             {
                 network = new AdcolonyAdapter();
+                AddHandle();
             }
             else
             {

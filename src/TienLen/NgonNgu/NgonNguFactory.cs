@@ -610,9 +610,9 @@ namespace TienLen.NgonNgu {
                 "Signup successful! \nPlease check email to verify your account and Login again.",
                 "Signup failed! \nDuplicate email, please select new one.",
                 "Account not verify! \nPlease check email to verify your account.",
-                "Tài khoản đã tồn tại.\nDữ liệu sẽ được đồng bộ từ tài khoản này.\n Mọi dữ liệu trên máy sẽ bị xóa. Bạn có muốn đồng bộ?",
+                "Account already exists.\nData will be synced from this account.\n All data on this device will be deleted. Do you want to sync?",
                 "Delete All",
-                "Vui lòng chọn dữ liệu bạn muốn lưu giữ để đồng bộ.\nDữ liệu từ nguồn còn lại sẽ bị xóa.",
+                "Please choose the data you want to keep for syncing.\nData from the other source will be deleted.",
                 "Device",
                 "Account"
             };
@@ -814,7 +814,7 @@ namespace TienLen.NgonNgu {
                 "Achieved more than 10 trillion Chips",
                 "Achieved more than 100 trillion Chips",
                 "Has reached the total time playing over 24 hours and watched over 500 videos",
-                "Has reached the total time playing over 24 hours and watched over 5000 videos"
+                "Has reached the total time playing over 120 hours and watched over 5000 videos"
             };
             _medalInfos = new string[] {
                 "is the honor of SolroDor Casino. Used to reward players with excellent performance.",
