@@ -305,15 +305,15 @@ new Dictionary<string, Firebase.Auth.FirebaseUser>();
 						}
 					});
 				} else if (((object)snapShot.Result.Value).ToString() == uniqueId) {
-					NotiBoard.OpenNotiChoosen(NgonNguFactory.Instance.ChooseSyncFromAccountOrDevice, NgonNguFactory.Instance.Alert,
-						NgonNguFactory.Instance.Device, NgonNguFactory.Instance.Account,
+					NotiBoard.OpenNotiChoosen(NgonNguFactory.Instance.ChooseSyncFromAccountOrDevice, NgonNguFactory.Instance.Device,
+						NgonNguFactory.Instance.Account, NgonNguFactory.Instance.Alert,
 						() => {
 						},
 						() => {
 						});
 				} else {
-					NotiBoard.OpenNotiChoosen(NgonNguFactory.Instance.LoadAccountData, NgonNguFactory.Instance.Alert,
-						NgonNguFactory.Instance.Delete,
+					NotiBoard.OpenNotiChoosen(NgonNguFactory.Instance.LoadAccountData, NgonNguFactory.Instance.Delete,
+						NgonNguFactory.Instance.Cancel, NgonNguFactory.Instance.Alert,
 					() => {
 						DeviceUniqueIdentifier.LoadIdFromFirebase(((object)snapShot.Result.Value).ToString());
 					},

@@ -120,6 +120,8 @@ public class MenuJobs2Tests
             TestEnv.Type("tap Canvas/ButtonLogin", "set Canvas/PopupLogin/Email old@mail.vn", "set Canvas/PopupLogin/Password secret1",
                 "tap Canvas/PopupLogin/ButtonLogin");
             Assert.StartsWith("Account already exists.", Text("CanvasNoti/BoardChoose(Clone)/Content"));
+            Assert.Equal(("Alert", "Delete All", "Cancel"), (Text("CanvasNoti/BoardChoose(Clone)/Title"),
+                Text("CanvasNoti/BoardChoose(Clone)/ButtonYes/Text"), Text("CanvasNoti/BoardChoose(Clone)/ButtonNo/Text")));
             TestEnv.Type("tap Canvas/ButtonSetting");
             Assert.Equal(("SETTING", "Sound"), (Text("Canvas/PopupSetting/Title"), Text("Canvas/PopupSetting/Sound")));
             Engine.Run(() => Assert.Equal("english", ZPlayerPrefs.GetString("language")));
