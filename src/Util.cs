@@ -82,7 +82,7 @@ public class Util : ScriptableObject
             // Indices past the name list are moved into its last nine entries; the index both
             // chooses the name and is passed as the third argument to ThongTinNguoiChoi.
             if (rnd[i] >= NgonNguFactory.NameCount)
-                rnd[i] = NgonNguFactory.NameCount - 9 + (rnd[i] - NgonNguFactory.NameCount) % 9;
+                rnd[i] = ChiSoTrongDanhSachTen(rnd[i]);
             _playerInfos.Add(new ThongTinNguoiChoi(LevelManager.RandomMoneyAtLevel(_thongSoVanBai.Level), 
                 NgonNguFactory.Instance.Name(rnd[i]), rnd[i]));
         }
@@ -101,7 +101,7 @@ public class Util : ScriptableObject
             flagCheck = true;
             for (int j = 0; j < _playerInfos.Count; j++)
             {
-                if ((rnd < NgonNguFactory.NameCount ? rnd : NgonNguFactory.NameCount - 9 + (rnd - NgonNguFactory.NameCount) % 9) == _playerInfos[j].IdAvt)
+                if (ChiSoTrongDanhSachTen(rnd) == _playerInfos[j].IdAvt)
                 {
                     rnd = UnityEngine.Random.Range( level * 9, (level + 1) * 9);
                     flagCheck = false;
@@ -112,9 +112,15 @@ public class Util : ScriptableObject
 
         // Same clamp into the last nine names as in RandomNguoiChoi.
         if (rnd >= NgonNguFactory.NameCount)
-            rnd = NgonNguFactory.NameCount - 9 + (rnd - NgonNguFactory.NameCount) % 9;
+            rnd = ChiSoTrongDanhSachTen(rnd);
         ThongTinNguoiChoi rsNguoiChoi = new ThongTinNguoiChoi(LevelManager.RandomMoneyAtLevel(level), NgonNguFactory.Instance.Name(rnd), rnd);
         return rsNguoiChoi;
+    }
+
+    // An index past the name list moves one-to-one into its last nine entries.
+    static int ChiSoTrongDanhSachTen(int rnd)
+    {
+        return rnd < NgonNguFactory.NameCount ? rnd : NgonNguFactory.NameCount - 9 + (rnd - NgonNguFactory.NameCount) % 9;
     }
 
 
