@@ -45,15 +45,15 @@ namespace TienLen
         {
 
             List<int> remainCard = new List<int>(_danhSachBaiHienTai);
-            List<HitCard> _cardList = QuetBai.Scan(remainCard);
-            HitCard minCard = _cardList[0];
-            int minGroup = _cardList[0].ListCard[0];
-            for (int i = _cardList.Count - 1; i > 0; i--)
+            List<HitCard> cardList = QuetBai.Scan(remainCard);
+            HitCard minCard = cardList[0];
+            int minGroup = cardList[0].ListCard[0];
+            for (int i = cardList.Count - 1; i > 0; i--)
             {
-                if (_cardList[i].ListCard[0] <= minGroup)
+                if (cardList[i].ListCard[0] <= minGroup)
                 {
-                    minCard = _cardList[i];
-                    minGroup = _cardList[i].ListCard[0];
+                    minCard = cardList[i];
+                    minGroup = cardList[i].ListCard[0];
                 }
             }
             return minCard;
@@ -61,15 +61,15 @@ namespace TienLen
         public virtual HitCard DanhLaBaiDauTien()
         {
             List<int> remainCard = new List<int>(_danhSachBaiHienTai);
-            List<HitCard> _cardList = QuetBai.Scan(remainCard);
-            HitCard minCard = _cardList[0];
-            int minGroup = _cardList[0].ListCard[0];
-            for (int i = _cardList.Count - 1; i > 0; i--)
+            List<HitCard> cardList = QuetBai.Scan(remainCard);
+            HitCard minCard = cardList[0];
+            int minGroup = cardList[0].ListCard[0];
+            for (int i = cardList.Count - 1; i > 0; i--)
             {
-                if (_cardList[i].ListCard[0] <= minGroup)
+                if (cardList[i].ListCard[0] <= minGroup)
                 {
-                    minCard = _cardList[i];
-                    minGroup = _cardList[i].ListCard[0];
+                    minCard = cardList[i];
+                    minGroup = cardList[i].ListCard[0];
                 }
             }
             return minCard;

@@ -56,14 +56,14 @@ namespace TienLen
             var listScanBatDauGame = ScanBatDauGame(danhSachBai);
 
             var result = listScanBatDauGame[0];
-            var max = listScanBatDauGame[0].ListCard[0];
+            var min = listScanBatDauGame[0].ListCard[0];
 
             for (int i = listScanBatDauGame.Count - 1; i > 0; i--)
             {
-                if (listScanBatDauGame[i].ListCard[0] <= max)
+                if (listScanBatDauGame[i].ListCard[0] <= min)
                 {
                     result = listScanBatDauGame[i];
-                    max = listScanBatDauGame[i].ListCard[0];
+                    min = listScanBatDauGame[i].ListCard[0];
                 }
             }
 
@@ -290,15 +290,15 @@ namespace TienLen
                         {
                             if (baiTach.ListCard[i] > lastCard.MaxCard)
                             {
-                                List<int> temp = new List<int>();
+                                List<int> quanBaiTach = new List<int>();
                                 for (int j = i; j >= i - lastCard.ListCard.Count + 1; j--)
                                 {
-                                    temp.Add(baiTach.ListCard[j]);
+                                    quanBaiTach.Add(baiTach.ListCard[j]);
                                 }
 
-                                temp.Sort();
+                                quanBaiTach.Sort();
 
-                                return new HitCard(lastCard.Type, _index, temp);
+                                return new HitCard(lastCard.Type, _index, quanBaiTach);
                             }
                         }
                     }
@@ -310,16 +310,16 @@ namespace TienLen
 
                             if (cardMax > lastCard.MaxCard)
                             {
-                                List<int> temp = new List<int>();
-                                temp.Add(cardMax);
+                                List<int> quanBaiTach = new List<int>();
+                                quanBaiTach.Add(cardMax);
                                 for (int j = i - 1; j >= i - lastCard.ListCard.Count + 1; j--)
                                 {
-                                    temp.Add(baiTach.ListCard[j * 2]);
+                                    quanBaiTach.Add(baiTach.ListCard[j * 2]);
                                 }
 
-                                temp.Sort();
+                                quanBaiTach.Sort();
 
-                                return new HitCard(lastCard.Type, cardMax, _index, temp);
+                                return new HitCard(lastCard.Type, cardMax, _index, quanBaiTach);
                             }
                         }
                     }
@@ -336,17 +336,17 @@ namespace TienLen
                     {
                         if (baiTach.ListCard[i] > lastCard.MaxCard)
                         {
-                            List<int> temp = new List<int>();
+                            List<int> quanBaiTach = new List<int>();
 
-                            temp.Add(baiTach.ListCard[i + 1]);
+                            quanBaiTach.Add(baiTach.ListCard[i + 1]);
                             for (int j = i; j >= i - lastCard.ListCard.Count + 1; j--)
                             {
-                                temp.Add(baiTach.ListCard[j]);
+                                quanBaiTach.Add(baiTach.ListCard[j]);
                             }
 
-                            temp.Sort();
+                            quanBaiTach.Sort();
 
-                            return new HitCard(lastCard.Type, _index, temp);
+                            return new HitCard(lastCard.Type, _index, quanBaiTach);
                         }
                     }
                     break;

@@ -73,14 +73,14 @@ namespace TienLen
             var listScanBatDauGame = ScanBatDauGame(danhSachBai);
 
             var result = listScanBatDauGame[0];
-            var max = listScanBatDauGame[0].ListCard[0];
+            var min = listScanBatDauGame[0].ListCard[0];
 
             for (int i = listScanBatDauGame.Count - 1; i > 0; i--)
             {
-                if (listScanBatDauGame[i].ListCard[0] <= max)
+                if (listScanBatDauGame[i].ListCard[0] <= min)
                 {
                     result = listScanBatDauGame[i];
-                    max = listScanBatDauGame[i].ListCard[0];
+                    min = listScanBatDauGame[i].ListCard[0];
                 }
             }
 
@@ -118,7 +118,7 @@ namespace TienLen
             var danhSachBai = new List<int>(_danhSachBaiHienTai);
             var listBaiScan = ScanXuLy(danhSachBai);
             HitCard baiTot = null;
-            int soBaiMinh = SoQuanBaiNhoNhat_AllPlayer;
+            int soBaiItNhat = SoQuanBaiNhoNhat_AllPlayer;
 
             if (listBaiScan != null)
             {
@@ -131,11 +131,11 @@ namespace TienLen
 
                     if(listBaiScan.Count == 2)
                     {
-                        foreach(var baiTach in listBaiScan)
+                        foreach(var bai in listBaiScan)
                         {
-                            if (baiTach.ListCard.Contains(LaBaiChu_Le) || baiTach.ListCard.Contains(LaBaiChu_Day))
+                            if (bai.ListCard.Contains(LaBaiChu_Le) || bai.ListCard.Contains(LaBaiChu_Day))
                             {
-                                baiTot = baiTach;
+                                baiTot = bai;
 
                                 return baiTot;
                             }
@@ -145,12 +145,12 @@ namespace TienLen
                     if (listBaiScan.Count == 3)
                     {
                         int count = 0;
-                        foreach (var baiTach in listBaiScan)
+                        foreach (var bai in listBaiScan)
                         {
-                            if (baiTach.ListCard.Contains(LaBaiChu_Le) || baiTach.ListCard.Contains(LaBaiChu_Day))
+                            if (bai.ListCard.Contains(LaBaiChu_Le) || bai.ListCard.Contains(LaBaiChu_Day))
                             {
                                 count++;
-                                baiTot = baiTach;
+                                baiTot = bai;
                             }
                         }
 
@@ -161,7 +161,7 @@ namespace TienLen
                     }
 
                     //Điều kiện đánh bài sớm
-                    switch (soBaiMinh)
+                    switch (soBaiItNhat)
                     {
                         case CardType.LA:
                         case CardType.DOI:
@@ -169,7 +169,7 @@ namespace TienLen
                             {
                                 for (int i = listBaiScan.Count - 1; i >= 0; i--)
                                 {
-                                    if (listBaiScan[i].Type != soBaiMinh)
+                                    if (listBaiScan[i].Type != soBaiItNhat)
                                     {
                                         if (baiTot == null || baiTot.MaxCard > listBaiScan[i].MaxCard)
                                         {
@@ -189,7 +189,7 @@ namespace TienLen
                 if (baiTot == null)
                 {
                     //Điều kiện đánh hàng
-                    if (soBaiMinh <= _require2ChayHang)
+                    if (soBaiItNhat <= _require2ChayHang)
                     {
                         for (int i = listBaiScan.Count - 1; i >= 0; i--)
                         {
@@ -202,7 +202,7 @@ namespace TienLen
                     }
 
                     //Nếu đi đè
-                    if (soBaiMinh == CardType.LA && lastCard != null && lastCard.Type == CardType.LA)
+                    if (soBaiItNhat == CardType.LA && lastCard != null && lastCard.Type == CardType.LA)
                     {
                         for (int i = listBaiScan.Count - 1; i >= 0; i--)
                         {
@@ -249,7 +249,7 @@ namespace TienLen
                                 || (listBaiScan[i].Type >= CardType.SANH && listBaiScan[i].Type <= CardType.SANH + 8)
                                 || (listBaiScan[i].Type > 13 && _soLaBaiConLai[lastCard.PlayerHit] <= _require2XeDoiThong_Le)))
                             {
-                                if ((listBaiScan[i].Type == CardType.DOI || listBaiScan[i].Type == CardType.SAM) && (listBaiScan[i].MaxCard > 47 && soBaiMinh > _require2XeHeo))
+                                if ((listBaiScan[i].Type == CardType.DOI || listBaiScan[i].Type == CardType.SAM) && (listBaiScan[i].MaxCard > 47 && soBaiItNhat > _require2XeHeo))
                                 {
                                     continue;
                                 }
@@ -308,7 +308,7 @@ namespace TienLen
             var danhSachBai = new List<int>(_danhSachBaiHienTai);
             var listBaiScan = ScanXuLy(danhSachBai);
             HitCard baiTot = null;
-            int soBaiMinh = SoQuanBaiNhoNhat_AllPlayer;
+            int soBaiItNhat = SoQuanBaiNhoNhat_AllPlayer;
 
             if (listBaiScan != null)
             {
@@ -321,11 +321,11 @@ namespace TienLen
 
                     if (listBaiScan.Count == 2)
                     {
-                        foreach (var baiTach in listBaiScan)
+                        foreach (var bai in listBaiScan)
                         {
-                            if (baiTach.ListCard.Contains(LaBaiChu_Le) || baiTach.ListCard.Contains(LaBaiChu_Day))
+                            if (bai.ListCard.Contains(LaBaiChu_Le) || bai.ListCard.Contains(LaBaiChu_Day))
                             {
-                                baiTot = baiTach;
+                                baiTot = bai;
 
                                 return baiTot;
                             }
@@ -335,12 +335,12 @@ namespace TienLen
                     if (listBaiScan.Count == 3)
                     {
                         int count = 0;
-                        foreach (var baiTach in listBaiScan)
+                        foreach (var bai in listBaiScan)
                         {
-                            if (baiTach.ListCard.Contains(LaBaiChu_Le) || baiTach.ListCard.Contains(LaBaiChu_Day))
+                            if (bai.ListCard.Contains(LaBaiChu_Le) || bai.ListCard.Contains(LaBaiChu_Day))
                             {
                                 count++;
-                                baiTot = baiTach;
+                                baiTot = bai;
                             }
                         }
 
@@ -351,7 +351,7 @@ namespace TienLen
                     }
 
                     //Điều kiện đánh bài sớm
-                    switch (soBaiMinh)
+                    switch (soBaiItNhat)
                     {
                         case CardType.LA:
                         case CardType.DOI:
@@ -359,7 +359,7 @@ namespace TienLen
                             {
                                 for (int i = listBaiScan.Count - 1; i >= 0; i--)
                                 {
-                                    if (listBaiScan[i].Type != soBaiMinh)
+                                    if (listBaiScan[i].Type != soBaiItNhat)
                                     {
                                         if (baiTot == null || baiTot.MaxCard > listBaiScan[i].MaxCard)
                                         {
@@ -598,15 +598,15 @@ namespace TienLen
                         {
                             if (baiTach.ListCard[i] > lastCard.MaxCard)
                             {
-                                List<int> temp = new List<int>();
+                                List<int> quanBaiTach = new List<int>();
                                 for (int j = i; j >= i - lastCard.ListCard.Count + 1; j--)
                                 {
-                                    temp.Add(baiTach.ListCard[j]);
+                                    quanBaiTach.Add(baiTach.ListCard[j]);
                                 }
 
-                                temp.Sort();
+                                quanBaiTach.Sort();
 
-                                return new HitCard(lastCard.Type, _index, temp);
+                                return new HitCard(lastCard.Type, _index, quanBaiTach);
                             }
                         }
                     }
@@ -618,16 +618,16 @@ namespace TienLen
 
                             if (cardMax > lastCard.MaxCard)
                             {
-                                List<int> temp = new List<int>();
-                                temp.Add(cardMax);
+                                List<int> quanBaiTach = new List<int>();
+                                quanBaiTach.Add(cardMax);
                                 for (int j = i - 1; j >= i - lastCard.ListCard.Count + 1; j--)
                                 {
-                                    temp.Add(baiTach.ListCard[j * 2]);
+                                    quanBaiTach.Add(baiTach.ListCard[j * 2]);
                                 }
 
-                                temp.Sort();
+                                quanBaiTach.Sort();
 
-                                return new HitCard(lastCard.Type, cardMax, _index, temp);
+                                return new HitCard(lastCard.Type, cardMax, _index, quanBaiTach);
                             }
                         }
                     }
@@ -644,17 +644,17 @@ namespace TienLen
                     {
                         if (baiTach.ListCard[i] > lastCard.MaxCard)
                         {
-                            List<int> temp = new List<int>();
+                            List<int> quanBaiTach = new List<int>();
 
-                            temp.Add(baiTach.ListCard[i + 1]);
+                            quanBaiTach.Add(baiTach.ListCard[i + 1]);
                             for (int j = i; j >= i - lastCard.ListCard.Count + 1; j--)
                             {
-                                temp.Add(baiTach.ListCard[j]);
+                                quanBaiTach.Add(baiTach.ListCard[j]);
                             }
 
-                            temp.Sort();
+                            quanBaiTach.Sort();
 
-                            return new HitCard(lastCard.Type, _index, temp);
+                            return new HitCard(lastCard.Type, _index, quanBaiTach);
                         }
                     }
                     break;
