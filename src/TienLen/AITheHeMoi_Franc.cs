@@ -112,17 +112,17 @@ namespace TienLen
             var laBaiForScan = new List<int>(_danhSachBaiHienTai);
             List<HitCard> baiCoTheDanh = ScanBatDauGame(laBaiForScan);
 
-            HitCard bTemp = baiCoTheDanh[0];
+            HitCard baiNhoNhat = baiCoTheDanh[0];
             int minCard = baiCoTheDanh[0].ListCard[0];
             for (int i = baiCoTheDanh.Count - 1; i > 0; i--)
             {
                 if (baiCoTheDanh[i].ListCard[0] <= minCard)
                 {
-                    bTemp = baiCoTheDanh[i];
+                    baiNhoNhat = baiCoTheDanh[i];
                     minCard = baiCoTheDanh[i].ListCard[0];
                 }
             }
-            return bTemp;
+            return baiNhoNhat;
         }
 
         private int SoQuanBaiNhoNhat_AllPlayer
@@ -194,16 +194,16 @@ namespace TienLen
                     if (scanResult.Count == 4)
                     {
                         int soBaiAnToi = 0;
-                        foreach (var card5 in scanResult)
+                        foreach (var card in scanResult)
                         {
-                            if (card5.ListCard.Contains(LaBaiChu_Le) || card5.ListCard.Contains(LaBaiChu_Day) || !KiemTraKhaNangConBai(card5))
+                            if (card.ListCard.Contains(LaBaiChu_Le) || card.ListCard.Contains(LaBaiChu_Day) || !KiemTraKhaNangConBai(card))
                             {
-                                foreach (var card2 in scanResult)
+                                foreach (var otherCard in scanResult)
                                 {
-                                    if (card5 != card2 && card5.Type == card2.Type)
+                                    if (card != otherCard && card.Type == otherCard.Type)
                                     {
                                         soBaiAnToi++;
-                                        result = card2;
+                                        result = otherCard;
                                     }
                                 }
                             }
@@ -434,18 +434,18 @@ namespace TienLen
                     {
                         for (int i = 3; i < baiTach.ListCard.Count; i++)
                         {
-                            int temp = baiTach.ListCard[i];
-                            if (temp > lastCard.MaxCard)
+                            int card = baiTach.ListCard[i];
+                            if (card > lastCard.MaxCard)
                             {
-                                return new HitCard(lastCard.Type, temp, _index, new List<int>() { temp });
+                                return new HitCard(lastCard.Type, card, _index, new List<int>() { card });
                             }
                         }
                         for (int i = baiTach.ListCard.Count - 1; i >= 0; i--)
                         {
-                            int temp = baiTach.ListCard[i];
-                            if (temp > lastCard.MaxCard)
+                            int card = baiTach.ListCard[i];
+                            if (card > lastCard.MaxCard)
                             {
-                                return new HitCard(lastCard.Type, temp, _index, new List<int>() { temp });
+                                return new HitCard(lastCard.Type, card, _index, new List<int>() { card });
                             }
                         }
                     }
@@ -465,13 +465,13 @@ namespace TienLen
                     {
                         for (int i = 1; i < baiTach.ListCard.Count; i++)
                         {
-                            int temp = baiTach.ListCard[i];
-                            if (temp > lastCard.MaxCard)
+                            int card = baiTach.ListCard[i];
+                            if (card > lastCard.MaxCard)
                             {
                                 return new HitCard(lastCard.Type,
-                                    temp,
+                                    card,
                                     _index,
-                                    new List<int>() { baiTach.ListCard[0], temp });
+                                    new List<int>() { baiTach.ListCard[0], card });
                             }
                         }
                     }
@@ -479,11 +479,11 @@ namespace TienLen
                     {
                         for (int i = 0; i < baiTach.ListCard.Count / 2; i++)
                         {
-                            int temp = baiTach.ListCard[i * 2 + 1];
-                            if (temp > lastCard.MaxCard)
+                            int card = baiTach.ListCard[i * 2 + 1];
+                            if (card > lastCard.MaxCard)
                             {
                                 return new HitCard(lastCard.Type,
-                                    temp,
+                                    card,
                                     _index,
                                     new List<int>() { baiTach.ListCard[i * 2], baiTach.ListCard[i * 2 + 1] });
                             }
@@ -496,13 +496,13 @@ namespace TienLen
                     {
                         for (int i = 2; i < baiTach.ListCard.Count; i++)
                         {
-                            int temp = baiTach.ListCard[i];
-                            if (temp > lastCard.MaxCard)
+                            int card = baiTach.ListCard[i];
+                            if (card > lastCard.MaxCard)
                             {
                                 return new HitCard(lastCard.Type,
-                                    temp,
+                                    card,
                                     _index,
-                                    new List<int>() { baiTach.ListCard[0], baiTach.ListCard[1], temp });
+                                    new List<int>() { baiTach.ListCard[0], baiTach.ListCard[1], card });
                             }
                         }
                     }
@@ -525,16 +525,16 @@ namespace TienLen
                     {
                         for (int i = lastCard.ListCard.Count - 1; i < baiTach.ListCard.Count; i++)
                         {
-                            int temp = baiTach.ListCard[i];
-                            if (temp > lastCard.MaxCard)
+                            int card = baiTach.ListCard[i];
+                            if (card > lastCard.MaxCard)
                             {
-                                var itemList = new List<int>();
+                                var quanBaiTach = new List<int>();
                                 for (int j = i; j >= i - lastCard.ListCard.Count + 1; j--)
                                 {
-                                    itemList.Add(baiTach.ListCard[j]);
+                                    quanBaiTach.Add(baiTach.ListCard[j]);
                                 }
-                                itemList.Sort();
-                                return new HitCard(lastCard.Type, _index, itemList);
+                                quanBaiTach.Sort();
+                                return new HitCard(lastCard.Type, _index, quanBaiTach);
                             }
                         }
                     }
@@ -542,20 +542,20 @@ namespace TienLen
                     {
                         for (int i = lastCard.Type - 3; i < baiTach.ListCard.Count / 2; i++)
                         {
-                            int temp = baiTach.ListCard[i * 2 + 1];
-                            if (temp > lastCard.MaxCard)
+                            int card = baiTach.ListCard[i * 2 + 1];
+                            if (card > lastCard.MaxCard)
                             {
-                                var itemList = new List<int>();
-                                itemList.Add(temp);
+                                var quanBaiTach = new List<int>();
+                                quanBaiTach.Add(card);
                                 for (int j = i - 1; j >= i - lastCard.ListCard.Count + 1; j--)
                                 {
-                                    itemList.Add(baiTach.ListCard[j * 2]);
+                                    quanBaiTach.Add(baiTach.ListCard[j * 2]);
                                 }
-                                itemList.Sort();
+                                quanBaiTach.Sort();
                                 return new HitCard(lastCard.Type,
-                                    temp,
+                                    card,
                                     _index,
-                                    itemList);
+                                    quanBaiTach);
                             }
                         }
                     }
@@ -566,17 +566,17 @@ namespace TienLen
                         return null;
                     for (int i = lastCard.ListCard.Count - 1; i < baiTach.ListCard.Count; i++)
                     {
-                        int temp = baiTach.ListCard[i];
-                        if (temp > lastCard.MaxCard)
+                        int card = baiTach.ListCard[i];
+                        if (card > lastCard.MaxCard)
                         {
-                            var itemList = new List<int>();
-                            itemList.Add(baiTach.ListCard[i + 1]);
+                            var quanBaiTach = new List<int>();
+                            quanBaiTach.Add(baiTach.ListCard[i + 1]);
                             for (int j = i; j >= i - lastCard.ListCard.Count + 1; j--)
                             {
-                                itemList.Add(baiTach.ListCard[j]);
+                                quanBaiTach.Add(baiTach.ListCard[j]);
                             }
-                            itemList.Sort();
-                            return new HitCard(lastCard.Type, _index, itemList);
+                            quanBaiTach.Sort();
+                            return new HitCard(lastCard.Type, _index, quanBaiTach);
                         }
                     }
                     break;
