@@ -242,7 +242,7 @@ namespace TienLen
                         }
                     }
 
-                    if (nhieuBaiNhoNhatNguoiChoi == 1 && lastCard != null && lastCard.Type == 1)
+                    if (nhieuBaiNhoNhatNguoiChoi == 1 && lastCard != null && lastCard.Type == CardType.LA)
                     {
                         for (int i = scanResult.Count - 1; i >= 0; i--)
                         {
@@ -268,15 +268,15 @@ namespace TienLen
 
                 if (result == null)
                 {
-                    if (lastCard.Type == 1 || lastCard.Type == 2 || lastCard.Type == 3)
+                    if (lastCard.Type == CardType.LA || lastCard.Type == CardType.DOI || lastCard.Type == CardType.SAM)
                     {
                         for (int i = scanResult.Count - 1; i >= 0; i--)
                         {
                             if (scanResult[i].MaxCard > lastCard.MaxCard)
                             {
-                                if (scanResult[i].Type == 2 || scanResult[i].Type == 3 || (scanResult[i].Type == 4 && _soLaBaiConLai[lastCard.PlayerHit] <= _require2XeTuQuy_Le) || (scanResult[i].Type >= 5 && scanResult[i].Type <= 13) || (scanResult[i].Type > 13 && _soLaBaiConLai[lastCard.PlayerHit] <= _require2XeDoiThong_Le))
+                                if (scanResult[i].Type == CardType.DOI || scanResult[i].Type == CardType.SAM || (scanResult[i].Type == CardType.TU_QUY && _soLaBaiConLai[lastCard.PlayerHit] <= _require2XeTuQuy_Le) || (scanResult[i].Type >= CardType.SANH && scanResult[i].Type <= 13) || (scanResult[i].Type > 13 && _soLaBaiConLai[lastCard.PlayerHit] <= _require2XeDoiThong_Le))
                                 {
-                                    if ((scanResult[i].Type == 2 || scanResult[i].Type == 3) && scanResult[i].MaxCard > 47 && nhieuBaiNhoNhatNguoiChoi > _require2XeHeo)
+                                    if ((scanResult[i].Type == CardType.DOI || scanResult[i].Type == CardType.SAM) && scanResult[i].MaxCard > 47 && nhieuBaiNhoNhatNguoiChoi > _require2XeHeo)
                                     {
                                         continue;
                                     }
@@ -290,11 +290,11 @@ namespace TienLen
                             }
                         }
                     }
-                    if (lastCard.Type >= 5 && lastCard.Type < 13)
+                    if (lastCard.Type >= CardType.SANH && lastCard.Type < 13)
                     {
                         for (int i = scanResult.Count - 1; i >= 0; i--)
                         {
-                            if (scanResult[i].Type > 5 && scanResult[i].MaxCard > lastCard.MaxCard)
+                            if (scanResult[i].Type > CardType.SANH && scanResult[i].MaxCard > lastCard.MaxCard)
                             {
                                 var bTach = TachBai(scanResult[i], lastCard);
                                 if (bTach != null)
@@ -377,15 +377,15 @@ namespace TienLen
 
                 if (result == null)
                 {
-                    if (lastCard.Type == 1 || lastCard.Type == 2 || lastCard.Type == 3)
+                    if (lastCard.Type == CardType.LA || lastCard.Type == CardType.DOI || lastCard.Type == CardType.SAM)
                     {
                         for (int i = scanResult.Count - 1; i >= 0; i--)
                         {
                             if (scanResult[i].MaxCard > lastCard.MaxCard)
                             {
-                                if (scanResult[i].Type == 2 || scanResult[i].Type == 3 || (scanResult[i].Type == 4 && _soLaBaiConLai[lastCard.PlayerHit] <= _require2XeTuQuy_Le) || (scanResult[i].Type >= 5 && scanResult[i].Type <= 13) || (scanResult[i].Type > 13 && _soLaBaiConLai[lastCard.PlayerHit] <= _require2XeDoiThong_Le))
+                                if (scanResult[i].Type == CardType.DOI || scanResult[i].Type == CardType.SAM || (scanResult[i].Type == CardType.TU_QUY && _soLaBaiConLai[lastCard.PlayerHit] <= _require2XeTuQuy_Le) || (scanResult[i].Type >= CardType.SANH && scanResult[i].Type <= 13) || (scanResult[i].Type > 13 && _soLaBaiConLai[lastCard.PlayerHit] <= _require2XeDoiThong_Le))
                                 {
-                                    if ((scanResult[i].Type == 2 || scanResult[i].Type == 3) && scanResult[i].MaxCard > 47 && _soLaBaiConLai[lastCard.PlayerHit] > _require2XeHeo)
+                                    if ((scanResult[i].Type == CardType.DOI || scanResult[i].Type == CardType.SAM) && scanResult[i].MaxCard > 47 && _soLaBaiConLai[lastCard.PlayerHit] > _require2XeHeo)
                                     {
                                         continue;
                                     }
@@ -399,7 +399,7 @@ namespace TienLen
                             }
                         }
                     }
-                    if (lastCard.Type >= 5 && lastCard.Type < 13)
+                    if (lastCard.Type >= CardType.SANH && lastCard.Type < 13)
                     {
                         for (int i = scanResult.Count - 1; i >= 0; i--)
                         {
@@ -428,9 +428,9 @@ namespace TienLen
             baiTach.ListCard.Sort();
             switch (lastCard.Type)
             {
-                case 1:
+                case CardType.LA:
                     //bài lẻ: tách 1 lá bài trừ lá cuối cùng. Đảm bảo quân sẽ đánh 2, 3
-                    if (baiTach.Type >= 5 && baiTach.Type <= 13)
+                    if (baiTach.Type >= CardType.SANH && baiTach.Type <= 13)
                     {
                         for (int i = 3; i < baiTach.ListCard.Count; i++)
                         {
@@ -460,8 +460,8 @@ namespace TienLen
                         }
                     }
                     break;
-                case 2:
-                    if (baiTach.Type == 3 || baiTach.Type == 4)
+                case CardType.DOI:
+                    if (baiTach.Type == CardType.SAM || baiTach.Type == CardType.TU_QUY)
                     {
                         for (int i = 1; i < baiTach.ListCard.Count; i++)
                         {
@@ -490,9 +490,9 @@ namespace TienLen
                         }
                     }
                     break;
-                case 3:
+                case CardType.SAM:
                     //bài 3: CHỈ CÓ TỨ QUÝ tách được (lẻ lớn)
-                    if (baiTach.Type == 4)
+                    if (baiTach.Type == CardType.TU_QUY)
                     {
                         for (int i = 2; i < baiTach.ListCard.Count; i++)
                         {
@@ -507,9 +507,9 @@ namespace TienLen
                         }
                     }
                     break;
-                case 4:
+                case CardType.TU_QUY:
                     return baiTach;
-                case 5:
+                case CardType.SANH:
                 case 6:
                 case 7:
                 case 8:
@@ -519,7 +519,7 @@ namespace TienLen
                 case 12:
                 case 13:
                     //bài sảnh: mọi trường hợp. kể cả trường hợp đánh tắt sảnh trúng vào quân đầu tiên
-                    if (baiTach.Type < 5)
+                    if (baiTach.Type < CardType.SANH)
                         return null;
                     if (baiTach.Type <= 13)
                     {
@@ -628,15 +628,15 @@ namespace TienLen
             danhSachQuanBai.Sort();
             result.AddRange(QuetBai.QuetDoiThong(5, ref danhSachQuanBai));
             result.AddRange(QuetBai.QuetDoiThong(4, ref danhSachQuanBai));
-            result.AddRange(QuetBai.QuetKhap(4, ref danhSachQuanBai));          //TQ
+            result.AddRange(QuetBai.QuetKhap(CardType.TU_QUY, ref danhSachQuanBai));          //TQ
             result.AddRange(QuetBai.QuetDoiThong(3, ref danhSachQuanBai));
             for (int i = 12; i >= 3; i--)                                        //Day
             {
                 result.AddRange(QuetBai.QuetDay(i, ref danhSachQuanBai));
             }
-            result.AddRange(QuetBai.QuetKhap(3, ref danhSachQuanBai));          //Bộ 3
-            result.AddRange(QuetBai.QuetKhap(2, ref danhSachQuanBai));          //Đôi
-            result.AddRange(QuetBai.QuetKhap(1, ref danhSachQuanBai));          //Lẻ
+            result.AddRange(QuetBai.QuetKhap(CardType.SAM, ref danhSachQuanBai));          //Bộ 3
+            result.AddRange(QuetBai.QuetKhap(CardType.DOI, ref danhSachQuanBai));          //Đôi
+            result.AddRange(QuetBai.QuetKhap(CardType.LA, ref danhSachQuanBai));          //Lẻ
             return result;
         }
 
@@ -652,15 +652,15 @@ namespace TienLen
             danhSachQuanBai.Sort();
             result.AddRange(QuetBai.QuetDoiThong(5, ref danhSachQuanBai));
             result.AddRange(QuetBai.QuetDoiThong(4, ref danhSachQuanBai));
-            result.AddRange(QuetBai.QuetKhap(4, ref danhSachQuanBai));          //TQ
+            result.AddRange(QuetBai.QuetKhap(CardType.TU_QUY, ref danhSachQuanBai));          //TQ
             result.AddRange(QuetBai.QuetDoiThong(3, ref danhSachQuanBai));
             for (int i = 12; i >= 3; i--)                                        //Day
             {
                 result.AddRange(QuetBai.QuetDay(i, ref danhSachQuanBai));
             }
-            result.AddRange(QuetBai.QuetKhap(3, ref danhSachQuanBai));          //Bộ 3
-            result.AddRange(QuetBai.QuetKhap(2, ref danhSachQuanBai));          //Đôi
-            result.AddRange(QuetBai.QuetKhap(1, ref danhSachQuanBai));          //Lẻ
+            result.AddRange(QuetBai.QuetKhap(CardType.SAM, ref danhSachQuanBai));          //Bộ 3
+            result.AddRange(QuetBai.QuetKhap(CardType.DOI, ref danhSachQuanBai));          //Đôi
+            result.AddRange(QuetBai.QuetKhap(CardType.LA, ref danhSachQuanBai));          //Lẻ
             return result;
         }
     }
