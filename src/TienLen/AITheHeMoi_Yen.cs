@@ -31,7 +31,6 @@ namespace TienLen
         public override HitCard ChonBaiDanh(HitCard lastCard)
         {
             List<int> li = new List<int>(_danhSachBaiHienTai);
-            int ivalid = 999;
             HitCard hc = null;
             if (lastCard == null)
             {
@@ -48,7 +47,6 @@ namespace TienLen
 
         public static HitCard ScanXuLyDanhTra(HitCard lastCard, List<int> danhSachQuanBai)
         {
-            Random rand2 = new Random();
             if (danhSachQuanBai.Count < 1)
             {
                 return null;
@@ -110,14 +108,11 @@ namespace TienLen
                 case (int)SoNguyen.CardTypes.Double:
                     //TH khách bỏ qua doi
                     List<HitCard> dsDoisend = new List<HitCard>();
-                    List<int> temp2 = danhSachQuanBai;
-                    danhSachBai.AddRange(QuetBai.QuetKhap(4, ref temp2));
-                    List<int> temp4 = temp2;
-                    danhSachBai.AddRange(QuetBai.QuetDoiThong(3, ref temp2));
-                    List<int> temp3 = temp2;
-                    danhSachBai.AddRange(QuetBai.QuetKhap(3, ref temp2));
-                    List<int> tempdoi = new List<int>(temp2);
-                    danhSachBai.AddRange(QuetBai.QuetKhap(2, ref temp2));
+                    danhSachBai.AddRange(QuetBai.QuetKhap(4, ref danhSachQuanBai));
+                    danhSachBai.AddRange(QuetBai.QuetDoiThong(3, ref danhSachQuanBai));
+                    danhSachBai.AddRange(QuetBai.QuetKhap(3, ref danhSachQuanBai));
+                    List<int> tempdoi = new List<int>(danhSachQuanBai);
+                    danhSachBai.AddRange(QuetBai.QuetKhap(2, ref danhSachQuanBai));
                     if (danhSachBai.Count >= 0)
                     { 
                         for (int i = danhSachBai.Count - 1; i >= 0; i--)
@@ -310,11 +305,9 @@ namespace TienLen
                 new List<int>() { 16, 4, 15, 0, 2, 3, 1 },
                 new List<int>() { 16, 4, 15, 2, 0, 3, 1 }
             };
-            List<HitCard> danhSachBai = new List<HitCard>();
 
             int ivalid;
             int temp10 = 999;
-            int temp9 = 999;
             foreach (List<int> item in listloaibai)
             {
                 List<int> lc = danhSachQuanBai;
@@ -415,7 +408,7 @@ namespace TienLen
 
         public static String cardName(int number)
         {
-            string tenlabai = string.Empty, chat = string.Empty, tam = string.Empty;
+            string tenlabai = string.Empty, chat = string.Empty;
             int trai = number % 4;
             switch (trai)
             {
