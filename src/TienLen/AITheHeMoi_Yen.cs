@@ -12,16 +12,16 @@ namespace TienLen
 
         public override HitCard DanhLaBaiNhoNhat()
         {
-            List<int> li = new List<int>(_danhSachBaiHienTai);
-            List<HitCard> db = ScanBatDauGame(li);
-            HitCard hc = db[0];
-            int ic = db[0].ListCard[0];//bai be nhat
-            for (int i = db.Count - 1; i > 0; i--)
+            List<int> danhSachQuanBai = new List<int>(_danhSachBaiHienTai);
+            List<HitCard> danhSachBai = ScanBatDauGame(danhSachQuanBai);
+            HitCard hc = danhSachBai[0];
+            int laNhoNhat = danhSachBai[0].ListCard[0];//bai be nhat
+            for (int i = danhSachBai.Count - 1; i > 0; i--)
             {
-                if (db[i].ListCard[0] <= ic)
+                if (danhSachBai[i].ListCard[0] <= laNhoNhat)
                 {
-                    hc = db[i];
-                    ic = db[i].ListCard[0];
+                    hc = danhSachBai[i];
+                    laNhoNhat = danhSachBai[i].ListCard[0];
                 }
             }
 
@@ -30,15 +30,15 @@ namespace TienLen
 
         public override HitCard ChonBaiDanh(HitCard lastCard)
         {
-            List<int> li = new List<int>(_danhSachBaiHienTai);
+            List<int> danhSachQuanBai = new List<int>(_danhSachBaiHienTai);
             HitCard hc = null;
             if (lastCard == null)
             {
-                hc = ScanXuLyDanhtiep(li, lastCard);
+                hc = ScanXuLyDanhtiep(danhSachQuanBai, lastCard);
             }
             else
             {
-                hc = ScanXuLyDanhTra(lastCard, li);
+                hc = ScanXuLyDanhTra(lastCard, danhSachQuanBai);
             }
             return hc;
         }
@@ -66,19 +66,19 @@ namespace TienLen
                     danhSachBai.AddRange(QuetBai.QuetKhap(3, ref danhSachQuanBai));
                     danhSachBai.AddRange(QuetBai.QuetKhap(2, ref danhSachQuanBai));
                     danhSachBai.AddRange(QuetBai.QuetKhap(1, ref danhSachQuanBai));
-                    List<List<int>> listW = new List<List<int>>();
+                    List<List<int>> danhSachTrongSo = new List<List<int>>();
                     for (int i = danhSachBai.Count - 1; i >= 0; i--)
                     {
                         if (GameRules.SoSanh(danhSachBai[i], lastCard))
                         {
-                            int countBai4 = 0, countBaiNho7 = 0;
+                            int countBaiLon = 0, countBaiNho7 = 0;
                             for (int j = danhSachBai.Count - 1; j >= 0; j--)
                             {
                                 if (j != i)
                                 {
                                     if (danhSachBai[j].MaxCard >= 44)
                                     {
-                                        countBai4++;
+                                        countBaiLon++;
                                     }
                                     else if (danhSachBai[j].MaxCard <= 7)
                                     {
@@ -86,47 +86,47 @@ namespace TienLen
                                     }
                                 }
                             }
-                            if (countBai4 >= countBaiNho7 - 1)
+                            if (countBaiLon >= countBaiNho7 - 1)
                             {
-                                listW.Add(new List<int>() { i, countBai4 - countBaiNho7 });
+                                danhSachTrongSo.Add(new List<int>() { i, countBaiLon - countBaiNho7 });
                             }
                         }
                     }
-                    if (listW.Count == 0)
+                    if (danhSachTrongSo.Count == 0)
                         return null;
-                    int rd = listW[0][0];
-                    int temp = 0;
-                    for (int i = listW.Count - 1; i >= 0; i--)
+                    int chiSoChon = danhSachTrongSo[0][0];
+                    int trongSoMax = 0;
+                    for (int i = danhSachTrongSo.Count - 1; i >= 0; i--)
                     {
-                        if (temp < listW[i][1])
+                        if (trongSoMax < danhSachTrongSo[i][1])
                         {
-                            temp = listW[i][1];
-                            rd = listW[i][0];
+                            trongSoMax = danhSachTrongSo[i][1];
+                            chiSoChon = danhSachTrongSo[i][0];
                         }
                     }
-                    return danhSachBai[rd];
+                    return danhSachBai[chiSoChon];
                 case (int)SoNguyen.CardTypes.Double:
                     //TH khách bỏ qua doi
-                    List<HitCard> dsDoisend = new List<HitCard>();
+                    List<HitCard> dsDoiGiuLai = new List<HitCard>();
                     danhSachBai.AddRange(QuetBai.QuetKhap(4, ref danhSachQuanBai));
                     danhSachBai.AddRange(QuetBai.QuetDoiThong(3, ref danhSachQuanBai));
                     danhSachBai.AddRange(QuetBai.QuetKhap(3, ref danhSachQuanBai));
-                    List<int> tempdoi = new List<int>(danhSachQuanBai);
+                    List<int> baiChuaQuetDoi = new List<int>(danhSachQuanBai);
                     danhSachBai.AddRange(QuetBai.QuetKhap(2, ref danhSachQuanBai));
                     if (danhSachBai.Count >= 0)
                     { 
                         for (int i = danhSachBai.Count - 1; i >= 0; i--)
                         {
-                            List<int> temp6 = new List<int>(tempdoi);
-                            dsDoisend.Clear();
+                            List<int> baiGiuLai = new List<int>(baiChuaQuetDoi);
+                            dsDoiGiuLai.Clear();
                             if (GameRules.SoSanh(danhSachBai[i], lastCard))
                             {
-                                foreach (int a in danhSachBai[i].ListCard)
+                                foreach (int card in danhSachBai[i].ListCard)
                                 {
-                                    temp6.Remove(a);
+                                    baiGiuLai.Remove(card);
                                 }
-                                dsDoisend.AddRange(QuetBai.QuetKhap(2, ref temp6));
-                                if (dsDoisend.Count == 0)
+                                dsDoiGiuLai.AddRange(QuetBai.QuetKhap(2, ref baiGiuLai));
+                                if (dsDoiGiuLai.Count == 0)
                                 {
                                     return danhSachBai[i];
                                 }
@@ -136,20 +136,20 @@ namespace TienLen
                                     int doi_max = 0;
                                     bool isDoitBe = false;
                                     int doi_min = 0;
-                                    for (int j = dsDoisend.Count - 1; j >= 0; j--)
+                                    for (int j = dsDoiGiuLai.Count - 1; j >= 0; j--)
                                     {
-                                        if (dsDoisend[j].MaxCard > danhSachBai[i].MaxCard)
+                                        if (dsDoiGiuLai[j].MaxCard > danhSachBai[i].MaxCard)
                                         {
                                             isDoiLon = true;
                                             doi_max = j;
                                         }
-                                        if (dsDoisend[j].MaxCard < danhSachBai[i].MaxCard)
+                                        if (dsDoiGiuLai[j].MaxCard < danhSachBai[i].MaxCard)
                                         {
                                             isDoitBe = true;
                                             doi_min = j;
                                         }
                                     }
-                                    if ((!isDoitBe || (isDoiLon && isDoitBe !=false)|| (!isDoiLon && isDoitBe != false && dsDoisend[doi_min].MaxCard>7)))
+                                    if ((!isDoitBe || (isDoiLon && isDoitBe !=false)|| (!isDoiLon && isDoitBe != false && dsDoiGiuLai[doi_min].MaxCard>7)))
                                     {
                                         return danhSachBai[i];
                                     }
@@ -186,33 +186,33 @@ namespace TienLen
                 break;
         }
             HitCard hc = null;
-            int temp5 = 999;
+            int soLeItNhat = 999;
             List<HitCard> danhSachTraKetQua = new List<HitCard>();
 
             for (int i = danhSachBai.Count - 1; i >= 0; i--)
             {
-                List<int> temp = new List<int>(danhSachQuanBai);
+                List<int> baiConLai = new List<int>(danhSachQuanBai);
                 if (GameRules.SoSanh(danhSachBai[i], lastCard))
                 {
                     if (hc == null)
                     {
                         hc = danhSachBai[i];
-                        RemoveDanhSach(ref temp, danhSachBai[i]);
-                        temp5 = kiemTraLe(temp);
+                        RemoveDanhSach(ref baiConLai, danhSachBai[i]);
+                        soLeItNhat = kiemTraLe(baiConLai);
                     }
                     else
                     {
-                        RemoveDanhSach(ref temp, danhSachBai[i]);
-                        int iTemp = kiemTraLe(temp);
-                        if (iTemp == temp5)
+                        RemoveDanhSach(ref baiConLai, danhSachBai[i]);
+                        int soLe = kiemTraLe(baiConLai);
+                        if (soLe == soLeItNhat)
                         {
                             if (hc.MaxCard > danhSachBai[i].MaxCard)
                                 hc = danhSachBai[i];
                         }
-                        else if (iTemp < temp5)
+                        else if (soLe < soLeItNhat)
                         {
                             hc = danhSachBai[i];
-                            temp5 = iTemp;
+                            soLeItNhat = soLe;
                         }
                     }
                 }
@@ -222,10 +222,10 @@ namespace TienLen
 
         public static void showListCard(List<HitCard> list_card)
         {
-            string tam = string.Empty;
+            string moTa = string.Empty;
             foreach(HitCard item in list_card)
             {
-                tam += "( type: " + item.Type + " - "+cardName(item.MaxCard) +")";
+                moTa += "( type: " + item.Type + " - "+cardName(item.MaxCard) +")";
             }
         }
         public static List<HitCard> ScanXuLyDanhTra1(HitCard lastCard, List<int> danhSachQuanBai, List<HitCard> _danhSachBaiDaDanh)
@@ -306,15 +306,15 @@ namespace TienLen
                 new List<int>() { 16, 4, 15, 2, 0, 3, 1 }
             };
 
-            int ivalid;
-            int temp10 = 999;
-            foreach (List<int> item in listloaibai)
+            int soLe;
+            int soLeItNhat = 999;
+            foreach (List<int> thuTuQuet in listloaibai)
             {
                 List<int> lc = danhSachQuanBai;
                 lc.Sort();
-                foreach (int item2 in item)
+                foreach (int loaiQuet in thuTuQuet)
                 {
-                    switch (item2)
+                    switch (loaiQuet)
                     {
                         case (int)SoNguyen.CardTypes.DoiThongBon:
                             QuetBai.QuetDoiThong(4, ref danhSachQuanBai);
@@ -336,16 +336,16 @@ namespace TienLen
                             QuetBai.QuetKhap(2, ref lc);
                             break;
                         case (int)SoNguyen.CardTypes.So:
-                            ivalid = lc.Count;
-                            if (ivalid < temp10)
+                            soLe = lc.Count;
+                            if (soLe < soLeItNhat)
                             {
-                                temp10 = ivalid;
+                                soLeItNhat = soLe;
                             }
                             break;
                     }
                 }
             }
-            return temp10;
+            return soLeItNhat;
         }
 
         public static List<HitCard> ScanBatDauGame(List<int> danhSachQuanBai)
@@ -392,33 +392,33 @@ namespace TienLen
             {
                 return null;
             }
-            List<int> xulybai = new List<int>() { 13, 13, 13, 13 };
+            List<int> soBaiConLai = new List<int>() { 13, 13, 13, 13 };
             foreach (HitCard item in _danhSachBaiDanh)
             {
 
                 if (item != null)
                 {
-                    xulybai[item.PlayerHit] = xulybai[item.PlayerHit] - item.ListCard.Count;
+                    soBaiConLai[item.PlayerHit] = soBaiConLai[item.PlayerHit] - item.ListCard.Count;
                 }
 
             }
-            return xulybai;
+            return soBaiConLai;
         }
 
 
         public static String cardName(int number)
         {
             string tenlabai = string.Empty, chat = string.Empty;
-            int trai = number % 4;
-            switch (trai)
+            int soChat = number % 4;
+            switch (soChat)
             {
                 case 0: chat = "!"; break;
                 case 1: chat = "!!"; break;
                 case 2: chat = "@"; break;
                 case 3: chat = "@@"; break;
             }
-            int phai = number / 4 + 3;
-            switch (phai)
+            int giaTri = number / 4 + 3;
+            switch (giaTri)
             {
                 case 11:
                     tenlabai += ('J') + chat; break;
@@ -430,7 +430,7 @@ namespace TienLen
                     tenlabai += ('A') + chat; break;
                 case 15:
                     tenlabai += ('2') + chat; break;
-                default: tenlabai += phai.ToString() + chat; break;
+                default: tenlabai += giaTri.ToString() + chat; break;
             }
             return tenlabai;
         }
