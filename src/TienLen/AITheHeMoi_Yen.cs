@@ -59,13 +59,13 @@ namespace TienLen
             switch (lastCard.Type)
             {
                 case (int)SoNguyen.CardTypes.Single:
-                    danhSachBai.AddRange(QuetBai.QuetKhap(4, ref danhSachQuanBai));
+                    danhSachBai.AddRange(QuetBai.QuetKhap(CardType.TU_QUY, ref danhSachQuanBai));
                     danhSachBai.AddRange(QuetBai.QuetDoiThong(3, ref danhSachQuanBai));
                     for (int i = 12; i >= 3; i--)
                         danhSachBai.AddRange(QuetBai.QuetDay(i, ref danhSachQuanBai));
-                    danhSachBai.AddRange(QuetBai.QuetKhap(3, ref danhSachQuanBai));
-                    danhSachBai.AddRange(QuetBai.QuetKhap(2, ref danhSachQuanBai));
-                    danhSachBai.AddRange(QuetBai.QuetKhap(1, ref danhSachQuanBai));
+                    danhSachBai.AddRange(QuetBai.QuetKhap(CardType.SAM, ref danhSachQuanBai));
+                    danhSachBai.AddRange(QuetBai.QuetKhap(CardType.DOI, ref danhSachQuanBai));
+                    danhSachBai.AddRange(QuetBai.QuetKhap(CardType.LA, ref danhSachQuanBai));
                     List<List<int>> danhSachTrongSo = new List<List<int>>();
                     for (int i = danhSachBai.Count - 1; i >= 0; i--)
                     {
@@ -108,11 +108,11 @@ namespace TienLen
                 case (int)SoNguyen.CardTypes.Double:
                     //TH khách bỏ qua doi
                     List<HitCard> dsDoiGiuLai = new List<HitCard>();
-                    danhSachBai.AddRange(QuetBai.QuetKhap(4, ref danhSachQuanBai));
+                    danhSachBai.AddRange(QuetBai.QuetKhap(CardType.TU_QUY, ref danhSachQuanBai));
                     danhSachBai.AddRange(QuetBai.QuetDoiThong(3, ref danhSachQuanBai));
-                    danhSachBai.AddRange(QuetBai.QuetKhap(3, ref danhSachQuanBai));
+                    danhSachBai.AddRange(QuetBai.QuetKhap(CardType.SAM, ref danhSachQuanBai));
                     List<int> baiChuaQuetDoi = new List<int>(danhSachQuanBai);
-                    danhSachBai.AddRange(QuetBai.QuetKhap(2, ref danhSachQuanBai));
+                    danhSachBai.AddRange(QuetBai.QuetKhap(CardType.DOI, ref danhSachQuanBai));
                     if (danhSachBai.Count >= 0)
                     { 
                         for (int i = danhSachBai.Count - 1; i >= 0; i--)
@@ -125,7 +125,7 @@ namespace TienLen
                                 {
                                     baiGiuLai.Remove(card);
                                 }
-                                dsDoiGiuLai.AddRange(QuetBai.QuetKhap(2, ref baiGiuLai));
+                                dsDoiGiuLai.AddRange(QuetBai.QuetKhap(CardType.DOI, ref baiGiuLai));
                                 if (dsDoiGiuLai.Count == 0)
                                 {
                                     return danhSachBai[i];
@@ -159,14 +159,14 @@ namespace TienLen
                     }
                     break;
             case (int)SoNguyen.CardTypes.Triple:
-                danhSachBai.AddRange(QuetBai.QuetKhap(4, ref danhSachQuanBai));
+                danhSachBai.AddRange(QuetBai.QuetKhap(CardType.TU_QUY, ref danhSachQuanBai));
                 danhSachBai.AddRange(QuetBai.QuetDoiThong(3, ref danhSachQuanBai));
                 showListCard(danhSachBai);
-                danhSachBai.AddRange(QuetBai.QuetKhap(3, ref danhSachQuanBai));
+                danhSachBai.AddRange(QuetBai.QuetKhap(CardType.SAM, ref danhSachQuanBai));
                 showListCard(danhSachBai);
                 break;
             case (int)SoNguyen.CardTypes.KhapBonBich:
-                danhSachBai.AddRange(QuetBai.QuetKhap(4, ref danhSachQuanBai));
+                danhSachBai.AddRange(QuetBai.QuetKhap(CardType.TU_QUY, ref danhSachQuanBai));
                 showListCard(danhSachBai);
                 break;
             case (int)SoNguyen.CardTypes.LiuLiuLiu:
@@ -179,7 +179,7 @@ namespace TienLen
             case (int)SoNguyen.CardTypes.Oc:
             case (int)SoNguyen.CardTypes.Xam:
             case (int)SoNguyen.CardTypes.Loc:
-                danhSachBai.AddRange(QuetBai.QuetKhap(4, ref danhSachQuanBai));
+                danhSachBai.AddRange(QuetBai.QuetKhap(CardType.TU_QUY, ref danhSachQuanBai));
                 danhSachBai.AddRange(QuetBai.QuetDoiThong(3, ref danhSachQuanBai));
                 danhSachBai.AddRange(QuetBai.QuetDay(lastCard.Type - 2, ref danhSachQuanBai));
                 showListCard(danhSachBai);
@@ -238,13 +238,13 @@ namespace TienLen
             danhSachQuanBai.Sort();
             danhSachBai.AddRange(QuetBai.QuetDoiThong(5, ref danhSachQuanBai));
             danhSachBai.AddRange(QuetBai.QuetDoiThong(4, ref danhSachQuanBai));
-            danhSachBai.AddRange(QuetBai.QuetKhap(4, ref danhSachQuanBai));
+            danhSachBai.AddRange(QuetBai.QuetKhap(CardType.TU_QUY, ref danhSachQuanBai));
             danhSachBai.AddRange(QuetBai.QuetDoiThong(3, ref danhSachQuanBai));
             for (int i = 12; i >= 3; i--)
                 danhSachBai.AddRange(QuetBai.QuetDay(i, ref danhSachQuanBai));
-            danhSachBai.AddRange(QuetBai.QuetKhap(3, ref danhSachQuanBai));
-            danhSachBai.AddRange(QuetBai.QuetKhap(2, ref danhSachQuanBai));
-            danhSachBai.AddRange(QuetBai.QuetKhap(1, ref danhSachQuanBai));
+            danhSachBai.AddRange(QuetBai.QuetKhap(CardType.SAM, ref danhSachQuanBai));
+            danhSachBai.AddRange(QuetBai.QuetKhap(CardType.DOI, ref danhSachQuanBai));
+            danhSachBai.AddRange(QuetBai.QuetKhap(CardType.LA, ref danhSachQuanBai));
             return danhSachBai;
         }
         public static HitCard ScanXuLyDanhtiep(List<int> danhSachQuanBai, HitCard lastCard)
@@ -261,13 +261,13 @@ namespace TienLen
             danhSachQuanBai.Sort();
             danhSachBai.AddRange(QuetBai.QuetDoiThong(5, ref danhSachQuanBai));
             danhSachBai.AddRange(QuetBai.QuetDoiThong(4, ref danhSachQuanBai));
-            danhSachBai.AddRange(QuetBai.QuetKhap(4, ref danhSachQuanBai));
+            danhSachBai.AddRange(QuetBai.QuetKhap(CardType.TU_QUY, ref danhSachQuanBai));
             danhSachBai.AddRange(QuetBai.QuetDoiThong(3, ref danhSachQuanBai));
             for (int i = 12; i >= 3; i--)
                 danhSachBai.AddRange(QuetBai.QuetDay(i, ref danhSachQuanBai));
-            danhSachBai.AddRange(QuetBai.QuetKhap(3, ref danhSachQuanBai));
-            danhSachBai.AddRange(QuetBai.QuetKhap(2, ref danhSachQuanBai));
-            danhSachBai.AddRange(QuetBai.QuetKhap(1, ref danhSachQuanBai));
+            danhSachBai.AddRange(QuetBai.QuetKhap(CardType.SAM, ref danhSachQuanBai));
+            danhSachBai.AddRange(QuetBai.QuetKhap(CardType.DOI, ref danhSachQuanBai));
+            danhSachBai.AddRange(QuetBai.QuetKhap(CardType.LA, ref danhSachQuanBai));
             HitCard hc = null;
             if(danhSachBai != null)
             {
@@ -319,21 +319,21 @@ namespace TienLen
                         case (int)SoNguyen.CardTypes.DoiThongBon:
                             QuetBai.QuetDoiThong(4, ref danhSachQuanBai);
                             break;//doi thong 4
-                        case 4:
-                            QuetBai.QuetKhap(4, ref lc);
+                        case (int)SoNguyen.CardTypes.KhapBonBich:
+                            QuetBai.QuetKhap(CardType.TU_QUY, ref lc);
                             break;
                         case (int)SoNguyen.CardTypes.DoiThongBa:
                             QuetBai.QuetDoiThong(3, ref lc);
                             break;
                         case (int)SoNguyen.CardTypes.XamCo:
-                            QuetBai.QuetKhap(3, ref lc);
+                            QuetBai.QuetKhap(CardType.SAM, ref lc);
                             break;
                         case (int)SoNguyen.CardTypes.SanhDai:
                             for (int i = 12; i >= 3; i--)
                                 QuetBai.QuetDay(i, ref lc);
                             break;
                         case (int)SoNguyen.CardTypes.DoiHaiHeo:
-                            QuetBai.QuetKhap(2, ref lc);
+                            QuetBai.QuetKhap(CardType.DOI, ref lc);
                             break;
                         case (int)SoNguyen.CardTypes.So:
                             soLe = lc.Count;
@@ -358,16 +358,16 @@ namespace TienLen
             danhSachQuanBai.Sort();
             danhSachBai.AddRange(QuetBai.QuetDoiThong(5, ref danhSachQuanBai));
             danhSachBai.AddRange(QuetBai.QuetDoiThong(4, ref danhSachQuanBai));
-            danhSachBai.AddRange(QuetBai.QuetKhap(4, ref danhSachQuanBai));
+            danhSachBai.AddRange(QuetBai.QuetKhap(CardType.TU_QUY, ref danhSachQuanBai));
             danhSachBai.AddRange(QuetBai.QuetDoiThong(3, ref danhSachQuanBai));
             for (int i = 12; i >= 3; i--)
             {
                 danhSachBai.AddRange(QuetBai.QuetDay(i, ref danhSachQuanBai));
             }
            
-            danhSachBai.AddRange(QuetBai.QuetKhap(3, ref danhSachQuanBai));
-            danhSachBai.AddRange(QuetBai.QuetKhap(2, ref danhSachQuanBai));
-            danhSachBai.AddRange(QuetBai.QuetKhap(1, ref danhSachQuanBai));
+            danhSachBai.AddRange(QuetBai.QuetKhap(CardType.SAM, ref danhSachQuanBai));
+            danhSachBai.AddRange(QuetBai.QuetKhap(CardType.DOI, ref danhSachQuanBai));
+            danhSachBai.AddRange(QuetBai.QuetKhap(CardType.LA, ref danhSachQuanBai));
             return danhSachBai;
         }
 
