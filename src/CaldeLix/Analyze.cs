@@ -13,11 +13,11 @@ namespace CaldeLix
         private bool[] hadWin = new bool[4];
         private GenderAI gender;
 
-        public Analyze(RealPlay real, int id, int index81)
+        public Analyze(RealPlay real, int id, int idAvt)
         {
             index = id;
             myEmotion = new Emotion();
-            if (_genders[index81] == "Nam")
+            if (_genders[idAvt] == "Nam")
             {
                 gender = GenderAI.Nam;
             }

@@ -188,13 +188,13 @@ namespace CaldeLix
         {
             int n = types.Count;
             if (n == 0) { return null; }
-            int i_t = Random.Range(0, n);
-            var type = types[i_t];
+            int typeIndex = Random.Range(0, n);
+            var type = types[typeIndex];
 
             Sprite[] sp = Resources.LoadAll<Sprite>(listUrlSprite[type]);
             n = sp.Length;
-            var index_st = Random.Range(0, n);
-            return sp[index_st];
+            var spriteIndex = Random.Range(0, n);
+            return sp[spriteIndex];
         }
     }
 }

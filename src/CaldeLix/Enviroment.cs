@@ -9,10 +9,10 @@ namespace CaldeLix
 
         public Enviroment() { }
 
-        public static void Update(HitCard[] l, int c)
+        public static void Update(HitCard[] hits, int count)
         {
-            listHitCard = l;
-            countHit = c;
+            listHitCard = hits;
+            countHit = count;
         }
     }
 }

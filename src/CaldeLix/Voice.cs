@@ -491,8 +491,8 @@ namespace CaldeLix
                 return null;
 
             AudioClip[] clips = Resources.LoadAll<AudioClip>(listUrlAudio[key]);
-            int index = clips.Length;
-            int randomIndex = UnityEngine.Random.Range(0, index);
+            int count = clips.Length;
+            int randomIndex = UnityEngine.Random.Range(0, count);
             return new AudioClip[] { clips[randomIndex] };
         }
 
@@ -500,20 +500,20 @@ namespace CaldeLix
         {
             List<string> ls = new List<string>();
             int index = hit.MaxCard / 4;
-            string[] listKey = new string[listUrlAudio.Values.Count];
-            listUrlAudio.Values.CopyTo(listKey, 0);
+            string[] listUrl = new string[listUrlAudio.Values.Count];
+            listUrlAudio.Values.CopyTo(listUrl, 0);
             switch (hit.Type)
             {
                 case 2:
                     {
                         ls.Add(listUrlAudio["doi"]);
-                        ls.Add(listKey[index]);
+                        ls.Add(listUrl[index]);
                         break;
                     }
                 case 3:
                     {
                         ls.Add(listUrlAudio["3_thang"]);
-                        ls.Add(listKey[index]);
+                        ls.Add(listUrl[index]);
                         break;
                     }
                 case 4:
@@ -521,7 +521,7 @@ namespace CaldeLix
                         ls.Add(listUrlAudio["tu_quy"]);
                         if (Language == "Vietnamese")
                         {
-                            ls.Add(listKey[index]);
+                            ls.Add(listUrl[index]);
                         }
                         break;
                     }
@@ -535,11 +535,11 @@ namespace CaldeLix
             int last = hit.MaxCard / 4;
             int size = hit.ListCard.Count;
 
-            string[] listKey = new string[listUrlAudio.Values.Count];
-            listUrlAudio.Values.CopyTo(listKey, 0);
+            string[] listUrl = new string[listUrlAudio.Values.Count];
+            listUrlAudio.Values.CopyTo(listUrl, 0);
             for (int i = ((last - size) + 1); i <= last; i++)
             {
-                ls.Add(listKey[i]);
+                ls.Add(listUrl[i]);
             }
             return Combine(ls);
         }
@@ -549,12 +549,12 @@ namespace CaldeLix
             List<string> ls = new List<string>();
             int last = hit.MaxCard / 4;
             int size = hit.ListCard.Count / 2;
-            string[] listKey = new string[listUrlAudio.Values.Count];
-            listUrlAudio.Values.CopyTo(listKey, 0);
+            string[] listUrl = new string[listUrlAudio.Values.Count];
+            listUrlAudio.Values.CopyTo(listUrl, 0);
             for (int i = ((last - size) + 1); i <= last; i++)
             {
                 ls.Add(listUrlAudio["doi"]);
-                ls.Add(listKey[i]);
+                ls.Add(listUrl[i]);
             }
             return Combine(ls);
         }
