@@ -112,17 +112,17 @@ namespace TienLen
             var laBaiForScan = new List<int>(_danhSachBaiHienTai);
             List<HitCard> baiCoTheDanh = ScanBatDauGame(laBaiForScan);
 
-            HitCard bTemp = baiCoTheDanh[0];
+            HitCard baiNhoNhat = baiCoTheDanh[0];
             int minCard = baiCoTheDanh[0].ListCard[0];
             for (int i = baiCoTheDanh.Count - 1; i > 0; i--)
             {
                 if (baiCoTheDanh[i].ListCard[0] <= minCard)
                 {
-                    bTemp = baiCoTheDanh[i];
+                    baiNhoNhat = baiCoTheDanh[i];
                     minCard = baiCoTheDanh[i].ListCard[0];
                 }
             }
-            return bTemp;
+            return baiNhoNhat;
         }
 
         private int SoQuanBaiNhoNhat_AllPlayer
@@ -194,16 +194,16 @@ namespace TienLen
                     if (scanResult.Count == 4)
                     {
                         int soBaiAnToi = 0;
-                        foreach (var card5 in scanResult)
+                        foreach (var card in scanResult)
                         {
-                            if (card5.ListCard.Contains(LaBaiChu_Le) || card5.ListCard.Contains(LaBaiChu_Day) || !KiemTraKhaNangConBai(card5))
+                            if (card.ListCard.Contains(LaBaiChu_Le) || card.ListCard.Contains(LaBaiChu_Day) || !KiemTraKhaNangConBai(card))
                             {
-                                foreach (var card2 in scanResult)
+                                foreach (var otherCard in scanResult)
                                 {
-                                    if (card5 != card2 && card5.Type == card2.Type)
+                                    if (card != otherCard && card.Type == otherCard.Type)
                                     {
                                         soBaiAnToi++;
-                                        result = card2;
+                                        result = otherCard;
                                     }
                                 }
                             }
@@ -242,7 +242,7 @@ namespace TienLen
                         }
                     }
 
-                    if (nhieuBaiNhoNhatNguoiChoi == 1 && lastCard != null && lastCard.Type == 1)
+                    if (nhieuBaiNhoNhatNguoiChoi == 1 && lastCard != null && lastCard.Type == CardType.LA)
                     {
                         for (int i = scanResult.Count - 1; i >= 0; i--)
                         {
@@ -268,15 +268,15 @@ namespace TienLen
 
                 if (result == null)
                 {
-                    if (lastCard.Type == 1 || lastCard.Type == 2 || lastCard.Type == 3)
+                    if (lastCard.Type == CardType.LA || lastCard.Type == CardType.DOI || lastCard.Type == CardType.SAM)
                     {
                         for (int i = scanResult.Count - 1; i >= 0; i--)
                         {
                             if (scanResult[i].MaxCard > lastCard.MaxCard)
                             {
-                                if (scanResult[i].Type == 2 || scanResult[i].Type == 3 || (scanResult[i].Type == 4 && _soLaBaiConLai[lastCard.PlayerHit] <= _require2XeTuQuy_Le) || (scanResult[i].Type >= 5 && scanResult[i].Type <= 13) || (scanResult[i].Type > 13 && _soLaBaiConLai[lastCard.PlayerHit] <= _require2XeDoiThong_Le))
+                                if (scanResult[i].Type == CardType.DOI || scanResult[i].Type == CardType.SAM || (scanResult[i].Type == CardType.TU_QUY && _soLaBaiConLai[lastCard.PlayerHit] <= _require2XeTuQuy_Le) || (scanResult[i].Type >= CardType.SANH && scanResult[i].Type <= 13) || (scanResult[i].Type > 13 && _soLaBaiConLai[lastCard.PlayerHit] <= _require2XeDoiThong_Le))
                                 {
-                                    if ((scanResult[i].Type == 2 || scanResult[i].Type == 3) && scanResult[i].MaxCard > 47 && nhieuBaiNhoNhatNguoiChoi > _require2XeHeo)
+                                    if ((scanResult[i].Type == CardType.DOI || scanResult[i].Type == CardType.SAM) && scanResult[i].MaxCard > 47 && nhieuBaiNhoNhatNguoiChoi > _require2XeHeo)
                                     {
                                         continue;
                                     }
@@ -290,11 +290,11 @@ namespace TienLen
                             }
                         }
                     }
-                    if (lastCard.Type >= 5 && lastCard.Type < 13)
+                    if (lastCard.Type >= CardType.SANH && lastCard.Type < 13)
                     {
                         for (int i = scanResult.Count - 1; i >= 0; i--)
                         {
-                            if (scanResult[i].Type > 5 && scanResult[i].MaxCard > lastCard.MaxCard)
+                            if (scanResult[i].Type > CardType.SANH && scanResult[i].MaxCard > lastCard.MaxCard)
                             {
                                 var bTach = TachBai(scanResult[i], lastCard);
                                 if (bTach != null)
@@ -377,15 +377,15 @@ namespace TienLen
 
                 if (result == null)
                 {
-                    if (lastCard.Type == 1 || lastCard.Type == 2 || lastCard.Type == 3)
+                    if (lastCard.Type == CardType.LA || lastCard.Type == CardType.DOI || lastCard.Type == CardType.SAM)
                     {
                         for (int i = scanResult.Count - 1; i >= 0; i--)
                         {
                             if (scanResult[i].MaxCard > lastCard.MaxCard)
                             {
-                                if (scanResult[i].Type == 2 || scanResult[i].Type == 3 || (scanResult[i].Type == 4 && _soLaBaiConLai[lastCard.PlayerHit] <= _require2XeTuQuy_Le) || (scanResult[i].Type >= 5 && scanResult[i].Type <= 13) || (scanResult[i].Type > 13 && _soLaBaiConLai[lastCard.PlayerHit] <= _require2XeDoiThong_Le))
+                                if (scanResult[i].Type == CardType.DOI || scanResult[i].Type == CardType.SAM || (scanResult[i].Type == CardType.TU_QUY && _soLaBaiConLai[lastCard.PlayerHit] <= _require2XeTuQuy_Le) || (scanResult[i].Type >= CardType.SANH && scanResult[i].Type <= 13) || (scanResult[i].Type > 13 && _soLaBaiConLai[lastCard.PlayerHit] <= _require2XeDoiThong_Le))
                                 {
-                                    if ((scanResult[i].Type == 2 || scanResult[i].Type == 3) && scanResult[i].MaxCard > 47 && _soLaBaiConLai[lastCard.PlayerHit] > _require2XeHeo)
+                                    if ((scanResult[i].Type == CardType.DOI || scanResult[i].Type == CardType.SAM) && scanResult[i].MaxCard > 47 && _soLaBaiConLai[lastCard.PlayerHit] > _require2XeHeo)
                                     {
                                         continue;
                                     }
@@ -399,7 +399,7 @@ namespace TienLen
                             }
                         }
                     }
-                    if (lastCard.Type >= 5 && lastCard.Type < 13)
+                    if (lastCard.Type >= CardType.SANH && lastCard.Type < 13)
                     {
                         for (int i = scanResult.Count - 1; i >= 0; i--)
                         {
@@ -428,24 +428,24 @@ namespace TienLen
             baiTach.ListCard.Sort();
             switch (lastCard.Type)
             {
-                case 1:
+                case CardType.LA:
                     //bài lẻ: tách 1 lá bài trừ lá cuối cùng. Đảm bảo quân sẽ đánh 2, 3
-                    if (baiTach.Type >= 5 && baiTach.Type <= 13)
+                    if (baiTach.Type >= CardType.SANH && baiTach.Type <= 13)
                     {
                         for (int i = 3; i < baiTach.ListCard.Count; i++)
                         {
-                            int temp = baiTach.ListCard[i];
-                            if (temp > lastCard.MaxCard)
+                            int card = baiTach.ListCard[i];
+                            if (card > lastCard.MaxCard)
                             {
-                                return new HitCard(lastCard.Type, temp, _index, new List<int>() { temp });
+                                return new HitCard(lastCard.Type, card, _index, new List<int>() { card });
                             }
                         }
                         for (int i = baiTach.ListCard.Count - 1; i >= 0; i--)
                         {
-                            int temp = baiTach.ListCard[i];
-                            if (temp > lastCard.MaxCard)
+                            int card = baiTach.ListCard[i];
+                            if (card > lastCard.MaxCard)
                             {
-                                return new HitCard(lastCard.Type, temp, _index, new List<int>() { temp });
+                                return new HitCard(lastCard.Type, card, _index, new List<int>() { card });
                             }
                         }
                     }
@@ -460,18 +460,18 @@ namespace TienLen
                         }
                     }
                     break;
-                case 2:
-                    if (baiTach.Type == 3 || baiTach.Type == 4)
+                case CardType.DOI:
+                    if (baiTach.Type == CardType.SAM || baiTach.Type == CardType.TU_QUY)
                     {
                         for (int i = 1; i < baiTach.ListCard.Count; i++)
                         {
-                            int temp = baiTach.ListCard[i];
-                            if (temp > lastCard.MaxCard)
+                            int card = baiTach.ListCard[i];
+                            if (card > lastCard.MaxCard)
                             {
                                 return new HitCard(lastCard.Type,
-                                    temp,
+                                    card,
                                     _index,
-                                    new List<int>() { baiTach.ListCard[0], temp });
+                                    new List<int>() { baiTach.ListCard[0], card });
                             }
                         }
                     }
@@ -479,37 +479,37 @@ namespace TienLen
                     {
                         for (int i = 0; i < baiTach.ListCard.Count / 2; i++)
                         {
-                            int temp = baiTach.ListCard[i * 2 + 1];
-                            if (temp > lastCard.MaxCard)
+                            int card = baiTach.ListCard[i * 2 + 1];
+                            if (card > lastCard.MaxCard)
                             {
                                 return new HitCard(lastCard.Type,
-                                    temp,
+                                    card,
                                     _index,
                                     new List<int>() { baiTach.ListCard[i * 2], baiTach.ListCard[i * 2 + 1] });
                             }
                         }
                     }
                     break;
-                case 3:
+                case CardType.SAM:
                     //bài 3: CHỈ CÓ TỨ QUÝ tách được (lẻ lớn)
-                    if (baiTach.Type == 4)
+                    if (baiTach.Type == CardType.TU_QUY)
                     {
                         for (int i = 2; i < baiTach.ListCard.Count; i++)
                         {
-                            int temp = baiTach.ListCard[i];
-                            if (temp > lastCard.MaxCard)
+                            int card = baiTach.ListCard[i];
+                            if (card > lastCard.MaxCard)
                             {
                                 return new HitCard(lastCard.Type,
-                                    temp,
+                                    card,
                                     _index,
-                                    new List<int>() { baiTach.ListCard[0], baiTach.ListCard[1], temp });
+                                    new List<int>() { baiTach.ListCard[0], baiTach.ListCard[1], card });
                             }
                         }
                     }
                     break;
-                case 4:
+                case CardType.TU_QUY:
                     return baiTach;
-                case 5:
+                case CardType.SANH:
                 case 6:
                 case 7:
                 case 8:
@@ -519,22 +519,22 @@ namespace TienLen
                 case 12:
                 case 13:
                     //bài sảnh: mọi trường hợp. kể cả trường hợp đánh tắt sảnh trúng vào quân đầu tiên
-                    if (baiTach.Type < 5)
+                    if (baiTach.Type < CardType.SANH)
                         return null;
                     if (baiTach.Type <= 13)
                     {
                         for (int i = lastCard.ListCard.Count - 1; i < baiTach.ListCard.Count; i++)
                         {
-                            int temp = baiTach.ListCard[i];
-                            if (temp > lastCard.MaxCard)
+                            int card = baiTach.ListCard[i];
+                            if (card > lastCard.MaxCard)
                             {
-                                var itemList = new List<int>();
+                                var quanBaiTach = new List<int>();
                                 for (int j = i; j >= i - lastCard.ListCard.Count + 1; j--)
                                 {
-                                    itemList.Add(baiTach.ListCard[j]);
+                                    quanBaiTach.Add(baiTach.ListCard[j]);
                                 }
-                                itemList.Sort();
-                                return new HitCard(lastCard.Type, _index, itemList);
+                                quanBaiTach.Sort();
+                                return new HitCard(lastCard.Type, _index, quanBaiTach);
                             }
                         }
                     }
@@ -542,20 +542,20 @@ namespace TienLen
                     {
                         for (int i = lastCard.Type - 3; i < baiTach.ListCard.Count / 2; i++)
                         {
-                            int temp = baiTach.ListCard[i * 2 + 1];
-                            if (temp > lastCard.MaxCard)
+                            int card = baiTach.ListCard[i * 2 + 1];
+                            if (card > lastCard.MaxCard)
                             {
-                                var itemList = new List<int>();
-                                itemList.Add(temp);
+                                var quanBaiTach = new List<int>();
+                                quanBaiTach.Add(card);
                                 for (int j = i - 1; j >= i - lastCard.ListCard.Count + 1; j--)
                                 {
-                                    itemList.Add(baiTach.ListCard[j * 2]);
+                                    quanBaiTach.Add(baiTach.ListCard[j * 2]);
                                 }
-                                itemList.Sort();
+                                quanBaiTach.Sort();
                                 return new HitCard(lastCard.Type,
-                                    temp,
+                                    card,
                                     _index,
-                                    itemList);
+                                    quanBaiTach);
                             }
                         }
                     }
@@ -566,17 +566,17 @@ namespace TienLen
                         return null;
                     for (int i = lastCard.ListCard.Count - 1; i < baiTach.ListCard.Count; i++)
                     {
-                        int temp = baiTach.ListCard[i];
-                        if (temp > lastCard.MaxCard)
+                        int card = baiTach.ListCard[i];
+                        if (card > lastCard.MaxCard)
                         {
-                            var itemList = new List<int>();
-                            itemList.Add(baiTach.ListCard[i + 1]);
+                            var quanBaiTach = new List<int>();
+                            quanBaiTach.Add(baiTach.ListCard[i + 1]);
                             for (int j = i; j >= i - lastCard.ListCard.Count + 1; j--)
                             {
-                                itemList.Add(baiTach.ListCard[j]);
+                                quanBaiTach.Add(baiTach.ListCard[j]);
                             }
-                            itemList.Sort();
-                            return new HitCard(lastCard.Type, _index, itemList);
+                            quanBaiTach.Sort();
+                            return new HitCard(lastCard.Type, _index, quanBaiTach);
                         }
                     }
                     break;
@@ -628,15 +628,15 @@ namespace TienLen
             danhSachQuanBai.Sort();
             result.AddRange(QuetBai.QuetDoiThong(5, ref danhSachQuanBai));
             result.AddRange(QuetBai.QuetDoiThong(4, ref danhSachQuanBai));
-            result.AddRange(QuetBai.QuetKhap(4, ref danhSachQuanBai));          //TQ
+            result.AddRange(QuetBai.QuetKhap(CardType.TU_QUY, ref danhSachQuanBai));          //TQ
             result.AddRange(QuetBai.QuetDoiThong(3, ref danhSachQuanBai));
             for (int i = 12; i >= 3; i--)                                        //Day
             {
                 result.AddRange(QuetBai.QuetDay(i, ref danhSachQuanBai));
             }
-            result.AddRange(QuetBai.QuetKhap(3, ref danhSachQuanBai));          //Bộ 3
-            result.AddRange(QuetBai.QuetKhap(2, ref danhSachQuanBai));          //Đôi
-            result.AddRange(QuetBai.QuetKhap(1, ref danhSachQuanBai));          //Lẻ
+            result.AddRange(QuetBai.QuetKhap(CardType.SAM, ref danhSachQuanBai));          //Bộ 3
+            result.AddRange(QuetBai.QuetKhap(CardType.DOI, ref danhSachQuanBai));          //Đôi
+            result.AddRange(QuetBai.QuetKhap(CardType.LA, ref danhSachQuanBai));          //Lẻ
             return result;
         }
 
@@ -652,15 +652,15 @@ namespace TienLen
             danhSachQuanBai.Sort();
             result.AddRange(QuetBai.QuetDoiThong(5, ref danhSachQuanBai));
             result.AddRange(QuetBai.QuetDoiThong(4, ref danhSachQuanBai));
-            result.AddRange(QuetBai.QuetKhap(4, ref danhSachQuanBai));          //TQ
+            result.AddRange(QuetBai.QuetKhap(CardType.TU_QUY, ref danhSachQuanBai));          //TQ
             result.AddRange(QuetBai.QuetDoiThong(3, ref danhSachQuanBai));
             for (int i = 12; i >= 3; i--)                                        //Day
             {
                 result.AddRange(QuetBai.QuetDay(i, ref danhSachQuanBai));
             }
-            result.AddRange(QuetBai.QuetKhap(3, ref danhSachQuanBai));          //Bộ 3
-            result.AddRange(QuetBai.QuetKhap(2, ref danhSachQuanBai));          //Đôi
-            result.AddRange(QuetBai.QuetKhap(1, ref danhSachQuanBai));          //Lẻ
+            result.AddRange(QuetBai.QuetKhap(CardType.SAM, ref danhSachQuanBai));          //Bộ 3
+            result.AddRange(QuetBai.QuetKhap(CardType.DOI, ref danhSachQuanBai));          //Đôi
+            result.AddRange(QuetBai.QuetKhap(CardType.LA, ref danhSachQuanBai));          //Lẻ
             return result;
         }
     }
