@@ -23,10 +23,10 @@ public class AdVideoManager : Singleton<AdVideoManager>
 
     public void AddNetwork(string nameNetwork)
     {
-        MyAd.MyAdNetwork m = new MyAd.MyAdNetwork(nameNetwork);
-        m.CreateAd();
-        ListNetwork.Add(m);
-        HandleResultCallBack(m);
+        MyAd.MyAdNetwork network = new MyAd.MyAdNetwork(nameNetwork);
+        network.CreateAd();
+        ListNetwork.Add(network);
+        HandleResultCallBack(network);
     }
     public void AddNetworkQueue()
     {
@@ -150,9 +150,9 @@ public class AdVideoManager : Singleton<AdVideoManager>
         forceStop = false;
     }
     float timeInit = 15f;
-    void HandleResultCallBack(MyAd.MyAdNetwork n)
+    void HandleResultCallBack(MyAd.MyAdNetwork network)
     {
-        n.OnAdRewarded += ((sender, args) =>
+        network.OnAdRewarded += ((sender, args) =>
         {
             if (_watchingVideo)
             {
@@ -162,39 +162,39 @@ public class AdVideoManager : Singleton<AdVideoManager>
                 _watchingVideo = false;
             }
         });
-        n.OnAdSkipping += ((sender, args) =>
+        network.OnAdSkipping += ((sender, args) =>
         {
             NotiBoard.OpenNoti( TienLen.NgonNgu.NgonNguFactory.Instance.VideoSkiped, TienLen.NgonNgu.NgonNguFactory.Instance.Alert, null);
             OnAdFinished(sender, args);
             _watchingVideo = false;
 
         });
-        n.OnAdLimited += ((sender, args) =>
+        network.OnAdLimited += ((sender, args) =>
         {
             NotiBoard.OpenNoti(TienLen.NgonNgu.NgonNguFactory.Instance.CantShowVideo, TienLen.NgonNgu.NgonNguFactory.Instance.Error, null);
             OnAdFinished(sender, args);
             _watchingVideo = false;
         });
-        n.OnAdLoaded += ((sender, args) =>
+        network.OnAdLoaded += ((sender, args) =>
         {
         });
-        n.OnAdFailedToLoad += ((sender, args) =>
+        network.OnAdFailedToLoad += ((sender, args) =>
         {
             OnAdFinished(sender, args);
         });
-        n.OnAdOpening += ((sender, args) =>
+        network.OnAdOpening += ((sender, args) =>
         {
         });
-        n.OnAdStarted += ((sender, args) =>
+        network.OnAdStarted += ((sender, args) =>
         {
         });
-        n.OnAdClosed += ((sender, args) =>
+        network.OnAdClosed += ((sender, args) =>
         {
             OnAdFinished(sender, args);
             _watchingVideo = false;
 
         });
-        n.OnAdLeavingApplication += ((sender, args) =>
+        network.OnAdLeavingApplication += ((sender, args) =>
         {
             OnAdFinished(sender, args);
             _watchingVideo = false;

@@ -64,8 +64,7 @@ namespace MyAd
         public bool IsLoaded()
         {
 
-            bool isloaded = network.IsLoaded();
-            return isloaded;
+            return network.IsLoaded();
             
         }
 
