@@ -16,11 +16,11 @@ public class AchievementNoti : Singleton<AchievementNoti>
     private void Awake() 
 	{
         _sprites = Resources.LoadAll<Sprite>("Sprites/ThanhTich");
-        foreach (Sprite avatar in _sprites)
+        foreach (Sprite sprite in _sprites)
         {
             // int.Parse throws on a non-numeric sprite name, and a duplicate number keeps the last
             // sprite loaded.
-            name2Sprite[int.Parse(avatar.name)] = avatar;
+            name2Sprite[int.Parse(sprite.name)] = sprite;
         }
         ZPlayerPrefs.Change += delegate (object a, PrefsEventArgs b)
         {
@@ -39,7 +39,7 @@ public class AchievementNoti : Singleton<AchievementNoti>
         GameObject achiNotiObj = GameObject.Instantiate(
                 achieveElement,
                 canvas.transform,
-                true) as GameObject;
+                true);
 
         achiNotiObj.SetActive(false);
         achiNotiObj.transform.localScale = new Vector3(1,1,1);

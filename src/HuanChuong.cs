@@ -23,7 +23,6 @@ public class HuanChuong : MonoBehaviour
   IEnumerator TraoHuanChuong()
   {
     MedalContent.SetActive(false);
-    var temp = MedalType.BacDauBoiTinhHangNhat;
     for (int i = 0; i < _listHuanChuong.Count; i++)
     {
       var h = _listHuanChuong[i];
@@ -90,8 +89,8 @@ public class HuanChuong : MonoBehaviour
     }
 
 
-    var merid = (MedalType[])Enum.GetValues(typeof(MedalType));
-    foreach (var m in merid)
+    var medalTypes = (MedalType[])Enum.GetValues(typeof(MedalType));
+    foreach (var m in medalTypes)
     {
       if (ZPlayerPrefs.GetInt(m.ToString()) == 1 && !_listHuanChuong.Contains(m))
         _listHuanChuong.Add(m);
@@ -104,17 +103,16 @@ public class HuanChuong : MonoBehaviour
     {
       foreach (var m in _listMedalObject)
       {
-        var g = m;
-        g.Key.GetComponent<Button>().onClick.AddListener(() => ShowThongTin(g.Value));
+        m.Key.GetComponent<Button>().onClick.AddListener(() => ShowThongTin(m.Value));
       }
 
       initAction = true;
     }
   }
 
-  private void ShowThongTin(MedalType temp)
+  private void ShowThongTin(MedalType medal)
   {
-    NotiBoard.OpenNoti($"<b>{MedalTypeName(temp)}</b> {MedalTypeInfo(temp)}\n{NgonNguFactory.Instance.Requirement}: {MedalTypeRequirement(temp)} <b>\n({NgonNguFactory.Instance.Awarded})</b>", NgonNguFactory.Instance.Medal, null);
+    NotiBoard.OpenNoti($"<b>{MedalTypeName(medal)}</b> {MedalTypeInfo(medal)}\n{NgonNguFactory.Instance.Requirement}: {MedalTypeRequirement(medal)} <b>\n({NgonNguFactory.Instance.Awarded})</b>", NgonNguFactory.Instance.Medal, null);
   }
 
   string MedalTypeSpriteName(MedalType m)

@@ -39,9 +39,9 @@ public class PopupAchievement : MonoBehaviour
         var index = 0;
         foreach (var id in listSorting)
         {
-            var level = Instantiate(objectLoad, ContentScroll.transform,false);
-            var levelElement = level.GetComponent<AchievementElement>();
-            _listAchievementElement.Add(id, levelElement);
+            var elementObj = Instantiate(objectLoad, ContentScroll.transform,false);
+            var element = elementObj.GetComponent<AchievementElement>();
+            _listAchievementElement.Add(id, element);
             var currenValue = GameManager.Instance.GetCurrent(id);
             var requireValue = TienLen.GameIds.Achievements.ListRequire[id - 1];
             var isFinished = GameManager.Instance.HadAch(id);
@@ -50,22 +50,22 @@ public class PopupAchievement : MonoBehaviour
                 GameManager.Instance.UnlockAchievementWithoutNoti(id);
                 isFinished = GameManager.Instance.HadAch(id);
             }
-            levelElement.Set(NgonNgu.NgonNguFactory.Instance.Achievement(id),
+            element.Set(NgonNgu.NgonNguFactory.Instance.Achievement(id),
                 NgonNgu.NgonNguFactory.Instance.AchievementDescription(id),
                 currenValue < requireValue ? (int)currenValue : requireValue, requireValue,
             dicSprite[GetSpriteIndex(id)], isFinished);
             //doi voi chua mo khoa nen nhay xuong cuoi
             if (currenValue == 0)
             {
-                level.transform.SetAsLastSibling();
+                elementObj.transform.SetAsLastSibling();
             }
             //doi voi hoan thanh nhay len dau
             if (isFinished)
             {
-                level.transform.SetSiblingIndex(index++);
+                elementObj.transform.SetSiblingIndex(index++);
             }
 
-            level.SetActive(true);
+            elementObj.SetActive(true);
         }
         
     }
