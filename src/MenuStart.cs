@@ -33,24 +33,24 @@ public class MenuStart : MonoBehaviour
   void PlayBackgroundMusic()
   {
     AudioBackground = FindObjectOfType<AudioSource>();
-    string morning;
+    string timeOfDay;
     var hour = DateTime.Now.Hour;
     if (hour < 12)
     {
-      morning = "morning";
+      timeOfDay = "morning";
     }
     else if (hour < 17)
     {
-      morning = "afternoon";
+      timeOfDay = "afternoon";
     }
     else
     {
-      morning = "night";
+      timeOfDay = "night";
     }
 
     var music = Background.GetBackground();
 
-    AudioBackground.clip = Resources.Load<AudioClip>(music.GetBackgroundAudioUrl(morning));
+    AudioBackground.clip = Resources.Load<AudioClip>(music.GetBackgroundAudioUrl(timeOfDay));
     AudioBackground.loop = true;
     AudioBackground.Play();
   }

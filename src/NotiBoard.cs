@@ -174,8 +174,8 @@ public class NotiBoard : MonoBehaviour
         allText[0].text = text;
         if (close != null)
         {
-            var allButton = notiBoard.transform.GetComponentInChildren<Button>();
-            allButton.onClick.AddListener(() =>
+            var button = notiBoard.transform.GetComponentInChildren<Button>();
+            button.onClick.AddListener(() =>
             {
                 close();
             });

@@ -19,17 +19,17 @@ public class PlayerAvatars : MonoBehaviour
         _avatarsSprites = AvatarSprites.GetSprites();
     }
 
-    public void SetupPlayerAvatar(List<ThongTinNguoiChoi> t)
+    public void SetupPlayerAvatar(List<ThongTinNguoiChoi> danhSachNguoiChoi)
     {
-        for (int i = 0; i < t.Count; i++)
+        for (int i = 0; i < danhSachNguoiChoi.Count; i++)
         {
-            AvatarImages[i].sprite = _avatarsSprites[t[i].IdAvt];
-            NameTexts[i].text = t[i].Ten;
-            XuTexts[i].text = Util.MoneyToString(t[i].SoXu);
+            AvatarImages[i].sprite = _avatarsSprites[danhSachNguoiChoi[i].IdAvt];
+            NameTexts[i].text = danhSachNguoiChoi[i].Ten;
+            XuTexts[i].text = Util.MoneyToString(danhSachNguoiChoi[i].SoXu);
         }
 
         // Seats are only hidden here, never shown again, so a shorter list hides seats count
         // through three.
-        for (int i = t.Count; i < 4; i++) PlayerObjs[i].SetActive(false);
+        for (int i = danhSachNguoiChoi.Count; i < 4; i++) PlayerObjs[i].SetActive(false);
     }
 }

@@ -55,9 +55,9 @@ public class PopupTaoBan : MonoBehaviour
         ZPlayerPrefs.Save();
     }
 
-    public void UpdateKieuChoi(int kc)
+    public void UpdateKieuChoi(int kieuChoi)
     {
-        ZPlayerPrefs.SetInt("kieuChoi", kc);
+        ZPlayerPrefs.SetInt("kieuChoi", kieuChoi);
         ZPlayerPrefs.Save();
         UpdateMucCuoc();
     }

@@ -114,10 +114,10 @@ public class VideoPromoteManager : MonoBehaviour
     /// Writes to the prefab itself rather than to a spawned copy, so the text must be set before
     /// Instantiate.
     /// </summary>
-    void ChangeText(string t)
+    void ChangeText(string text)
     {
-        Text c = VideoPrefab.GetComponentInChildren<Text>();
-        c.text = t;
+        Text label = VideoPrefab.GetComponentInChildren<Text>();
+        label.text = text;
     }
 
 
