@@ -17,12 +17,12 @@ public class WaiterDiv : MonoBehaviour
     public GameObject baseMoney;
     public GameObject backMoney;
     public Animation handAnimation;
-    private bool flag = false;
+    private bool pressedDeck = false;
     private int count;
     private int numTurn;
     private int turn;
-    private Vector2[] vectorP = new Vector2[4];
-    private GameObject[] temp = new GameObject[5];
+    private Vector2[] handDirections = new Vector2[4];
+    private GameObject[] dealtCards = new GameObject[5];
     public Text numberCardLeft;
     private ThongSoVanBai _thongSoVanBai = new ThongSoVanBai(4, 10, 0, TienLen.KieuChoi.DemLa);
     private float angle = 180f;
@@ -41,12 +41,12 @@ public class WaiterDiv : MonoBehaviour
         NotiBoard.FadeText(NgonNguFactory.Instance.NoteDealer + " " + _parameter.DealerSalary.ToString("N0", Const.CultureXu) + " " + NgonNguFactory.Instance.Currency);
 
         //Khai báo mảng cho hand
-        vectorP[0] = new Vector2(-1, -1);
-        vectorP[1] = new Vector2(1, 0);
-        vectorP[2] = new Vector2(0, 1);
-        vectorP[3] = new Vector2(-1, 0);
+        handDirections[0] = new Vector2(-1, -1);
+        handDirections[1] = new Vector2(1, 0);
+        handDirections[2] = new Vector2(0, 1);
+        handDirections[3] = new Vector2(-1, 0);
 
-        flag = false;
+        pressedDeck = false;
         count = 0;
         turn = 0;
         numTurn = 0;
@@ -71,11 +71,11 @@ public class WaiterDiv : MonoBehaviour
 
     private void InitPlayers()
     {
-        List<ThongTinNguoiChoi> m_DanhSachNguoiChoi = new List<ThongTinNguoiChoi>();
+        List<ThongTinNguoiChoi> danhSachNguoiChoi = new List<ThongTinNguoiChoi>();
 
-        m_DanhSachNguoiChoi.AddRange(Util.RandomNguoiChoi(_thongSoVanBai));
+        danhSachNguoiChoi.AddRange(Util.RandomNguoiChoi(_thongSoVanBai));
 
-        playerAvatar.SetupPlayerAvatar(m_DanhSachNguoiChoi);
+        playerAvatar.SetupPlayerAvatar(danhSachNguoiChoi);
     }
 
     void Update()
@@ -106,7 +106,7 @@ public class WaiterDiv : MonoBehaviour
             {
                 if (result.gameObject == backMiddle)
                 {
-                    flag = true;
+                    pressedDeck = true;
                     break;
                 }
             }
@@ -115,24 +115,24 @@ public class WaiterDiv : MonoBehaviour
         if (Input.GetMouseButtonUp(0))
         {
             pos2 = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
-            if (flag)
+            if (pressedDeck)
             {
                 deltaPos = new Vector2(pos2.x - pos1.x, pos2.y - pos1.y);
                 if (deltaPos != Vector2.zero)
                 {
-                    angle = Vector2.Angle(vectorP[turn], deltaPos);
+                    angle = Vector2.Angle(handDirections[turn], deltaPos);
                 }
 
                 if (angle > -30 && angle < 30)
                 {
-                    temp[count] = Instantiate(card.gameObject, handAnimation.transform.parent, true);
-                    temp[count].transform.SetAsLastSibling();
-                    temp[count].SetActive(true);
-                    iTween.MoveTo(temp[count], backCards[turn].transform.position, Const.ThoiGianPhatBai);
+                    dealtCards[count] = Instantiate(card.gameObject, handAnimation.transform.parent, true);
+                    dealtCards[count].transform.SetAsLastSibling();
+                    dealtCards[count].SetActive(true);
+                    iTween.MoveTo(dealtCards[count], backCards[turn].transform.position, Const.ThoiGianPhatBai);
                     Singleton<Manager.Audio>.Instance.PlaySoundDiv();
 
                     if (count >= 4)
-                        Destroy(temp[count], Const.ThoiGianPhatBai + 0.2f);
+                        Destroy(dealtCards[count], Const.ThoiGianPhatBai + 0.2f);
                     else
                         count++;
 
@@ -150,7 +150,7 @@ public class WaiterDiv : MonoBehaviour
                     angle = 180f;
                 }
             }
-            flag = false;
+            pressedDeck = false;
         }
     }
 
@@ -197,9 +197,9 @@ public class WaiterDiv : MonoBehaviour
     {
         for (int i = 0; i < count; i++)
         {
-            if (temp[i] != null)
+            if (dealtCards[i] != null)
             {
-                Destroy(temp[i]);
+                Destroy(dealtCards[i]);
             }
         }
     }
