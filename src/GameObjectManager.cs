@@ -56,7 +56,7 @@ public class GameObjectManager : MonoBehaviour
     private GameObject preFlareWin;
     private GameObject preTextInc;
     private Vector2 size;
-    private Sprite s;
+    private Sprite spriteLaBai;
 
     public Image[] _emotionImages;
     public AudioSource _voiceSources;
@@ -76,7 +76,7 @@ public class GameObjectManager : MonoBehaviour
         LoadBoBai();
         TimObject();
         size = _boBaiObj[0].GetComponent<RectTransform>().sizeDelta;
-        s = _boBaiObj[0].GetComponent<Image>().sprite;
+        spriteLaBai = _boBaiObj[0].GetComponent<Image>().sprite;
         BatDauVanBai();
         SetupObjBegin();
         Singleton<Audio>.Instance.PlaySoundJoin();
@@ -141,11 +141,11 @@ public class GameObjectManager : MonoBehaviour
 
     private void ChuyenHetBaiVaoGiua()
     {
-        foreach (GameObject oj in _boBaiObj)
+        foreach (GameObject laBai in _boBaiObj)
         {
-            oj.transform.SetParent(_boBaiMiddle.transform, false);
-            oj.transform.localPosition = Vector3.zero;
-            oj.transform.SetAsFirstSibling();
+            laBai.transform.SetParent(_boBaiMiddle.transform, false);
+            laBai.transform.localPosition = Vector3.zero;
+            laBai.transform.SetAsFirstSibling();
         }
     }
 
@@ -216,12 +216,12 @@ public class GameObjectManager : MonoBehaviour
             StartCoroutine(HienThiChiaBai(danhSachBai));
             for (int i = 0; i < danhSachBai.Count; i++)
             {
-                int tmpI = danhSachBai[i];
-                _boBaiObj[tmpI].GetComponent<Button>().onClick.AddListener(delegate
+                int laBai = danhSachBai[i];
+                _boBaiObj[laBai].GetComponent<Button>().onClick.AddListener(delegate
                 {
                     if (_matchState != MatchState.ChiaBai && _matchState != MatchState.KetThuc)
                     {
-                        UpDownLaBai(chonLaBai, tmpI);
+                        UpDownLaBai(chonLaBai, laBai);
                     }
                 });
             }
@@ -230,12 +230,12 @@ public class GameObjectManager : MonoBehaviour
         {
             for (int i = 0; i < danhSachBai.Count; i++)
             {
-                int tmpI = danhSachBai[i];
-                _boBaiObj[tmpI].transform.SetParent(Players[indexP].transform);
-                _boBaiObj[tmpI].transform.SetAsFirstSibling();
+                int laBai = danhSachBai[i];
+                _boBaiObj[laBai].transform.SetParent(Players[indexP].transform);
+                _boBaiObj[laBai].transform.SetAsFirstSibling();
                 _matBaiVoHinh.transform.SetParent(Players[indexP].transform);
                 _matBaiVoHinh.transform.localPosition = _backCards[indexP].transform.localPosition;
-                iTween.MoveTo(_boBaiObj[tmpI], _matBaiVoHinh.transform.position, 0);
+                iTween.MoveTo(_boBaiObj[laBai], _matBaiVoHinh.transform.position, 0);
             }
         }
     }
@@ -253,17 +253,17 @@ public class GameObjectManager : MonoBehaviour
             for (int indexP = 0; indexP < Players.Length; indexP++)
             {
                 Vector3 translate = Vector3.zero;
-                var tmpI = danhSachBai[i];
+                var laBai = danhSachBai[i];
                 if (indexP == 0)
                 {
                     translate = new Vector3(20 + i * size.x * Const.HienThiBai_X, 0, 0);
-                    _boBaiObj[tmpI].transform.SetParent(Players[indexP].transform);
-                    _boBaiObj[tmpI].transform.localScale = Vector2.one * Const.ScaleSizeLaBai;
-                    _boBaiObj[tmpI].transform.SetAsLastSibling();
+                    _boBaiObj[laBai].transform.SetParent(Players[indexP].transform);
+                    _boBaiObj[laBai].transform.localScale = Vector2.one * Const.ScaleSizeLaBai;
+                    _boBaiObj[laBai].transform.SetAsLastSibling();
 
                     _matBaiVoHinh.transform.SetParent(Players[indexP].transform);
                     _matBaiVoHinh.transform.localPosition = _backCards[indexP].transform.localPosition + translate;
-                    iTween.MoveTo(_boBaiObj[tmpI], _matBaiVoHinh.transform.position, Const.ThoiGianPhatBai);
+                    iTween.MoveTo(_boBaiObj[laBai], _matBaiVoHinh.transform.position, Const.ThoiGianPhatBai);
                     _soBaiConLai -= 1;
                     RefreshSoBaiConLai();
                 }
@@ -322,29 +322,29 @@ public class GameObjectManager : MonoBehaviour
             {
                 translate = new Vector3(0, -size.y * danhSachBai.Count / 3 + (danhSachBai.Count - i) * size.y / 1.5f, 0);
             }
-            int tmpI = danhSachBai[i];
+            int laBai = danhSachBai[i];
 
-            _boBaiObj[tmpI].transform.SetParent(Players[indexP].transform);
-            _boBaiObj[tmpI].GetComponent<Image>().color = Const.BoiDenLaBai_Nhat;
+            _boBaiObj[laBai].transform.SetParent(Players[indexP].transform);
+            _boBaiObj[laBai].GetComponent<Image>().color = Const.BoiDenLaBai_Nhat;
 
             if (indexP == 0)
             {
                 if (!_isKetThuc)
                 {
-                    _boBaiObj[tmpI].GetComponentInChildren<Image>().color = Color.white;
+                    _boBaiObj[laBai].GetComponentInChildren<Image>().color = Color.white;
                 }
-                _boBaiObj[tmpI].transform.localScale = Vector2.one * Const.ScaleSizeLaBai;
+                _boBaiObj[laBai].transform.localScale = Vector2.one * Const.ScaleSizeLaBai;
                 _baiDaChon.Clear();
             }
             else
             {
-                _boBaiObj[tmpI].transform.localScale = Vector2.one * 2;
+                _boBaiObj[laBai].transform.localScale = Vector2.one * 2;
             }
 
-            _boBaiObj[tmpI].transform.SetAsLastSibling();
+            _boBaiObj[laBai].transform.SetAsLastSibling();
             _matBaiVoHinh.transform.SetParent(Players[indexP].transform);
             _matBaiVoHinh.transform.localPosition = _backCards[indexP].transform.localPosition + translate;
-            iTween.MoveTo(_boBaiObj[tmpI], _matBaiVoHinh.transform.position, Const.ThoiGianPhatBai);
+            iTween.MoveTo(_boBaiObj[laBai], _matBaiVoHinh.transform.position, Const.ThoiGianPhatBai);
         }
 
         if (_isKetThuc && danhSachBai != null && danhSachBai.Count > 0)
@@ -462,19 +462,19 @@ public class GameObjectManager : MonoBehaviour
     }
     #endregion
     #region Đánh bài lên bàn
-    public void DanhBai(int indexP, HitCard h, int soLaHited)
+    public void DanhBai(int indexP, HitCard hitCard, int soLaHited)
     {
         float xo = UnityEngine.Random.Range(-1.2f, 1.2f);
         float yo = UnityEngine.Random.Range(-0.7f, 0.7f);
         int cnt = 0;
-        foreach (int index in h.ListCard)
+        foreach (int index in hitCard.ListCard)
         {
             _boBaiObj[index].GetComponentInChildren<Image>().color = Color.white;
             _boBaiObj[index].transform.SetParent(_viTriDanh[indexP].transform.parent, true);
             _boBaiObj[index].transform.localScale = Vector2.one * Const.ScaleSizeLaBai_DaDanh;
             _boBaiObj[index].GetComponent<Button>().onClick.RemoveAllListeners();
             _boBaiObj[index].transform.SetAsLastSibling();
-            var translate = new Vector3(size.x / 1.5f * (cnt - h.ListCard.Count / 2) / s.pixelsPerUnit + xo, yo, 0);
+            var translate = new Vector3(size.x / 1.5f * (cnt - hitCard.ListCard.Count / 2) / spriteLaBai.pixelsPerUnit + xo, yo, 0);
             iTween.MoveTo(_boBaiObj[index], _boBaiMiddle.transform.position + translate, Const.ThoiGianPhatBai);
             _dsBaiDaDanh[indexP].Add(_boBaiObj[index]);
             cnt++;
@@ -492,9 +492,9 @@ public class GameObjectManager : MonoBehaviour
     {
         foreach (KeyValuePair<int,List<GameObject>> bai in _dsBaiDaDanh)
         {
-            foreach (var obj in bai.Value)
+            foreach (var laBai in bai.Value)
             {
-                obj.GetComponent<Image>().sprite = _boBaiMiddle.GetComponentInChildren<Image>().sprite;
+                laBai.GetComponent<Image>().sprite = _boBaiMiddle.GetComponentInChildren<Image>().sprite;
             }
         }
 
@@ -513,33 +513,33 @@ public class GameObjectManager : MonoBehaviour
         {
             if (soTienThayDoi[indexP] != 0 || _isKetThuc)
             {
-                GameObject obj;
-                string engContent = string.Empty;
+                GameObject moneyText;
+                string dau = string.Empty;
                 if (soTienThayDoi[indexP] > 0)
                 {
-                    obj = Instantiate(incMoneyText, _avatars[indexP].transform, false);
-                    engContent = "+";
+                    moneyText = Instantiate(incMoneyText, _avatars[indexP].transform, false);
+                    dau = "+";
                 }
                 else
                 {
-                    obj = Instantiate(decMoneyText, _avatars[indexP].transform, false);
+                    moneyText = Instantiate(decMoneyText, _avatars[indexP].transform, false);
                 }
-                obj.GetComponent<Text>().text = engContent + soTienThayDoi[indexP].ToString("N0");
+                moneyText.GetComponent<Text>().text = dau + soTienThayDoi[indexP].ToString("N0");
                 if (indexP == 0 && _isKetThuc && soTienThayDoi[0] > 0 &&
                     soTienThayDoi[0] == -(soTienThayDoi[1] + soTienThayDoi[2] + soTienThayDoi[3]) * 2)
                 {
-                    obj.GetComponent<Text>().text = engContent + (soTienThayDoi[0] / 2).ToString("N0") + "x2";
+                    moneyText.GetComponent<Text>().text = dau + (soTienThayDoi[0] / 2).ToString("N0") + "x2";
                 }
-                obj.GetComponent<Canvas>().overrideSorting = true;
-                obj.GetComponent<Canvas>().sortingLayerName = "UI";
-                obj.GetComponent<Canvas>().sortingOrder = 1;
+                moneyText.GetComponent<Canvas>().overrideSorting = true;
+                moneyText.GetComponent<Canvas>().sortingLayerName = "UI";
+                moneyText.GetComponent<Canvas>().sortingOrder = 1;
                 
-                iTween.MoveTo(obj, _viTriTien[indexP].transform.position, 0);
+                iTween.MoveTo(moneyText, _viTriTien[indexP].transform.position, 0);
                 if (!_isKetThuc)
                 {
-                    Destroy(obj, Const.ThoiGianChangeXu);
+                    Destroy(moneyText, Const.ThoiGianChangeXu);
                 }
-                _listTextMoney.Add(obj);
+                _listTextMoney.Add(moneyText);
             }
         }
         if (!_isKetThuc)
@@ -808,10 +808,10 @@ public class GameObjectManager : MonoBehaviour
         {
             yield break;
         }
-        foreach (var au in audio)
+        foreach (var clip in audio)
         {
-            _voiceSources.PlayOneShot(au);
-            yield return new WaitForSeconds(au.length);
+            _voiceSources.PlayOneShot(clip);
+            yield return new WaitForSeconds(clip.length);
         }
         
     }
