@@ -404,12 +404,12 @@ public class RealPlay : MonoBehaviour
 
         _matchSaver.SetMoneysChange(args.SoXuThayDoi.ToArray());
         // Ranks are copied into an int array in seat order for the saver.
-        int[] tmp = new int[args.DanhSachXepHang.Count];
+        int[] bxh = new int[args.DanhSachXepHang.Count];
         for (int i = 0; i < args.DanhSachXepHang.Count; i++)
         {
-            tmp[i] = args.DanhSachXepHang[i];
+            bxh[i] = args.DanhSachXepHang[i];
         }
-        _matchSaver.SetBxh(tmp);
+        _matchSaver.SetBxh(bxh);
         // Saving runs last, after the money changes and ranks are set.
         _matchSaver.Save();
     }
@@ -575,8 +575,8 @@ public class RealPlay : MonoBehaviour
             return;
         }
         //Kiểm tra bài lớn hơn bài đánh trước đó hay không
-        bool check = GameRules.SoSanh(hitCard, _enviroment.LastCard);
-        if (!check)
+        bool lonHon = GameRules.SoSanh(hitCard, _enviroment.LastCard);
+        if (!lonHon)
         {
             NotiBoard.FadeText(NgonNguFactory.Instance.BiggerCard);
             return;
@@ -605,11 +605,11 @@ public class RealPlay : MonoBehaviour
         }
     }
 
-    public void BatTatAuto(bool b)
+    public void BatTatAuto(bool bat)
     {
         // The environment switches auto-play; the notice and the click sound follow.
-        _enviroment.BatTatAuto(b);
-        if (b)
+        _enviroment.BatTatAuto(bat);
+        if (bat)
         {
             NotiBoard.FadeText(NgonNguFactory.Instance.FadeText_BatTuDong);
         }
