@@ -33,8 +33,8 @@ public class RealPlay : MonoBehaviour
 
     private List<Analyze> _aiAnalyzes = new List<Analyze>();
     private int _luotTurnHienTai;
-    private MatchState _matchState = 0;
-    private LoaiSort _loaiXepBai = 0;
+    private MatchState _matchState = MatchState.ChiaBai;
+    private LoaiSort _loaiXepBai = LoaiSort.TangDan;
     private GameObjectManager _objManager;
     private EnviromentReal _enviroment;
     /// <summary>
