@@ -22,7 +22,7 @@ public class AchievementNoti : Singleton<AchievementNoti>
             // sprite loaded.
             name2Sprite[int.Parse(sprite.name)] = sprite;
         }
-        ZPlayerPrefs.Change += delegate (object a, PrefsEventArgs b)
+        ZPlayerPrefs.Change += delegate (object sender, PrefsEventArgs e)
         {
             // Each change queues its own delayed call, so rapid changes save several times.
             Invoke("SaveGame", Const.ThoiGianSaveGame);

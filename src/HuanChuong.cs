@@ -25,15 +25,15 @@ public class HuanChuong : MonoBehaviour
     MedalContent.SetActive(false);
     for (int i = 0; i < _listHuanChuong.Count; i++)
     {
-      var h = _listHuanChuong[i];
-      var isNew = ZPlayerPrefs.GetInt(h.ToString()) == 0;
+      var medal = _listHuanChuong[i];
+      var isNew = ZPlayerPrefs.GetInt(medal.ToString()) == 0;
 
       if (isNew)
       {
-        NotiBoard.OpenNoti($"{ZPlayerPrefs.GetString("playerName")} {NgonNguFactory.Instance.ReceivedMedal} \n<b>{MedalTypeName(h)}</b>\n {NgonNguFactory.Instance.ReceivedMedalReason} {MedalTypeRequirement(h)}", NgonNguFactory.Instance.Congratulation, () =>
+        NotiBoard.OpenNoti($"{ZPlayerPrefs.GetString("playerName")} {NgonNguFactory.Instance.ReceivedMedal} \n<b>{MedalTypeName(medal)}</b>\n {NgonNguFactory.Instance.ReceivedMedalReason} {MedalTypeRequirement(medal)}", NgonNguFactory.Instance.Congratulation, () =>
         {
           isNew = false;
-          ZPlayerPrefs.SetInt(h.ToString(), 1);
+          ZPlayerPrefs.SetInt(medal.ToString(), 1);
           ZPlayerPrefs.Save();
         });
       }
@@ -41,11 +41,11 @@ public class HuanChuong : MonoBehaviour
       yield return new WaitUntil(() => !isNew);
       var prefab = Resources.Load<GameObject>("Prefab/Medal");
       var medalObj = Instantiate(prefab);
-      medalObj.GetComponent<Image>().sprite = Resources.Load<Sprite>("Sprites/Medals/" + MedalTypeSpriteName(h));
+      medalObj.GetComponent<Image>().sprite = Resources.Load<Sprite>("Sprites/Medals/" + MedalTypeSpriteName(medal));
       medalObj.transform.SetParent(MedalContent.transform, false);
       medalObj.transform.SetAsFirstSibling();
 
-      _listMedalObject.Add(medalObj, h);
+      _listMedalObject.Add(medalObj, medal);
     }
     MedalContent.SetActive(true);
     SetClickMedals();
