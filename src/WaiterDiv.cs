@@ -26,8 +26,8 @@ public class WaiterDiv : MonoBehaviour
     public Text numberCardLeft;
     private ThongSoVanBai _thongSoVanBai = new ThongSoVanBai(4, 10, 0, TienLen.KieuChoi.DemLa);
     private float angle = 180f;
-    private Vector2 pos1 = Vector2.zero;
-    private Vector2 pos2 = Vector2.zero;
+    private Vector2 pressPos = Vector2.zero;
+    private Vector2 releasePos = Vector2.zero;
     private Vector2 deltaPos = Vector2.zero;
     private Config.Parameters _parameter = new Config.Parameters();
     private bool handComplete = true;
@@ -50,8 +50,8 @@ public class WaiterDiv : MonoBehaviour
         count = 0;
         turn = 0;
         numTurn = 0;
-        pos1 = Vector2.zero;
-        pos2 = Vector2.zero;
+        pressPos = Vector2.zero;
+        releasePos = Vector2.zero;
         deltaPos = Vector2.zero;
 
         destroyCard();
@@ -92,7 +92,7 @@ public class WaiterDiv : MonoBehaviour
 
         if (Input.GetMouseButtonDown(0))
         {
-            pos1 = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
+            pressPos = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
             PointerEventData pointerData = new PointerEventData(EventSystem.current)
             {
                 position = Input.mousePosition
@@ -114,10 +114,10 @@ public class WaiterDiv : MonoBehaviour
 
         if (Input.GetMouseButtonUp(0))
         {
-            pos2 = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
+            releasePos = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
             if (pressedDeck)
             {
-                deltaPos = new Vector2(pos2.x - pos1.x, pos2.y - pos1.y);
+                deltaPos = new Vector2(releasePos.x - pressPos.x, releasePos.y - pressPos.y);
                 if (deltaPos != Vector2.zero)
                 {
                     angle = Vector2.Angle(handDirections[turn], deltaPos);
