@@ -23,18 +23,17 @@ public class HuanChuong : MonoBehaviour
   IEnumerator TraoHuanChuong()
   {
     MedalContent.SetActive(false);
-    var temp = MedalType.BacDauBoiTinhHangNhat;
     for (int i = 0; i < _listHuanChuong.Count; i++)
     {
-      var h = _listHuanChuong[i];
-      var isNew = ZPlayerPrefs.GetInt(h.ToString()) == 0;
+      var medal = _listHuanChuong[i];
+      var isNew = ZPlayerPrefs.GetInt(medal.ToString()) == 0;
 
       if (isNew)
       {
-        NotiBoard.OpenNoti($"{ZPlayerPrefs.GetString("playerName")} {NgonNguFactory.Instance.ReceivedMedal} \n<b>{MedalTypeName(h)}</b>\n {NgonNguFactory.Instance.ReceivedMedalReason} {MedalTypeRequirement(h)}", NgonNguFactory.Instance.Congratulation, () =>
+        NotiBoard.OpenNoti($"{ZPlayerPrefs.GetString("playerName")} {NgonNguFactory.Instance.ReceivedMedal} \n<b>{MedalTypeName(medal)}</b>\n {NgonNguFactory.Instance.ReceivedMedalReason} {MedalTypeRequirement(medal)}", NgonNguFactory.Instance.Congratulation, () =>
         {
           isNew = false;
-          ZPlayerPrefs.SetInt(h.ToString(), 1);
+          ZPlayerPrefs.SetInt(medal.ToString(), 1);
           ZPlayerPrefs.Save();
         });
       }
@@ -42,11 +41,11 @@ public class HuanChuong : MonoBehaviour
       yield return new WaitUntil(() => !isNew);
       var prefab = Resources.Load<GameObject>("Prefab/Medal");
       var medalObj = Instantiate(prefab);
-      medalObj.GetComponent<Image>().sprite = Resources.Load<Sprite>("Sprites/Medals/" + MedalTypeSpriteName(h));
+      medalObj.GetComponent<Image>().sprite = Resources.Load<Sprite>("Sprites/Medals/" + MedalTypeSpriteName(medal));
       medalObj.transform.SetParent(MedalContent.transform, false);
       medalObj.transform.SetAsFirstSibling();
 
-      _listMedalObject.Add(medalObj, h);
+      _listMedalObject.Add(medalObj, medal);
     }
     MedalContent.SetActive(true);
     SetClickMedals();
@@ -90,8 +89,8 @@ public class HuanChuong : MonoBehaviour
     }
 
 
-    var merid = (MedalType[])Enum.GetValues(typeof(MedalType));
-    foreach (var m in merid)
+    var medalTypes = (MedalType[])Enum.GetValues(typeof(MedalType));
+    foreach (var m in medalTypes)
     {
       if (ZPlayerPrefs.GetInt(m.ToString()) == 1 && !_listHuanChuong.Contains(m))
         _listHuanChuong.Add(m);
@@ -104,17 +103,16 @@ public class HuanChuong : MonoBehaviour
     {
       foreach (var m in _listMedalObject)
       {
-        var g = m;
-        g.Key.GetComponent<Button>().onClick.AddListener(() => ShowThongTin(g.Value));
+        m.Key.GetComponent<Button>().onClick.AddListener(() => ShowThongTin(m.Value));
       }
 
       initAction = true;
     }
   }
 
-  private void ShowThongTin(MedalType temp)
+  private void ShowThongTin(MedalType medal)
   {
-    NotiBoard.OpenNoti($"<b>{MedalTypeName(temp)}</b> {MedalTypeInfo(temp)}\n{NgonNguFactory.Instance.Requirement}: {MedalTypeRequirement(temp)} <b>\n({NgonNguFactory.Instance.Awarded})</b>", NgonNguFactory.Instance.Medal, null);
+    NotiBoard.OpenNoti($"<b>{MedalTypeName(medal)}</b> {MedalTypeInfo(medal)}\n{NgonNguFactory.Instance.Requirement}: {MedalTypeRequirement(medal)} <b>\n({NgonNguFactory.Instance.Awarded})</b>", NgonNguFactory.Instance.Medal, null);
   }
 
   string MedalTypeSpriteName(MedalType m)
