@@ -77,7 +77,7 @@ public class MatchSaver
             // so moneys needs at least as many entries as the first array.
             var money = _match.GetField("moneyChange").list;
             for (int i = 0; i < money.Count; ++i)
-                money[i].l += moneys[i];
+                money[i].i += moneys[i];
         }
     }
 

@@ -1,5 +1,5 @@
 // Stand-in for the JSONObject plug-in: the members the game calls, with parsing and printing done by Newtonsoft.Json.
-// Whole numbers are kept in `l` (long), so MatchSaver's long sums stay exact; other numbers in `n`.
+// Whole numbers are kept in `i` (long), so MatchSaver's long sums stay exact; other numbers in `n`.
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -14,7 +14,7 @@ public class JSONObject
     bool useInt, b;
     public List<JSONObject> list;
     public string str;
-    public long l;
+    public long i;
 
     public JSONObject() { }
 
@@ -40,8 +40,8 @@ public class JSONObject
                 type = Type.ARRAY; list = new List<JSONObject>();
                 foreach (var c in t) list.Add(new JSONObject(c));
                 break;
-            case JTokenType.Integer: type = Type.NUMBER; useInt = true; l = (long)t; n = l; break;
-            case JTokenType.Float: type = Type.NUMBER; n = (double)t; l = (long)n; break;
+            case JTokenType.Integer: type = Type.NUMBER; useInt = true; i = (long)t; n = i; break;
+            case JTokenType.Float: type = Type.NUMBER; n = (double)t; i = (long)n; break;
             case JTokenType.Boolean: type = Type.BOOL; b = (bool)t; break;
             case JTokenType.Null: case JTokenType.Undefined: type = Type.NULL; break;
             default: type = Type.STRING; str = (string)t; break;
@@ -61,7 +61,7 @@ public class JSONObject
     }
 
     public void Add(string val) { Add(new JSONObject { type = Type.STRING, str = val }); }
-    public void Add(long val) { Add(new JSONObject { type = Type.NUMBER, useInt = true, l = val, n = val }); }
+    public void Add(long val) { Add(new JSONObject { type = Type.NUMBER, useInt = true, i = val, n = val }); }
 
     public void AddField(string name, JSONObject obj)
     {
@@ -85,8 +85,8 @@ public class JSONObject
     }
 
     public void SetField(string name, string val) { SetField(name, new JSONObject { type = Type.STRING, str = val }); }
-    public void SetField(string name, int val) { SetField(name, new JSONObject { type = Type.NUMBER, useInt = true, l = val, n = val }); }
-    public void SetField(string name, float val) { SetField(name, new JSONObject { type = Type.NUMBER, n = val, l = (long)val }); }
+    public void SetField(string name, int val) { SetField(name, new JSONObject { type = Type.NUMBER, useInt = true, i = val, n = val }); }
+    public void SetField(string name, float val) { SetField(name, new JSONObject { type = Type.NUMBER, n = val, i = (long)val }); }
 
     public bool HasField(string name) { return type == Type.OBJECT && keys.Contains(name); }
 
@@ -108,7 +108,7 @@ public class JSONObject
                 var a = new JArray();
                 foreach (var c in list) a.Add(c.ToToken());
                 return a;
-            case Type.NUMBER: return useInt ? new JValue(l) : new JValue(n);
+            case Type.NUMBER: return useInt ? new JValue(i) : new JValue(n);
             case Type.STRING: return new JValue(str);
             case Type.BOOL: return new JValue(b);
             default: return JValue.CreateNull();
