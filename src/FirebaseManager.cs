@@ -304,7 +304,7 @@ new Dictionary<string, Firebase.Auth.FirebaseUser>();
 							refUniqueId.SetValueAsync((string)uniqueId);
 						}
 					});
-				} else if (((object)snapShot.Result.Value).ToString() == uniqueId) {
+				} else if (snapShot.Result.Value.ToString() == uniqueId) {
 					NotiBoard.OpenNotiChoosen(NgonNguFactory.Instance.ChooseSyncFromAccountOrDevice, NgonNguFactory.Instance.Device,
 						NgonNguFactory.Instance.Account, NgonNguFactory.Instance.Alert,
 						() => {
@@ -315,7 +315,7 @@ new Dictionary<string, Firebase.Auth.FirebaseUser>();
 					NotiBoard.OpenNotiChoosen(NgonNguFactory.Instance.LoadAccountData, NgonNguFactory.Instance.Delete,
 						NgonNguFactory.Instance.Cancel, NgonNguFactory.Instance.Alert,
 					() => {
-						DeviceUniqueIdentifier.LoadIdFromFirebase(((object)snapShot.Result.Value).ToString());
+						DeviceUniqueIdentifier.LoadIdFromFirebase(snapShot.Result.Value.ToString());
 					},
 					() => {
 						auth.SignOut();
@@ -724,7 +724,7 @@ new Dictionary<string, Firebase.Auth.FirebaseUser>();
 			listLeader[rank - 1].UserId = childSnapshot.Key;
 			if (LeaderRankCount[resultTypeLeader] >= MaxLeaderRankCount[resultTypeLeader]) {
 				if (LeaderRankCount[resultTypeLeader] >= MaxLeaderRankCount[resultTypeLeader]) {
-					if ((int)typeLeader == (int)TypeLeader.MyRank && loadingMyRankAround) {
+					if (typeLeader == TypeLeader.MyRank && loadingMyRankAround) {
 						Invoke("SetOnMyScrollLoadRank", 0.2f);
 					} else if (typeLeader == TypeLeader.Top && loadingTopRankAround) {
 						Invoke("SetOnTopScrollLoadRank", 0.2f);

@@ -139,7 +139,7 @@ public class LeaderManager : MonoBehaviour {
 				if (withoutRankFrom == -1) {
 					withoutRankFrom = leaders [idxLeader] [i].Rank;
 				}
-				if (uniqueId == (string)leaders [idxLeader] [i].UserId) {
+				if (uniqueId == leaders [idxLeader] [i].UserId) {
 					myRankObj [idxLeader] = leaders [idxLeader] [i].MyObject;
 					Image img = myRankObj [idxLeader].GetComponent<Image> ();
 					if (img == null) {

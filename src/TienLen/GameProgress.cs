@@ -393,9 +393,9 @@ namespace TienLen
 			entry.timePlay = Convert.ToDouble(items[2]);
 			entry.timeWatch = Convert.ToDouble(items[3]);
 			entry.nameAvatar = Convert.ToInt16(items[4]);
-			entry.playerName = Convert.ToString(items[5]);
+			entry.playerName = items[5];
 			entry.firstRun = Convert.ToInt16(items[6]);
-			entry.devideId = Convert.ToString (items [7]);
+			entry.devideId = items [7];
 			entry.starNumber = Convert.ToDouble (items [8]);
 			entry.soLanVeNhat = Convert.ToDouble (items [9]);
 			entry.soLanThangLienTiep = Convert.ToDouble (items [10]);
