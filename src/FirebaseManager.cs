@@ -118,7 +118,6 @@ new Dictionary<string, Firebase.Auth.FirebaseUser>();
 	}
 
 	public Task CreateAccountEmail(string email, string password, Action success = null, Action fail = null) {
-		string oldUsername = displayName;
 		return auth.CreateUserWithEmailAndPasswordAsync(email, password).ContinueWith(task => {
 			if (task.IsCanceled) {
 				if (fail != null) {
@@ -767,10 +766,8 @@ new Dictionary<string, Firebase.Auth.FirebaseUser>();
 		}, TaskScheduler.FromCurrentSynchronizationContext());
 	}
 	public void DeleteOldLeader(TypeLeader typeLeader) {
-		int resultTypeLeader = (int)typeLeader;
 		string typeLeaderStr = typeLeader.ToString();
 		int lengthOld = PlayerPrefs.GetInt("leaders" + typeLeaderStr + "Count");
-		string myId = PlayerPrefs.GetString("myId");
 		for (int i = 1; i <= lengthOld; i++) {
 			PlayerPrefs.DeleteKey(typeLeaderStr + i.ToString());
 		}
@@ -819,7 +816,6 @@ new Dictionary<string, Firebase.Auth.FirebaseUser>();
 		if (ZPlayerPrefs.GetString("savedMatchs") == string.Empty)
 			return;
 		JSONObject j = new JSONObject(ZPlayerPrefs.GetString("savedMatchs"));
-		int length = j.list.Count;
 		foreach (JSONObject jj in j.list) {
 			SaveMatch(jj.str);
 		}

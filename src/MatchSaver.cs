@@ -121,7 +121,6 @@ public class MatchSaver
     string ZipNBase64(string m)
     {
         byte[] zipDeck = GZipCompress.Zip(m);
-        string  zip64 = System.Convert.ToBase64String(zipDeck);
-        return zip64;
+        return System.Convert.ToBase64String(zipDeck);
     }
 }

@@ -113,8 +113,7 @@ public class Util : ScriptableObject
         // Same clamp into the last nine names as in RandomNguoiChoi.
         if (rnd >= NgonNguFactory.NameCount)
             rnd = ChiSoTrongDanhSachTen(rnd);
-        ThongTinNguoiChoi rsNguoiChoi = new ThongTinNguoiChoi(LevelManager.RandomMoneyAtLevel(level), NgonNguFactory.Instance.Name(rnd), rnd);
-        return rsNguoiChoi;
+        return new ThongTinNguoiChoi(LevelManager.RandomMoneyAtLevel(level), NgonNguFactory.Instance.Name(rnd), rnd);
     }
 
     // An index past the name list moves one-to-one into its last nine entries.

@@ -225,8 +225,7 @@ namespace TienLen
 		public static GameProgress FromBytes (byte[] b)
 		{
 			string s = Encoding.Default.GetString (b);
-			GameProgress entry = FromString (s);
-			return entry;
+			return FromString (s);
 		}
 
 		/// <summary>
