@@ -139,7 +139,7 @@ new Dictionary<string, Firebase.Auth.FirebaseUser>();
 			if (success != null) {
 				success();
 			}
-			user.SendEmailVerificationAsync().ContinueWith(tast => {
+			user.SendEmailVerificationAsync().ContinueWith(verifyTask => {
 
 				if (task.IsCompleted) {
 				}
@@ -181,7 +181,7 @@ new Dictionary<string, Firebase.Auth.FirebaseUser>();
 				  Debug.LogFormat("Firebase user created successfully: {0} ({1})",
 					 user.DisplayName, user.UserId);
 			  } else {
-				  user.SendEmailVerificationAsync().ContinueWith(tast => {
+				  user.SendEmailVerificationAsync().ContinueWith(verifyTask => {
 					  if (task.IsCompleted) {
 					  }
 				  });
@@ -291,10 +291,10 @@ new Dictionary<string, Firebase.Auth.FirebaseUser>();
 				Child("uniqueId");
 			refUniqueId.GetValueAsync().ContinueWith(snapShot => {
 				if (snapShot.Result.Exists == false) {
-					Query reference2 = FirebaseDatabase.DefaultInstance.GetReference("users/{userId}")
+					Query queryUniqueId = FirebaseDatabase.DefaultInstance.GetReference("users/{userId}")
 																		 .EqualTo(uniqueId, "uniqueId").
 																		 LimitToFirst(1);
-					reference2.GetValueAsync().ContinueWith(snap => {
+					queryUniqueId.GetValueAsync().ContinueWith(snap => {
 						if (snap.Result.Exists) {
 							((Query)snap.Result.Reference.Parent.Child("email")).GetValueAsync().ContinueWith(emailSnap => {
 								return;
@@ -534,33 +534,33 @@ new Dictionary<string, Firebase.Auth.FirebaseUser>();
 			OnlineRank[(int)TypeLeader.Top] = true;
 		}
 	}
-	private void GetTopLeaderboardHandle(object sender2, ValueChangedEventArgs e2) {
-		if (e2.DatabaseError != null) {
+	private void GetTopLeaderboardHandle(object sender, ValueChangedEventArgs e) {
+		if (e.DatabaseError != null) {
 			return;
 		}
 		if (SceneManager.GetActiveScene().buildIndex != (int)SceneType.PlayGame) {
 			return;
 		}
-		UnityEngine.Debug.Log("Received values for top leaders: " + e2.Snapshot.GetRawJsonValue() + " - " + ListLeaderTop.Count);
-		if (e2.Snapshot != null && e2.Snapshot.ChildrenCount > 0) {
-			foreach (var childSnapshot2 in e2.Snapshot.Children) {
-				if (childSnapshot2.Child("chip") == null ||
-					childSnapshot2.Child("chip").Value == null)
+		UnityEngine.Debug.Log("Received values for top leaders: " + e.Snapshot.GetRawJsonValue() + " - " + ListLeaderTop.Count);
+		if (e.Snapshot != null && e.Snapshot.ChildrenCount > 0) {
+			foreach (var childSnapshot in e.Snapshot.Children) {
+				if (childSnapshot.Child("chip") == null ||
+					childSnapshot.Child("chip").Value == null)
 					return;
-				if (childSnapshot2.Child("rank").Exists) {
-					int rank = int.Parse(childSnapshot2.Child("rank").Value.ToString());
-					SetLeaderFromSnap(ListLeaderTop, childSnapshot2, rank, TypeLeader.Top);
+				if (childSnapshot.Child("rank").Exists) {
+					int rank = int.Parse(childSnapshot.Child("rank").Value.ToString());
+					SetLeaderFromSnap(ListLeaderTop, childSnapshot, rank, TypeLeader.Top);
 					LeaderManager.Instance.TurnOnline(TypeLeader.Top);
 				}
 			}
 		}
 	}
-	protected void MyRankChange(object sender2, ValueChangedEventArgs e2) {
+	protected void MyRankChange(object sender, ValueChangedEventArgs e) {
 		Scene scene = SceneManager.GetActiveScene();
 		if (scene.buildIndex != (int)SceneType.PlayGame) {
 			return;
 		}
-		DataSnapshot snapshot = e2.Snapshot;
+		DataSnapshot snapshot = e.Snapshot;
 		if (snapshot == null || !snapshot.Exists)
 			return;
 		if (rankOfMy == int.Parse(snapshot.Value.ToString()))
@@ -568,8 +568,8 @@ new Dictionary<string, Firebase.Auth.FirebaseUser>();
 		rankStart = ((int.Parse(snapshot.Value.ToString()) - 1) / NumberLeader) * NumberLeader + 1;
 		rankOfMy = int.Parse(snapshot.Value.ToString());
 		OnlineRank[(int)TypeLeader.MyRank] = true;
-		Scene scene2 = SceneManager.GetActiveScene();
-		if (scene2.buildIndex != (int)SceneType.PlayGame) {
+		Scene activeScene = SceneManager.GetActiveScene();
+		if (activeScene.buildIndex != (int)SceneType.PlayGame) {
 			return;
 		}
 		if (myRankRef.Count > 0) {
@@ -660,21 +660,21 @@ new Dictionary<string, Firebase.Auth.FirebaseUser>();
 		}
 		runningCoroutineMyLast = false;
 	}
-	protected void GetMyLeaderboardHandle(object sender2, ValueChangedEventArgs e2) {
-		if (e2.DatabaseError != null) {
+	protected void GetMyLeaderboardHandle(object sender, ValueChangedEventArgs e) {
+		if (e.DatabaseError != null) {
 			return;
 		}
 		if (SceneManager.GetActiveScene().buildIndex != (int)SceneType.PlayGame) {
 			return;
 		}
-		if (e2.Snapshot != null && e2.Snapshot.ChildrenCount > 0) {
-			foreach (var childSnapshot2 in e2.Snapshot.Children) {
-				if (childSnapshot2.Child("chip") == null ||
-					childSnapshot2.Child("chip").Value == null)
+		if (e.Snapshot != null && e.Snapshot.ChildrenCount > 0) {
+			foreach (var childSnapshot in e.Snapshot.Children) {
+				if (childSnapshot.Child("chip") == null ||
+					childSnapshot.Child("chip").Value == null)
 					return;
-				if (childSnapshot2.Child("rank").Exists) {
-					int rank = int.Parse(childSnapshot2.Child("rank").Value.ToString()) - myRankStart + 1;
-                    SetLeaderFromSnap(ListLeaderMy, childSnapshot2, rank, TypeLeader.MyRank);
+				if (childSnapshot.Child("rank").Exists) {
+					int rank = int.Parse(childSnapshot.Child("rank").Value.ToString()) - myRankStart + 1;
+                    SetLeaderFromSnap(ListLeaderMy, childSnapshot, rank, TypeLeader.MyRank);
 					LeaderManager.Instance.TurnOnline(TypeLeader.MyRank);
 				}
 			}
@@ -692,7 +692,7 @@ new Dictionary<string, Firebase.Auth.FirebaseUser>();
 					"" : childSnapshot.Child("status").Value.ToString();
 		int avatarID = (childSnapshot.Child("avatar").Exists == false) ?
 					0 : int.Parse(childSnapshot.Child("avatar").Value.ToString());
-		int resultTypeLeader = (int)typeLeader;
+		int indexLeader = (int)typeLeader;
 		bool sameID = false;
 		foreach (LeaderBoard l in listLeader) {
 			if (l.UserId == childSnapshot.Key &&
@@ -712,7 +712,7 @@ new Dictionary<string, Firebase.Auth.FirebaseUser>();
 		}
 
 		if (sameID == false) {
-			LeaderRankCount[resultTypeLeader]++;
+			LeaderRankCount[indexLeader]++;
 			listLeader[rank - 1].DisplayName = displayName;
 			listLeader[rank - 1].Status = status;
 			listLeader[rank - 1].ChipPlayer = chip;
@@ -721,8 +721,8 @@ new Dictionary<string, Firebase.Auth.FirebaseUser>();
 			listLeader[rank - 1].Rank = rank;
 			listLeader[rank - 1].MyObject.SetActive(true);
 			listLeader[rank - 1].UserId = childSnapshot.Key;
-			if (LeaderRankCount[resultTypeLeader] >= MaxLeaderRankCount[resultTypeLeader]) {
-				if (LeaderRankCount[resultTypeLeader] >= MaxLeaderRankCount[resultTypeLeader]) {
+			if (LeaderRankCount[indexLeader] >= MaxLeaderRankCount[indexLeader]) {
+				if (LeaderRankCount[indexLeader] >= MaxLeaderRankCount[indexLeader]) {
 					if (typeLeader == TypeLeader.MyRank && loadingMyRankAround) {
 						Invoke("SetOnMyScrollLoadRank", 0.2f);
 					} else if (typeLeader == TypeLeader.Top && loadingTopRankAround) {
@@ -815,9 +815,9 @@ new Dictionary<string, Firebase.Auth.FirebaseUser>();
 	public void SaveMatch() {
 		if (ZPlayerPrefs.GetString("savedMatchs") == string.Empty)
 			return;
-		JSONObject j = new JSONObject(ZPlayerPrefs.GetString("savedMatchs"));
-		foreach (JSONObject jj in j.list) {
-			SaveMatch(jj.str);
+		JSONObject savedMatchs = new JSONObject(ZPlayerPrefs.GetString("savedMatchs"));
+		foreach (JSONObject savedMatch in savedMatchs.list) {
+			SaveMatch(savedMatch.str);
 		}
 		ZPlayerPrefs.SetString("savedMatchs", string.Empty);
 		ZPlayerPrefs.Save();
