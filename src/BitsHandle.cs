@@ -22,11 +22,11 @@ public class BitsHandle
     public static List<int> UlongToList(ulong mark)
     {
         List<int> list = new List<int>();
-        ulong temp = Invalid;
+        ulong bit = Invalid;
         for (ulong i = 0; i < 64; ++i)
         {
-            temp = mark & (1UL << (int)i);
-            if (temp == (1UL << (int)i))
+            bit = mark & (1UL << (int)i);
+            if (bit == (1UL << (int)i))
                 list.Add((int)i);
         }
         return list;

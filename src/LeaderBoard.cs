@@ -256,9 +256,9 @@ public class LeaderBoard
 
 		case "rank":
 			// Uses the rank carried in the event, the value at the moment of the change.
-			var tmpRank = MyObject.transform.Find("MyRank");
-			if (tmpRank != null) {
-				tmpRank.GetComponent<Text>().text = rank.ToString();
+			var myRank = MyObject.transform.Find("MyRank");
+			if (myRank != null) {
+				myRank.GetComponent<Text>().text = rank.ToString();
 			}
 			break;
 

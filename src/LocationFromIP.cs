@@ -17,21 +17,21 @@ public class LocationFromIP
     {
         Location();
 
-        var vp = new WWW(LocationFromIP.url);
+        var www = new WWW(LocationFromIP.url);
        
-        yield return vp;
+        yield return www;
        
         // Any failure, such as a missing field or an unparsable body, is swallowed, leaving the
         // defaults or earlier values; on success only the flag's file name after the last '/' is
         // kept, unlike the full link stored as the default.
         try{
-            string response = vp.text;
+            string response = www.text;
             ZPlayerPrefs.SetString("info-user", response);
             ZPlayerPrefs.Save();
             JSONObject infoLocationIp = new JSONObject(response, -2, false, false);
             ZPlayerPrefs.SetString("country", infoLocationIp.GetField("country_name").str);
-            var temp = infoLocationIp.GetField("flag").str.Split('/');
-            var flagPng = temp[temp.Length - 1];
+            var flagParts = infoLocationIp.GetField("flag").str.Split('/');
+            var flagPng = flagParts[flagParts.Length - 1];
             ZPlayerPrefs.SetString("flag", flagPng);   
             ZPlayerPrefs.SetString("city", infoLocationIp.GetField("city").str);
             ZPlayerPrefs.Save();

@@ -46,19 +46,19 @@ public class MatchSaver
     public void SetDanhSachBai(int indexP, System.Collections.Generic.List<int> dsBai)
     {
         JSONObject danhBai = new JSONObject();
-        JSONObject danhBai2 = new JSONObject();
-        danhBai2.SetField("p", indexP);
+        JSONObject baiNguoiChoi = new JSONObject();
+        baiNguoiChoi.SetField("p", indexP);
         // Each deal is a BitsHandle mask of the cards written as a decimal string; calls after the
         // first append to the same "phatBai" array.
-        danhBai2.SetField("list", BitsHandle.ListToUlong(dsBai).ToString());
-        danhBai.Add(danhBai2);
+        baiNguoiChoi.SetField("list", BitsHandle.ListToUlong(dsBai).ToString());
+        danhBai.Add(baiNguoiChoi);
         if (!_match.HasField("phatBai"))
         {
             _match.SetField("phatBai", danhBai);
         }
         else
         {
-            _match.GetField("phatBai").Add(danhBai2);
+            _match.GetField("phatBai").Add(baiNguoiChoi);
         }
     }
 
@@ -120,7 +120,7 @@ public class MatchSaver
 
     string ZipNBase64(string m)
     {
-        byte[] zipDeck = GZipCompress.Zip(m);
-        return System.Convert.ToBase64String(zipDeck);
+        byte[] zipMatch = GZipCompress.Zip(m);
+        return System.Convert.ToBase64String(zipMatch);
     }
 }

@@ -62,19 +62,19 @@ public class Util : ScriptableObject
         for (int i = 0; i < _thongSoVanBai.SoNguoiChoi; i++)
         {
             rnd[i] = UnityEngine.Random.Range( _thongSoVanBai.Level* 9, (_thongSoVanBai.Level + 1) * 9);
-            bool flagCheck = true;
+            bool khongTrung = true;
             do
             {
-                flagCheck = true;
+                khongTrung = true;
                 for (int j = 0; j < i; j++)
                 {
                     if (rnd[i] == rnd[j])
                     {
-                        rnd[i] = UnityEngine.Random.Range(_thongSoVanBai.Level * 9, (_thongSoVanBai.Level + 1) * 9); flagCheck = false;
+                        rnd[i] = UnityEngine.Random.Range(_thongSoVanBai.Level * 9, (_thongSoVanBai.Level + 1) * 9); khongTrung = false;
                     }
                 }
             }
-            while (!flagCheck);
+            while (!khongTrung);
         }
 
         for (int i = 0; i < _thongSoVanBai.SoNguoiChoi; i++)
@@ -95,20 +95,20 @@ public class Util : ScriptableObject
         // Draws in the same nine-wide level block and redraws while it equals any current player's
         // IdAvt, so the newcomer differs from everyone seated at that moment.
         int rnd= UnityEngine.Random.Range(  level * 9, (level + 1) * 9);
-        bool flagCheck = true;
+        bool khongTrung = true;
         do
         {
-            flagCheck = true;
+            khongTrung = true;
             for (int j = 0; j < _playerInfos.Count; j++)
             {
                 if (ChiSoTrongDanhSachTen(rnd) == _playerInfos[j].IdAvt)
                 {
                     rnd = UnityEngine.Random.Range( level * 9, (level + 1) * 9);
-                    flagCheck = false;
+                    khongTrung = false;
                 }
             }
         }
-        while (!flagCheck);
+        while (!khongTrung);
 
         // Same clamp into the last nine names as in RandomNguoiChoi.
         if (rnd >= NgonNguFactory.NameCount)
@@ -291,8 +291,8 @@ public class Util : ScriptableObject
         // last branch.
         if ((int)(money / 1000000000.0f) > 0)
         {
-            int money_1 = (int)(money / 1000000000.0f);
-            return money_1.ToString("N0") + NgonNguFactory.Instance.TyShort;
+            int soTy = (int)(money / 1000000000.0f);
+            return soTy.ToString("N0") + NgonNguFactory.Instance.TyShort;
         }
         else if ((int)(money / 100000000.0f) > 0)
         {
