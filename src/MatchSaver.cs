@@ -46,19 +46,19 @@ public class MatchSaver
     public void SetDanhSachBai(int indexP, System.Collections.Generic.List<int> dsBai)
     {
         JSONObject danhBai = new JSONObject();
-        JSONObject danhBai2 = new JSONObject();
-        danhBai2.SetField("p", indexP);
+        JSONObject baiNguoiChoi = new JSONObject();
+        baiNguoiChoi.SetField("p", indexP);
         // Each deal is a BitsHandle mask of the cards written as a decimal string; calls after the
         // first append to the same "phatBai" array.
-        danhBai2.SetField("list", BitsHandle.ListToUlong(dsBai).ToString());
-        danhBai.Add(danhBai2);
+        baiNguoiChoi.SetField("list", BitsHandle.ListToUlong(dsBai).ToString());
+        danhBai.Add(baiNguoiChoi);
         if (!_match.HasField("phatBai"))
         {
             _match.SetField("phatBai", danhBai);
         }
         else
         {
-            _match.GetField("phatBai").Add(danhBai2);
+            _match.GetField("phatBai").Add(baiNguoiChoi);
         }
     }
 
@@ -77,7 +77,7 @@ public class MatchSaver
             // so moneys needs at least as many entries as the first array.
             var money = _match.GetField("moneyChange").list;
             for (int i = 0; i < money.Count; ++i)
-                money[i].l += moneys[i];
+                money[i].i += moneys[i];
         }
     }
 
@@ -120,8 +120,7 @@ public class MatchSaver
 
     string ZipNBase64(string m)
     {
-        byte[] zipDeck = GZipCompress.Zip(m);
-        string  zip64 = System.Convert.ToBase64String(zipDeck);
-        return zip64;
+        byte[] zipMatch = GZipCompress.Zip(m);
+        return System.Convert.ToBase64String(zipMatch);
     }
 }

@@ -225,8 +225,7 @@ namespace TienLen
 		public static GameProgress FromBytes (byte[] b)
 		{
 			string s = Encoding.Default.GetString (b);
-			GameProgress entry = FromString (s);
-			return entry;
+			return FromString (s);
 		}
 
 		/// <summary>
@@ -393,9 +392,9 @@ namespace TienLen
 			entry.timePlay = Convert.ToDouble(items[2]);
 			entry.timeWatch = Convert.ToDouble(items[3]);
 			entry.nameAvatar = Convert.ToInt16(items[4]);
-			entry.playerName = Convert.ToString(items[5]);
+			entry.playerName = items[5];
 			entry.firstRun = Convert.ToInt16(items[6]);
-			entry.devideId = Convert.ToString (items [7]);
+			entry.devideId = items [7];
 			entry.starNumber = Convert.ToDouble (items [8]);
 			entry.soLanVeNhat = Convert.ToDouble (items [9]);
 			entry.soLanThangLienTiep = Convert.ToDouble (items [10]);
