@@ -82,24 +82,24 @@ namespace TienLen
             return false;
         }
 
-        public static int KiemTraBaiHopLe(List<int> temp)
+        public static int KiemTraBaiHopLe(List<int> baiChon)
         {
             // A selection longer than 13 cards throws IndexOutOfRangeException in the copy loop.
-            int[] tempArr = new int[13];
+            int[] mangBai = new int[13];
             // Sorts the caller's list in place; the rank checks below need ascending order.
-            temp.Sort();//Trường hợp này dùng sort đc vì đang ở check manual, bài xếp sẵn luôn từ bé đến lớn, k sợ bị sort nhiễu
-            int n = temp.Count;
+            baiChon.Sort();//Trường hợp này dùng sort đc vì đang ở check manual, bài xếp sẵn luôn từ bé đến lớn, k sợ bị sort nhiễu
+            int n = baiChon.Count;
             if (n == 1)
                 return 1;
 
             for (int i = 0; i < n; i++)
             {
-                tempArr[i] = temp[i];
+                mangBai[i] = baiChon[i];
             }
             //Đôi
             if (n == 2)
             {
-                if (tempArr[0] / 4 == tempArr[1] / 4)
+                if (mangBai[0] / 4 == mangBai[1] / 4)
                     return 2;
                 return 0;
             }
@@ -108,37 +108,37 @@ namespace TienLen
             {
                 // Three cards of mixed ranks are not rejected here but fall through to the
                 // straight check; only two cards return 0 at once.
-                if (tempArr[0] / 4 == tempArr[1] / 4 && tempArr[1] / 4 == tempArr[2] / 4)
+                if (mangBai[0] / 4 == mangBai[1] / 4 && mangBai[1] / 4 == mangBai[2] / 4)
                     return 3;
             }
             //Tứ quý
             if (n == 4)
             {
-                if (tempArr[0] / 4 == tempArr[1] / 4 && tempArr[1] / 4 == tempArr[2] / 4 && tempArr[2] / 4 == tempArr[3] / 4)
+                if (mangBai[0] / 4 == mangBai[1] / 4 && mangBai[1] / 4 == mangBai[2] / 4 && mangBai[2] / 4 == mangBai[3] / 4)
                     return 4;
             }
             //Sảnh và đôi thông không được có heo
             for (int i = 0; i < n; i++)
             {
                 // So a card above 47 can only be played as a single or in a set of one rank.
-                if (tempArr[i] > 47)
+                if (mangBai[i] > 47)
                     return 0;
             }
             //Sảnh rồng từ 3 đến 12 lá
-            bool flag = true;
+            bool laSanh = true;
             for (int i = 1; i < n; i++)
             {
                 // Each rank must be exactly one above the last. Example: 12, 17, 20 have ranks 3,
                 // 4, 5, giving 3 + 2 = 5; ranks stop at 11 here, so the longest straight is 12
                 // cards, code 14.
-                if ((tempArr[i] / 4) - (tempArr[i - 1] / 4) != 1)
+                if ((mangBai[i] / 4) - (mangBai[i - 1] / 4) != 1)
                 {
-                    flag = false;
+                    laSanh = false;
                     break;
                 }
             }
             //Nếu là sảnh bình thường
-            if (flag && n > 0)
+            if (laSanh && n > 0)
             {
                 // (n+2) là để tạo chỉ số riêng dễ phân biệt
                 return (n + 2);
@@ -149,10 +149,10 @@ namespace TienLen
                 // Cards must pair up at positions (0,1), (2,3) and so on, with each pair one rank
                 // above the last. Example: 0, 1, 4, 5, 8, 9 have ranks 0, 0, 1, 1, 2, 2 and return
                 // 6 / 2 + 12 = 15.
-                bool check = true;
-                if (tempArr[0] / 4 != tempArr[1] / 4)
+                bool laDoiThong = true;
+                if (mangBai[0] / 4 != mangBai[1] / 4)
                 {
-                    check = false;
+                    laDoiThong = false;
                 }
                 else
                 {
@@ -162,15 +162,15 @@ namespace TienLen
                         if (i % 2 == 0)
                         {
                             // Only even i are tested and n is even, so i + 1 never passes n - 1.
-                            if (tempArr[i] / 4 != tempArr[i + 1] / 4 || tempArr[i] / 4 - tempArr[i - 1] / 4 != 1)
+                            if (mangBai[i] / 4 != mangBai[i + 1] / 4 || mangBai[i] / 4 - mangBai[i - 1] / 4 != 1)
                             {
-                                check = false;
+                                laDoiThong = false;
                                 break;
                             }
                         }
                     }
                 }
-                if (check)
+                if (laDoiThong)
                     return (n / 2 + 12);
             }
 
