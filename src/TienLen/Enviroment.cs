@@ -432,7 +432,7 @@ namespace TienLen
 
         protected bool KiemTraAnTrang()
         {
-            bool check = false;//Biến kiểm tra có ăn trắng hay không
+            bool coAnTrang = false;//Biến kiểm tra có ăn trắng hay không
             for (int i = 0; i < this._thongSoVanBai.SoNguoiChoi; i++)
             {
                 var hands = new List<int>(_danhSachBaiHienTai[i]);
@@ -441,17 +441,17 @@ namespace TienLen
                 {
                     if (hits[j].Type == 4 && hits[j].MaxCard == 51)
                     {
-                        check = true;
+                        coAnTrang = true;
                         this._danhSachXepHang[i] = 51;
                     }
                     else if (hits[j].Type == 14)
                     {
-                        check = true;
+                        coAnTrang = true;
                         this._danhSachXepHang[i] = 52;
                     }
                     else if (hits[j].Type == 17)
                     {
-                        check = true;
+                        coAnTrang = true;
                         this._danhSachXepHang[i] = 53;
                     }
                 }
@@ -469,17 +469,17 @@ namespace TienLen
                 }
                 if (count == 6)
                 {
-                    check = true;
+                    coAnTrang = true;
                     this._danhSachXepHang[i] = 54;
                 }
-                if (check)
+                if (coAnTrang)
                 {
                     _nguoiChoiDauTien = -1;
                     ZPlayerPrefs.SetInt("NguoiChoiDauTien", _nguoiChoiDauTien);
                     ZPlayerPrefs.Save();
                 }
             }
-            if (check)
+            if (coAnTrang)
             {
                 for (int i = 0; i < this._thongSoVanBai.SoNguoiChoi; i++)
                 {
@@ -489,7 +489,7 @@ namespace TienLen
                     }
                 }
             }
-            return check;
+            return coAnTrang;
         }
 
         /// <summary>
@@ -498,10 +498,10 @@ namespace TienLen
         /// <returns></returns>
         protected virtual bool KiemTraChatHang()
         {
-            int chatInt = -1;
-            int bichInt = -1;
-            int chat = 0;
-            int bich = 0;
+            int nguoiChat = -1;
+            int nguoiBiChat = -1;
+            int heoBiChat = 0;
+            int heoDenBiChat = 0;
 
             var listCard = new List<HitCard>();
             for (int i = this._danhSachBaiDaDanh.Count - 1; i > 0; i--)
@@ -510,7 +510,7 @@ namespace TienLen
                 {
                     if (this._danhSachBaiDaDanh[i].Type >= 15 || this._danhSachBaiDaDanh[i].Type == 4)
                     {
-                        chatInt = this._danhSachBaiDaDanh[i].PlayerHit;
+                        nguoiChat = this._danhSachBaiDaDanh[i].PlayerHit;
                         listCard.Add(_danhSachBaiDaDanh[i]);
                         for (int j = i - 1; j >= 0; j--)
                         {
@@ -522,21 +522,21 @@ namespace TienLen
                                     && GameRules.SoSanh(_danhSachBaiDaDanh[i], _danhSachBaiDaDanh[j])
                                     && _danhSachBaiDaDanh[i].RoundIndex == _danhSachBaiDaDanh[j].RoundIndex)
                                 {
-                                    if (bichInt == -1)
+                                    if (nguoiBiChat == -1)
                                     {
-                                        bichInt = this._danhSachBaiDaDanh[j].PlayerHit;
+                                        nguoiBiChat = this._danhSachBaiDaDanh[j].PlayerHit;
                                     }
                                     listCard.Add(this._danhSachBaiDaDanh[j]);
-                                    if (chatInt == 0)
+                                    if (nguoiChat == 0)
                                     {
                                         foreach (var hit in this._danhSachBaiDaDanh[j].ListCard)
                                         {
                                             if (hit > 47)
                                             {
-                                                chat++;
+                                                heoBiChat++;
                                                 if (hit <= 49)
                                                 {
-                                                    bich++;
+                                                    heoDenBiChat++;
                                                 }
                                             }
                                         }
@@ -557,10 +557,10 @@ namespace TienLen
                 }
             }
 
-            if (bichInt != -1 && bichInt != chatInt && listCard.Count > 1)
+            if (nguoiBiChat != -1 && nguoiBiChat != nguoiChat && listCard.Count > 1)
             {
-                _soHeoBiChat += chat;
-                _soHeoDenBiChat += bich;
+                _soHeoBiChat += heoBiChat;
+                _soHeoDenBiChat += heoDenBiChat;
                 this.soXuThayDoi = new List<long>();
                 for (int i = 0; i < _thongSoVanBai.SoNguoiChoi; i++)
                 {
@@ -570,13 +570,13 @@ namespace TienLen
                 listCard.RemoveAt(0);
 
 
-                var xu = _tinhXu.TinhXuHeoThoi(listCard, bichInt);
+                var xu = _tinhXu.TinhXuHeoThoi(listCard, nguoiBiChat);
 
-                soXuThayDoi[bichInt] = xu;
-                soXuThayDoi[chatInt] = -xu;
+                soXuThayDoi[nguoiBiChat] = xu;
+                soXuThayDoi[nguoiChat] = -xu;
 
-                _thongTinNguoiChoi[chatInt].ThemXu(this.soXuThayDoi[chatInt]);
-                _thongTinNguoiChoi[bichInt].ThemXu(this.soXuThayDoi[bichInt]);
+                _thongTinNguoiChoi[nguoiChat].ThemXu(this.soXuThayDoi[nguoiChat]);
+                _thongTinNguoiChoi[nguoiBiChat].ThemXu(this.soXuThayDoi[nguoiBiChat]);
 
                 return true;
             }
