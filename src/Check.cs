@@ -6,7 +6,7 @@ using TienLen.NgonNgu;
 
 public class Check
 {
-    public int checkValid(System.Collections.ArrayList temp, int length) {
+    public int checkValid(System.Collections.ArrayList cards, int length) {
         int[] values = new int[13];
 
         if (length == 1) {
@@ -14,7 +14,7 @@ public class Check
 		}
 
 		for (int i = 0; i < length; i++) {
-			values[i] = (int) temp[i];
+			values[i] = (int) cards[i];
 		}
 		if (length == 2) {
 			if (values[0]/4 == values[1]/4) {
