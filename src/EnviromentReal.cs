@@ -236,7 +236,7 @@ public class EnviromentReal : Enviroment
             _danhSachBaiHienTai[i].Sort();
         }
 
-        List<HitCard> listScan = QuetBai.ScanAll(_danhSachBaiHienTai[0]);
+        QuetBai.ScanAll(_danhSachBaiHienTai[0]);
     }
 
     protected override void KetThucVanBai()

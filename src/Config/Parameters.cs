@@ -30,8 +30,7 @@ namespace Config
         {
             get
             {
-                var tm = (ObscuredLong)(long)Random.Range(GetSalaryVideo() * 2, GetSalaryVideo() * 4);
-                return tm;
+                return (ObscuredLong)(long)Random.Range(GetSalaryVideo() * 2, GetSalaryVideo() * 4);
             }
         }
 

@@ -619,8 +619,7 @@ namespace TienLen
         /// </summary>
         protected List<int> GetDanhSachBaiCoTheDanh(int indexPlayer)
         {
-            var listAllFinds = new List<int>(this._danhSachBaiHienTai[indexPlayer]);
-            return listAllFinds;
+            return new List<int>(this._danhSachBaiHienTai[indexPlayer]);
         }
 
         #endregion

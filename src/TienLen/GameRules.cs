@@ -437,8 +437,7 @@ namespace TienLen
             // range: with 4 players, turn 0 gives (0 + 4 - 1) % 4 = 3 instead of -1.
             int s = thongSoVanBai.SoNguoiChoi;
             //Phải cộng thêm số người chơi vào nếu luotHientai là 0
-            int prev = (luotHienTai + s - 1) % s;
-            return prev;
+            return (luotHienTai + s - 1) % s;
         }
 
         private static int GetNextTurn(int luotHienTai, ThongSoVanBai thongSoVanBai)
@@ -446,9 +445,7 @@ namespace TienLen
             int s = thongSoVanBai.SoNguoiChoi;
             // Wraps after the last seat: turn 3 of 4 gives 0. A player count of 0 throws
             // DivideByZeroException here and in GetPrevTurn.
-            int next = (luotHienTai + 1) % s;
-
-            return next;
+            return (luotHienTai + 1) % s;
         }
         #endregion Apply Logic Turn
     } 
