@@ -10,7 +10,7 @@ public class Check
         int[] values = new int[13];
 
         if (length == 1) {
-			return 1;
+			return CardType.LA;
 		}
 
 		for (int i = 0; i < length; i++) {
@@ -18,7 +18,7 @@ public class Check
 		}
 		if (length == 2) {
 			if (values[0]/4 == values[1]/4) {
-				return 2;
+				return CardType.DOI;
 			} else {
 				return 0;
 			}
@@ -26,13 +26,13 @@ public class Check
 
 		if (length == 3) {
 			if (values[0]/4 == values[1]/4 && values[1]/4 == values[2]/4) {
-				return 3;
+				return CardType.SAM;
 			}
 		}
 
 		if (length == 4) {
 			if (values[0]/4 == values[1]/4 && values[1]/4 == values[2]/4 && values[2]/4 == values[3]/4) {
-				return 4;
+				return CardType.TU_QUY;
 			}
 		}
 

@@ -439,7 +439,7 @@ namespace TienLen
                 var hits = QuetBai.Scan(hands);
                 for (int j = 0; j < hits.Count; j++)
                 {
-                    if (hits[j].Type == 4 && hits[j].MaxCard == 51)
+                    if (hits[j].Type == CardType.TU_QUY && hits[j].MaxCard == 51)
                     {
                         coAnTrang = true;
                         this._danhSachXepHang[i] = 51;
@@ -508,7 +508,7 @@ namespace TienLen
             {
                 if (this._danhSachBaiDaDanh[i] != null && this._danhSachBaiDaDanh[i].ListCard.Count > 0)
                 {
-                    if (this._danhSachBaiDaDanh[i].Type >= 15 || this._danhSachBaiDaDanh[i].Type == 4)
+                    if (this._danhSachBaiDaDanh[i].Type >= 15 || this._danhSachBaiDaDanh[i].Type == CardType.TU_QUY)
                     {
                         nguoiChat = this._danhSachBaiDaDanh[i].PlayerHit;
                         listCard.Add(_danhSachBaiDaDanh[i]);

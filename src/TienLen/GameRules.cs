@@ -30,20 +30,20 @@ namespace TienLen
             if (h1.Type != h2.Type)
             {
                 //1 heo, 2 đôi heo, 15 ba đôi thông
-                if (h2.Type == 1 && h2.MaxCard > 47)
+                if (h2.Type == CardType.LA && h2.MaxCard > 47)
                 {
                     // Heo thua tứ quý, 3 đôi thông
-                    if (h1.Type == 4 || h1.Type >= 15)
+                    if (h1.Type == CardType.TU_QUY || h1.Type >= 15)
                     {
                         // Example: h2 is a single topped by 50, a '2', and h1 is a type 15 run of
                         // three pairs; the types differ, this branch matches and h1 wins.
                         return true;
                     }
                 }
-                if (h2.Type == 2 && h2.MaxCard > 47)
+                if (h2.Type == CardType.DOI && h2.MaxCard > 47)
                 {
                     //Đôi heo thua tứ quý, 4 đôi thông
-                    if (h1.Type == 4 || h1.Type >= 16)
+                    if (h1.Type == CardType.TU_QUY || h1.Type >= 16)
                     {
                         return true;
                     }
@@ -51,7 +51,7 @@ namespace TienLen
                 if (h2.Type == 15)
                 {
                     //3 đôi thông thua tứ quý, 4 đôi thông
-                    if (h1.Type == 4 || h1.Type >= 16)
+                    if (h1.Type == CardType.TU_QUY || h1.Type >= 16)
                     {
                         return true;
                     }
@@ -59,7 +59,7 @@ namespace TienLen
                 // A type 4 set falls only to runs of four or more pairs, and a type 16 run only to
                 // type 17; every other type mismatch reaches the false below, so a pair never
                 // answers a single.
-                if (h2.Type == 4 && h1.Type >= 16)
+                if (h2.Type == CardType.TU_QUY && h1.Type >= 16)
                 {
                     return true;
                 }
@@ -90,7 +90,7 @@ namespace TienLen
             baiChon.Sort();//Trường hợp này dùng sort đc vì đang ở check manual, bài xếp sẵn luôn từ bé đến lớn, k sợ bị sort nhiễu
             int n = baiChon.Count;
             if (n == 1)
-                return 1;
+                return CardType.LA;
 
             for (int i = 0; i < n; i++)
             {
@@ -100,7 +100,7 @@ namespace TienLen
             if (n == 2)
             {
                 if (mangBai[0] / 4 == mangBai[1] / 4)
-                    return 2;
+                    return CardType.DOI;
                 return 0;
             }
             //Khập
@@ -109,13 +109,13 @@ namespace TienLen
                 // Three cards of mixed ranks are not rejected here but fall through to the
                 // straight check; only two cards return 0 at once.
                 if (mangBai[0] / 4 == mangBai[1] / 4 && mangBai[1] / 4 == mangBai[2] / 4)
-                    return 3;
+                    return CardType.SAM;
             }
             //Tứ quý
             if (n == 4)
             {
                 if (mangBai[0] / 4 == mangBai[1] / 4 && mangBai[1] / 4 == mangBai[2] / 4 && mangBai[2] / 4 == mangBai[3] / 4)
-                    return 4;
+                    return CardType.TU_QUY;
             }
             //Sảnh và đôi thông không được có heo
             for (int i = 0; i < n; i++)
@@ -185,7 +185,7 @@ namespace TienLen
         public static bool KiemTraHang(HitCard hit)
         {
             // True for a top card above 47, for type 4, and for runs of three or more pairs.
-            if (hit.MaxCard > 47 || hit.Type == 4 || hit.Type >= 15)
+            if (hit.MaxCard > 47 || hit.Type == CardType.TU_QUY || hit.Type >= 15)
             {
                 return true;
             }

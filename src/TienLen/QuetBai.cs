@@ -29,15 +29,15 @@ namespace TienLen
             danhSachQuanBai.Sort();
             danhSachHitCard.AddRange(QuetDoiThong(5, ref danhSachQuanBai));
             danhSachHitCard.AddRange(QuetDoiThong(4, ref danhSachQuanBai));
-            danhSachHitCard.AddRange(QuetKhap(4, ref danhSachQuanBai));
+            danhSachHitCard.AddRange(QuetKhap(CardType.TU_QUY, ref danhSachQuanBai));
             danhSachHitCard.AddRange(QuetDoiThong(3, ref danhSachQuanBai));
             for (int i = 12; i >= 3; i--)
             {
                 danhSachHitCard.AddRange(QuetDay(i, ref danhSachQuanBai));
             }
-            danhSachHitCard.AddRange(QuetKhap(3, ref danhSachQuanBai));
-            danhSachHitCard.AddRange(QuetKhap(2, ref danhSachQuanBai));
-            danhSachHitCard.AddRange(QuetKhap(1, ref danhSachQuanBai));
+            danhSachHitCard.AddRange(QuetKhap(CardType.SAM, ref danhSachQuanBai));
+            danhSachHitCard.AddRange(QuetKhap(CardType.DOI, ref danhSachQuanBai));
+            danhSachHitCard.AddRange(QuetKhap(CardType.LA, ref danhSachQuanBai));
             danhSachHitCard.AddRange(QuetHeo(ref danhSachQuanBai));
             return danhSachHitCard;
         }
@@ -49,23 +49,23 @@ namespace TienLen
                 return Scan(danhSachQuanBai);
             List<HitCard> danhSachHitCard = new List<HitCard>();
             danhSachQuanBai.Sort();
-            if (lastCard.Type <= 4)
+            if (lastCard.Type <= CardType.TU_QUY)
                 danhSachHitCard.AddRange(QuetKhap(lastCard.Type, ref danhSachQuanBai));
             else if (lastCard.Type <= 14)
                 danhSachHitCard.AddRange(QuetDay(lastCard.Type - 2, ref danhSachQuanBai));
             else if (lastCard.Type <= 18)
                 danhSachHitCard.AddRange(QuetDoiThong(lastCard.Type - 12, ref danhSachQuanBai));
-            if (lastCard.Type == 1 && lastCard.MaxCard > 47)
+            if (lastCard.Type == CardType.LA && lastCard.MaxCard > 47)
             {
-                danhSachHitCard.AddRange(QuetKhap(4, ref danhSachQuanBai));
+                danhSachHitCard.AddRange(QuetKhap(CardType.TU_QUY, ref danhSachQuanBai));
                 danhSachHitCard.AddRange(QuetDoiThong(3, ref danhSachQuanBai));
                 danhSachHitCard.AddRange(QuetDoiThong(4, ref danhSachQuanBai));
                 danhSachHitCard.AddRange(QuetDoiThong(5, ref danhSachQuanBai));
             }
-            if ((lastCard.Type == 2 && lastCard.MaxCard > 47) || lastCard.Type == 15)
+            if ((lastCard.Type == CardType.DOI && lastCard.MaxCard > 47) || lastCard.Type == 15)
 
             {
-                danhSachHitCard.AddRange(QuetKhap(4, ref danhSachQuanBai));
+                danhSachHitCard.AddRange(QuetKhap(CardType.TU_QUY, ref danhSachQuanBai));
                 danhSachHitCard.AddRange(QuetDoiThong(4, ref danhSachQuanBai));
                 danhSachHitCard.AddRange(QuetDoiThong(5, ref danhSachQuanBai));
             }
@@ -111,7 +111,7 @@ namespace TienLen
 
         public static bool KiemTraHang(HitCard hitCard)
         {
-            if (hitCard.MaxCard > 47 && hitCard.Type < 3 || hitCard.Type == 4 || hitCard.Type > 14)
+            if (hitCard.MaxCard > 47 && hitCard.Type < CardType.SAM || hitCard.Type == CardType.TU_QUY || hitCard.Type > 14)
             {
                 return true;
             }
@@ -134,17 +134,17 @@ namespace TienLen
             {
                 int loaiBai = lastCard.Type;
                 List<int> deck = GameRules.XepBaiTangDan(danhSachBaiPlayer);
-                if (loaiBai < 1 || loaiBai > 18)
+                if (loaiBai < CardType.LA || loaiBai > 18)
                 {
                     return lastCardLog;
                 }
                 else if (KiemTraHang(lastCard))
                 {
                     allCardCanDelete.AddRange(QuetDoiThong(4, ref deck));
-                    allCardCanDelete.AddRange(QuetAllKhap(4, ref deck));
+                    allCardCanDelete.AddRange(QuetAllKhap(CardType.TU_QUY, ref deck));
                     allCardCanDelete.AddRange(QuetDoiThong(3, ref deck));
                 }
-                else if (loaiBai <= 4)
+                else if (loaiBai <= CardType.TU_QUY)
                 {
                     allCardCanDelete.AddRange(QuetAllKhap(lastCard.Type, ref deck));
                 }

@@ -399,7 +399,7 @@ namespace TienLen
                                                      _thongSoVanBai.SoTienCuoc);
                         }
                     }
-                    else if (hitCard.Type == 4)
+                    else if (hitCard.Type == CardType.TU_QUY)
                     {
                         // A type-4 group costs a flat 14 bets and types above 14 cost 2 bets per
                         // card; any other group costs nothing in DemLa.
