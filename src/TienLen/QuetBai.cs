@@ -119,16 +119,16 @@ namespace TienLen
         }
         public static List<int> QuetBaiPlayerMuonDanh(List<int> danhSachBaiPlayer, List<int> baiPlayerChon, HitCard lastCard)
         {
-            List<int> lastCardLog = new List<int>();
+            List<int> baiSeDanh = new List<int>();
             baiPlayerChon.Sort();
-            lastCardLog.AddRange(baiPlayerChon);
-            List<HitCard> allCardCanDelete = new List<HitCard>();
+            baiSeDanh.AddRange(baiPlayerChon);
+            List<HitCard> cacNhomCoTheDanh = new List<HitCard>();
             if (lastCard == null)
             {
                 if (baiPlayerChon.Count > 1)
-                    allCardCanDelete = ScanAll(danhSachBaiPlayer);
+                    cacNhomCoTheDanh = ScanAll(danhSachBaiPlayer);
                 else
-                    return lastCardLog;
+                    return baiSeDanh;
             }
             else
             {
@@ -136,30 +136,30 @@ namespace TienLen
                 List<int> deck = GameRules.XepBaiTangDan(danhSachBaiPlayer);
                 if (loaiBai < CardType.LA || loaiBai > 18)
                 {
-                    return lastCardLog;
+                    return baiSeDanh;
                 }
                 else if (KiemTraHang(lastCard))
                 {
-                    allCardCanDelete.AddRange(QuetDoiThong(4, ref deck));
-                    allCardCanDelete.AddRange(QuetAllKhap(CardType.TU_QUY, ref deck));
-                    allCardCanDelete.AddRange(QuetDoiThong(3, ref deck));
+                    cacNhomCoTheDanh.AddRange(QuetDoiThong(4, ref deck));
+                    cacNhomCoTheDanh.AddRange(QuetAllKhap(CardType.TU_QUY, ref deck));
+                    cacNhomCoTheDanh.AddRange(QuetDoiThong(3, ref deck));
                 }
                 else if (loaiBai <= CardType.TU_QUY)
                 {
-                    allCardCanDelete.AddRange(QuetAllKhap(lastCard.Type, ref deck));
+                    cacNhomCoTheDanh.AddRange(QuetAllKhap(lastCard.Type, ref deck));
                 }
                 else if (loaiBai <= 14)
                 {
-                    allCardCanDelete.AddRange(QuetAllDay(lastCard.Type - 2, ref deck));
+                    cacNhomCoTheDanh.AddRange(QuetAllDay(lastCard.Type - 2, ref deck));
                 }
                 else if (loaiBai <= 18)
                 {
-                    allCardCanDelete.AddRange(QuetDoiThong(lastCard.Type - 12, ref deck));
+                    cacNhomCoTheDanh.AddRange(QuetDoiThong(lastCard.Type - 12, ref deck));
                 }
             }
 
             HitCard best = null;
-            foreach (var item in allCardCanDelete)
+            foreach (var item in cacNhomCoTheDanh)
             {
 
                 if (ContainsAll(item.ListCard, baiPlayerChon))
@@ -190,9 +190,9 @@ namespace TienLen
             }
             if (best != null)
             {
-                lastCardLog = best.ListCard;
+                baiSeDanh = best.ListCard;
             }
-            return lastCardLog;
+            return baiSeDanh;
         }
 
         public static List<HitCard> QuetBaiThoi(List<int> danhSachQuanBai)
