@@ -163,8 +163,8 @@ namespace TienLen
         protected virtual void ChiaBai()
         {
             var deck = XaoBai();
-            var posCard = _thongSoVanBai.SoNguoiChoi * 13;
-            for (int index = 0; index < posCard; index++)
+            var soLaChia = _thongSoVanBai.SoNguoiChoi * 13;
+            for (int index = 0; index < soLaChia; index++)
             {
                 _danhSachBaiBanDau[index % _thongSoVanBai.SoNguoiChoi].Add(deck[index]);
                 _danhSachBaiHienTai[index % _thongSoVanBai.SoNguoiChoi].Add(deck[index]);

@@ -281,7 +281,7 @@ namespace TienLen
 
         public static string GetName(HitCard hitCard)
         {
-            int cardName = hitCard.MaxCard;
+            int maxCard = hitCard.MaxCard;
             string name = "Kieu: ";
 
             // Type codes outside 1–17 add no label.
@@ -340,7 +340,7 @@ namespace TienLen
                     break;
             }
             string flowers = string.Empty;
-            switch (cardName % 4)
+            switch (maxCard % 4)
             {
                 case 0:
                     flowers = "bich";
@@ -358,7 +358,7 @@ namespace TienLen
 
             // Rank numbers 11–15 print as J, Q, K, A and 2. Example: 50 gives suit 50 % 4 = 2,
             // "ro", and number 50 / 4 + 3 = 15, printed as "2 ro".
-            int number = (cardName / 4) + 3;
+            int number = (maxCard / 4) + 3;
             switch (number)
             {
                 case 11:
