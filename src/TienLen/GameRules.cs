@@ -30,20 +30,20 @@ namespace TienLen
             if (h1.Type != h2.Type)
             {
                 //1 heo, 2 đôi heo, 15 ba đôi thông
-                if (h2.Type == 1 && h2.MaxCard > 47)
+                if (h2.Type == CardType.LA && h2.MaxCard > 47)
                 {
                     // Heo thua tứ quý, 3 đôi thông
-                    if (h1.Type == 4 || h1.Type >= 15)
+                    if (h1.Type == CardType.TU_QUY || h1.Type >= 15)
                     {
                         // Example: h2 is a single topped by 50, a '2', and h1 is a type 15 run of
                         // three pairs; the types differ, this branch matches and h1 wins.
                         return true;
                     }
                 }
-                if (h2.Type == 2 && h2.MaxCard > 47)
+                if (h2.Type == CardType.DOI && h2.MaxCard > 47)
                 {
                     //Đôi heo thua tứ quý, 4 đôi thông
-                    if (h1.Type == 4 || h1.Type >= 16)
+                    if (h1.Type == CardType.TU_QUY || h1.Type >= 16)
                     {
                         return true;
                     }
@@ -51,7 +51,7 @@ namespace TienLen
                 if (h2.Type == 15)
                 {
                     //3 đôi thông thua tứ quý, 4 đôi thông
-                    if (h1.Type == 4 || h1.Type >= 16)
+                    if (h1.Type == CardType.TU_QUY || h1.Type >= 16)
                     {
                         return true;
                     }
@@ -59,7 +59,7 @@ namespace TienLen
                 // A type 4 set falls only to runs of four or more pairs, and a type 16 run only to
                 // type 17; every other type mismatch reaches the false below, so a pair never
                 // answers a single.
-                if (h2.Type == 4 && h1.Type >= 16)
+                if (h2.Type == CardType.TU_QUY && h1.Type >= 16)
                 {
                     return true;
                 }
@@ -82,25 +82,25 @@ namespace TienLen
             return false;
         }
 
-        public static int KiemTraBaiHopLe(List<int> temp)
+        public static int KiemTraBaiHopLe(List<int> baiChon)
         {
             // A selection longer than 13 cards throws IndexOutOfRangeException in the copy loop.
-            int[] tempArr = new int[13];
+            int[] mangBai = new int[13];
             // Sorts the caller's list in place; the rank checks below need ascending order.
-            temp.Sort();//Trường hợp này dùng sort đc vì đang ở check manual, bài xếp sẵn luôn từ bé đến lớn, k sợ bị sort nhiễu
-            int n = temp.Count;
+            baiChon.Sort();//Trường hợp này dùng sort đc vì đang ở check manual, bài xếp sẵn luôn từ bé đến lớn, k sợ bị sort nhiễu
+            int n = baiChon.Count;
             if (n == 1)
-                return 1;
+                return CardType.LA;
 
             for (int i = 0; i < n; i++)
             {
-                tempArr[i] = temp[i];
+                mangBai[i] = baiChon[i];
             }
             //Đôi
             if (n == 2)
             {
-                if (tempArr[0] / 4 == tempArr[1] / 4)
-                    return 2;
+                if (mangBai[0] / 4 == mangBai[1] / 4)
+                    return CardType.DOI;
                 return 0;
             }
             //Khập
@@ -108,37 +108,37 @@ namespace TienLen
             {
                 // Three cards of mixed ranks are not rejected here but fall through to the
                 // straight check; only two cards return 0 at once.
-                if (tempArr[0] / 4 == tempArr[1] / 4 && tempArr[1] / 4 == tempArr[2] / 4)
-                    return 3;
+                if (mangBai[0] / 4 == mangBai[1] / 4 && mangBai[1] / 4 == mangBai[2] / 4)
+                    return CardType.SAM;
             }
             //Tứ quý
             if (n == 4)
             {
-                if (tempArr[0] / 4 == tempArr[1] / 4 && tempArr[1] / 4 == tempArr[2] / 4 && tempArr[2] / 4 == tempArr[3] / 4)
-                    return 4;
+                if (mangBai[0] / 4 == mangBai[1] / 4 && mangBai[1] / 4 == mangBai[2] / 4 && mangBai[2] / 4 == mangBai[3] / 4)
+                    return CardType.TU_QUY;
             }
             //Sảnh và đôi thông không được có heo
             for (int i = 0; i < n; i++)
             {
                 // So a card above 47 can only be played as a single or in a set of one rank.
-                if (tempArr[i] > 47)
+                if (mangBai[i] > 47)
                     return 0;
             }
             //Sảnh rồng từ 3 đến 12 lá
-            bool flag = true;
+            bool laSanh = true;
             for (int i = 1; i < n; i++)
             {
                 // Each rank must be exactly one above the last. Example: 12, 17, 20 have ranks 3,
                 // 4, 5, giving 3 + 2 = 5; ranks stop at 11 here, so the longest straight is 12
                 // cards, code 14.
-                if ((tempArr[i] / 4) - (tempArr[i - 1] / 4) != 1)
+                if ((mangBai[i] / 4) - (mangBai[i - 1] / 4) != 1)
                 {
-                    flag = false;
+                    laSanh = false;
                     break;
                 }
             }
             //Nếu là sảnh bình thường
-            if (flag && n > 0)
+            if (laSanh && n > 0)
             {
                 // (n+2) là để tạo chỉ số riêng dễ phân biệt
                 return (n + 2);
@@ -149,10 +149,10 @@ namespace TienLen
                 // Cards must pair up at positions (0,1), (2,3) and so on, with each pair one rank
                 // above the last. Example: 0, 1, 4, 5, 8, 9 have ranks 0, 0, 1, 1, 2, 2 and return
                 // 6 / 2 + 12 = 15.
-                bool check = true;
-                if (tempArr[0] / 4 != tempArr[1] / 4)
+                bool laDoiThong = true;
+                if (mangBai[0] / 4 != mangBai[1] / 4)
                 {
-                    check = false;
+                    laDoiThong = false;
                 }
                 else
                 {
@@ -162,15 +162,15 @@ namespace TienLen
                         if (i % 2 == 0)
                         {
                             // Only even i are tested and n is even, so i + 1 never passes n - 1.
-                            if (tempArr[i] / 4 != tempArr[i + 1] / 4 || tempArr[i] / 4 - tempArr[i - 1] / 4 != 1)
+                            if (mangBai[i] / 4 != mangBai[i + 1] / 4 || mangBai[i] / 4 - mangBai[i - 1] / 4 != 1)
                             {
-                                check = false;
+                                laDoiThong = false;
                                 break;
                             }
                         }
                     }
                 }
-                if (check)
+                if (laDoiThong)
                     return (n / 2 + 12);
             }
 
@@ -185,7 +185,7 @@ namespace TienLen
         public static bool KiemTraHang(HitCard hit)
         {
             // True for a top card above 47, for type 4, and for runs of three or more pairs.
-            if (hit.MaxCard > 47 || hit.Type == 4 || hit.Type >= 15)
+            if (hit.MaxCard > 47 || hit.Type == CardType.TU_QUY || hit.Type >= 15)
             {
                 return true;
             }
@@ -281,7 +281,7 @@ namespace TienLen
 
         public static string GetName(HitCard hitCard)
         {
-            int cardName = hitCard.MaxCard;
+            int maxCard = hitCard.MaxCard;
             string name = "Kieu: ";
 
             // Type codes outside 1–17 add no label.
@@ -340,7 +340,7 @@ namespace TienLen
                     break;
             }
             string flowers = string.Empty;
-            switch (cardName % 4)
+            switch (maxCard % 4)
             {
                 case 0:
                     flowers = "bich";
@@ -358,7 +358,7 @@ namespace TienLen
 
             // Rank numbers 11–15 print as J, Q, K, A and 2. Example: 50 gives suit 50 % 4 = 2,
             // "ro", and number 50 / 4 + 3 = 15, printed as "2 ro".
-            int number = (cardName / 4) + 3;
+            int number = (maxCard / 4) + 3;
             switch (number)
             {
                 case 11:
@@ -437,8 +437,7 @@ namespace TienLen
             // range: with 4 players, turn 0 gives (0 + 4 - 1) % 4 = 3 instead of -1.
             int s = thongSoVanBai.SoNguoiChoi;
             //Phải cộng thêm số người chơi vào nếu luotHientai là 0
-            int prev = (luotHienTai + s - 1) % s;
-            return prev;
+            return (luotHienTai + s - 1) % s;
         }
 
         private static int GetNextTurn(int luotHienTai, ThongSoVanBai thongSoVanBai)
@@ -446,9 +445,7 @@ namespace TienLen
             int s = thongSoVanBai.SoNguoiChoi;
             // Wraps after the last seat: turn 3 of 4 gives 0. A player count of 0 throws
             // DivideByZeroException here and in GetPrevTurn.
-            int next = (luotHienTai + 1) % s;
-
-            return next;
+            return (luotHienTai + 1) % s;
         }
         #endregion Apply Logic Turn
     } 

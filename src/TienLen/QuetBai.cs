@@ -29,15 +29,15 @@ namespace TienLen
             danhSachQuanBai.Sort();
             danhSachHitCard.AddRange(QuetDoiThong(5, ref danhSachQuanBai));
             danhSachHitCard.AddRange(QuetDoiThong(4, ref danhSachQuanBai));
-            danhSachHitCard.AddRange(QuetKhap(4, ref danhSachQuanBai));
+            danhSachHitCard.AddRange(QuetKhap(CardType.TU_QUY, ref danhSachQuanBai));
             danhSachHitCard.AddRange(QuetDoiThong(3, ref danhSachQuanBai));
             for (int i = 12; i >= 3; i--)
             {
                 danhSachHitCard.AddRange(QuetDay(i, ref danhSachQuanBai));
             }
-            danhSachHitCard.AddRange(QuetKhap(3, ref danhSachQuanBai));
-            danhSachHitCard.AddRange(QuetKhap(2, ref danhSachQuanBai));
-            danhSachHitCard.AddRange(QuetKhap(1, ref danhSachQuanBai));
+            danhSachHitCard.AddRange(QuetKhap(CardType.SAM, ref danhSachQuanBai));
+            danhSachHitCard.AddRange(QuetKhap(CardType.DOI, ref danhSachQuanBai));
+            danhSachHitCard.AddRange(QuetKhap(CardType.LA, ref danhSachQuanBai));
             danhSachHitCard.AddRange(QuetHeo(ref danhSachQuanBai));
             return danhSachHitCard;
         }
@@ -49,23 +49,23 @@ namespace TienLen
                 return Scan(danhSachQuanBai);
             List<HitCard> danhSachHitCard = new List<HitCard>();
             danhSachQuanBai.Sort();
-            if (lastCard.Type <= 4)
+            if (lastCard.Type <= CardType.TU_QUY)
                 danhSachHitCard.AddRange(QuetKhap(lastCard.Type, ref danhSachQuanBai));
             else if (lastCard.Type <= 14)
                 danhSachHitCard.AddRange(QuetDay(lastCard.Type - 2, ref danhSachQuanBai));
             else if (lastCard.Type <= 18)
                 danhSachHitCard.AddRange(QuetDoiThong(lastCard.Type - 12, ref danhSachQuanBai));
-            if (lastCard.Type == 1 && lastCard.MaxCard > 47)
+            if (lastCard.Type == CardType.LA && lastCard.MaxCard > 47)
             {
-                danhSachHitCard.AddRange(QuetKhap(4, ref danhSachQuanBai));
+                danhSachHitCard.AddRange(QuetKhap(CardType.TU_QUY, ref danhSachQuanBai));
                 danhSachHitCard.AddRange(QuetDoiThong(3, ref danhSachQuanBai));
                 danhSachHitCard.AddRange(QuetDoiThong(4, ref danhSachQuanBai));
                 danhSachHitCard.AddRange(QuetDoiThong(5, ref danhSachQuanBai));
             }
-            if ((lastCard.Type == 2 && lastCard.MaxCard > 47) || lastCard.Type == 15)
+            if ((lastCard.Type == CardType.DOI && lastCard.MaxCard > 47) || lastCard.Type == 15)
 
             {
-                danhSachHitCard.AddRange(QuetKhap(4, ref danhSachQuanBai));
+                danhSachHitCard.AddRange(QuetKhap(CardType.TU_QUY, ref danhSachQuanBai));
                 danhSachHitCard.AddRange(QuetDoiThong(4, ref danhSachQuanBai));
                 danhSachHitCard.AddRange(QuetDoiThong(5, ref danhSachQuanBai));
             }
@@ -111,7 +111,7 @@ namespace TienLen
 
         public static bool KiemTraHang(HitCard hitCard)
         {
-            if (hitCard.MaxCard > 47 && hitCard.Type < 3 || hitCard.Type == 4 || hitCard.Type > 14)
+            if (hitCard.MaxCard > 47 && hitCard.Type < CardType.SAM || hitCard.Type == CardType.TU_QUY || hitCard.Type > 14)
             {
                 return true;
             }
@@ -119,47 +119,47 @@ namespace TienLen
         }
         public static List<int> QuetBaiPlayerMuonDanh(List<int> danhSachBaiPlayer, List<int> baiPlayerChon, HitCard lastCard)
         {
-            List<int> lastCardLog = new List<int>();
+            List<int> baiSeDanh = new List<int>();
             baiPlayerChon.Sort();
-            lastCardLog.AddRange(baiPlayerChon);
-            List<HitCard> allCardCanDelete = new List<HitCard>();
+            baiSeDanh.AddRange(baiPlayerChon);
+            List<HitCard> cacNhomCoTheDanh = new List<HitCard>();
             if (lastCard == null)
             {
                 if (baiPlayerChon.Count > 1)
-                    allCardCanDelete = ScanAll(danhSachBaiPlayer);
+                    cacNhomCoTheDanh = ScanAll(danhSachBaiPlayer);
                 else
-                    return lastCardLog;
+                    return baiSeDanh;
             }
             else
             {
                 int loaiBai = lastCard.Type;
                 List<int> deck = GameRules.XepBaiTangDan(danhSachBaiPlayer);
-                if (loaiBai < 1 || loaiBai > 18)
+                if (loaiBai < CardType.LA || loaiBai > 18)
                 {
-                    return lastCardLog;
+                    return baiSeDanh;
                 }
                 else if (KiemTraHang(lastCard))
                 {
-                    allCardCanDelete.AddRange(QuetDoiThong(4, ref deck));
-                    allCardCanDelete.AddRange(QuetAllKhap(4, ref deck));
-                    allCardCanDelete.AddRange(QuetDoiThong(3, ref deck));
+                    cacNhomCoTheDanh.AddRange(QuetDoiThong(4, ref deck));
+                    cacNhomCoTheDanh.AddRange(QuetAllKhap(CardType.TU_QUY, ref deck));
+                    cacNhomCoTheDanh.AddRange(QuetDoiThong(3, ref deck));
                 }
-                else if (loaiBai <= 4)
+                else if (loaiBai <= CardType.TU_QUY)
                 {
-                    allCardCanDelete.AddRange(QuetAllKhap(lastCard.Type, ref deck));
+                    cacNhomCoTheDanh.AddRange(QuetAllKhap(lastCard.Type, ref deck));
                 }
                 else if (loaiBai <= 14)
                 {
-                    allCardCanDelete.AddRange(QuetAllDay(lastCard.Type - 2, ref deck));
+                    cacNhomCoTheDanh.AddRange(QuetAllDay(lastCard.Type - 2, ref deck));
                 }
                 else if (loaiBai <= 18)
                 {
-                    allCardCanDelete.AddRange(QuetDoiThong(lastCard.Type - 12, ref deck));
+                    cacNhomCoTheDanh.AddRange(QuetDoiThong(lastCard.Type - 12, ref deck));
                 }
             }
 
             HitCard best = null;
-            foreach (var item in allCardCanDelete)
+            foreach (var item in cacNhomCoTheDanh)
             {
 
                 if (ContainsAll(item.ListCard, baiPlayerChon))
@@ -190,9 +190,9 @@ namespace TienLen
             }
             if (best != null)
             {
-                lastCardLog = best.ListCard;
+                baiSeDanh = best.ListCard;
             }
-            return lastCardLog;
+            return baiSeDanh;
         }
 
         public static List<HitCard> QuetBaiThoi(List<int> danhSachQuanBai)
